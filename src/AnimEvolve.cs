@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AnimEvolve
+{
+    /// <summary>
+    /// Targets one dog by DogID; the message name is static.
+    /// </summary>
+    public int DogID { get; set; }
+
+    public static string MessageName = "AnimEvolve";
+}

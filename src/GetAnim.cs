@@ -1,0 +1,12 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; Start is empty.
+/// </summary>
+public class GetAnim : MonoBehaviour
+{
+    private void Start()
+    {
+    }
+}

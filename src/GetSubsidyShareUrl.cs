@@ -1,0 +1,4 @@
+public class GetSubsidyShareUrl
+{
+    public static string MessageName = "GetSubsidyShareUrl";
+}
