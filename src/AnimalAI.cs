@@ -271,7 +271,7 @@ public class AnimalAI : MonoBehaviour
 		}
 
 		#region 点击移动
-		if (TalveTroManager.instance.currentPanel == TalveTroManager.CurrentTalveTroPanel.GamePanel)
+		if (TalveTroManager.instance.currentPanel == TalveTroManager.CurentPanel.GamePanel)
 		{
             if (isMyAnim)
             {

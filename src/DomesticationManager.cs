@@ -177,7 +177,7 @@ public class DomesticationManager : PanelBase
         AudioManager.Instance.CloseBgMusic(0);//关闭音乐
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (Global.Smode == SceneMode.Share)
+            if (Global.Smode == ScenceMode.Share)
             {
                 Global.nextSceneName = "QuanSheScene";
                 SceneManager.LoadScene("QuanSheScene");
@@ -190,7 +190,7 @@ public class DomesticationManager : PanelBase
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (Global.Smode == SceneMode.Share)
+            if (Global.Smode == ScenceMode.Share)
             {
                 Global.nextSceneName = "QuanSheScene";
                 SceneManager.LoadScene("QuanSheScene");
@@ -203,7 +203,7 @@ public class DomesticationManager : PanelBase
         }
         else
         {
-            if (Global.Smode == SceneMode.Share)
+            if (Global.Smode == ScenceMode.Share)
             {
                 Global.nextSceneName = "QuanSheScene";
                 SceneManager.LoadScene("QuanSheScene");

@@ -384,7 +384,7 @@ public class FreeGoodsActivity : PanelBase
                         //转链接
                         long temppositionID = positionID;
                         Global.freeactivityGoodUrl = goodsUrl;
-                        SDKManager._instance.JDPromotionCodeReq(goodsUrl, goodsCouponUrl, PlayerData.Instance.UID, temppositionID);
+                        SDKManager._instance.JDPromotionCodeReq(goodsUrl, goodsCouponUrl, PlayerData.Instance.UID, temppositionID, "");
                         break;
                     //拼多多平台
                     case 1:

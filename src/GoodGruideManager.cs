@@ -127,7 +127,7 @@ public class GoodGruideManager : PanelBase
         goodstjCount = 0;
         Global.goodmenutype= GoodMenuType.home;
         jdmodule= JDModuleType.jiukuaijiu;
-        SDKManager._instance.SetCancesScrosHeight(GuideViewRect.transform, 200);
+        SDKManager._instance.SetCancesScrosHeight(GuideViewRect.transform, 200, 0);
         UpdateBottomMenuStatic();
        
         GetGradeInfo();

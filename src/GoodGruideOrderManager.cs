@@ -268,7 +268,7 @@ public class GoodGruideOrderManager : PanelBase
         // TalveTroScene.
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (Global.Smode == ShanMode.Shan)
+            if (Global.Smode == ScenceMode.Shan)
             {
                 Global.nextSceneName = "TalveTroScene";
             }
@@ -279,7 +279,7 @@ public class GoodGruideOrderManager : PanelBase
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (Global.Smode == ShanMode.Shan)
+            if (Global.Smode == ScenceMode.Shan)
             {
                 Global.nextSceneName = "TalveTroScene2";
             }
@@ -290,7 +290,7 @@ public class GoodGruideOrderManager : PanelBase
         }
         else
         {
-            if (Global.Smode == ShanMode.Shan)
+            if (Global.Smode == ScenceMode.Shan)
             {
                 Global.nextSceneName = "TalveTroScene";
             }

@@ -454,7 +454,7 @@ public class Home : PanelBase
         // other platform loads TalveTroScene.
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (Global.Smode == SceneMode.Simple)
+            if (Global.Smode == ScenceMode.Simple)
             {
                 Global.nextSceneName = "QuanSheScene";
             }
@@ -463,7 +463,7 @@ public class Home : PanelBase
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            if (Global.Smode == SceneMode.Simple)
+            if (Global.Smode == ScenceMode.Simple)
             {
                 Global.nextSceneName = "QuanSheScene";
             }
@@ -472,7 +472,7 @@ public class Home : PanelBase
         }
         else
         {
-            if (Global.Smode == SceneMode.Simple)
+            if (Global.Smode == ScenceMode.Simple)
             {
                 Global.nextSceneName = "QuanSheScene";
             }
@@ -753,7 +753,7 @@ public class Home : PanelBase
                     // An all-read page leaves the flag as it was.
                     for (int i = 0; i < transInfo.Count; i++)
                     {
-                        MailInfo _mailInfo = ResolveMsgTools.Instance.ResolveMailCfg(transInfo[i]);
+                        MailData _mailInfo = ResolveMsgTools.Instance.ResolveMailCfg(transInfo[i]);
                         if (_mailInfo.Unread == true)
                         {
                             HaveNewMail = true;

@@ -391,7 +391,7 @@ public class JDGoodDetailManager : PanelBase
         switch (SDKManager._instance.guidePlatform)
         {
             case Guideplatform.jingdong:
-                SDKManager._instance.JDGoodsQuery(PlayerData.Instance.JFgoodDetailInfo.cidName, start, 5);
+                SDKManager._instance.JDGoodsQuery(PlayerData.Instance.JFgoodDetailInfo.cidName, start, 5, "", "", 1, 0, "");
                 break;
             case Guideplatform.pinduoduo:
                 string AdzoneIdpdd = "YOUR_PDD_PID";
@@ -403,7 +403,7 @@ public class JDGoodDetailManager : PanelBase
                 {
                     AdzoneIdpdd = "YOUR_PDD_PID";
                 }
-                SDKManager._instance.PinDuoDuoGoodsQuery(pop_id: SDKManager._instance.pDDGoodsDetail.optname, page: 1, page_size: 10, sort_type: 0, with_coupon: true, custom_parameters: PlayerData.Instance.UID, pid: AdzoneIdpdd);
+                SDKManager._instance.PinDuoDuoGoodsQuery(SDKManager._instance.pDDGoodsDetail.optname, 1, 10, 0, true, PlayerData.Instance.UID, AdzoneIdpdd);
                 break;
             case Guideplatform.taobao:
                 // The Taobao placement ID is numeric here, while the buy path passes a string ID.
@@ -416,7 +416,7 @@ public class JDGoodDetailManager : PanelBase
                 {
                     AdzoneIDtb = 110868800012;
                 }
-                SDKManager._instance.TaoBaoOptimusMaterial(SDKManager._instance.tBGoodsDetail.cid1, "", false, AdzoneIDtb, 1, 10);
+                SDKManager._instance.TaoBaoOptimusMaterial(SDKManager._instance.tBGoodsDetail.cid1, "", false, AdzoneIDtb, 1, 10, false);
                 break;
         }
     }
@@ -772,7 +772,7 @@ public class JDGoodDetailManager : PanelBase
                         AdzoneIDJinD = 3002678147L;
                     }
                 }
-                SDKManager._instance.JDPromotionCodeReq(PlayerData.Instance.JFgoodDetailInfo.materialUrl, PlayerData.Instance.JFgoodDetailInfo.couponLink, PlayerData.Instance.UID, AdzoneIDJinD);
+                SDKManager._instance.JDPromotionCodeReq(PlayerData.Instance.JFgoodDetailInfo.materialUrl, PlayerData.Instance.JFgoodDetailInfo.couponLink, PlayerData.Instance.UID, AdzoneIDJinD, "");
                 break;
             case Guideplatform.pinduoduo:
                 // Only on the first Pinduoduo open for this UID do non-Android devices see the

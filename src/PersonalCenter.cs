@@ -427,7 +427,7 @@ public class PersonalCenter : PanelBase
         //进入山海世界
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (Global.Smode == SceneMode.build)
+            if (Global.Smode == ScenceMode.build)
             {
                 Global.nextSceneName = "QuanSheScene";
             }
@@ -439,7 +439,7 @@ public class PersonalCenter : PanelBase
         }
         else if(Application.platform== RuntimePlatform.IPhonePlayer)
         {
-            if (Global.Smode == SceneMode.build)
+            if (Global.Smode == ScenceMode.build)
             {
                 Global.nextSceneName = "QuanSheScene";
             }
@@ -450,7 +450,7 @@ public class PersonalCenter : PanelBase
         }
         else
         {
-            if (Global.Smode == SceneMode.build)
+            if (Global.Smode == ScenceMode.build)
             {
                 Global.nextSceneName = "QuanSheScene";
             }

@@ -353,7 +353,7 @@ public class SDKManager : MonoBehaviour
         {
             Debug.Log("请求code :" + webRequest.downloadHandler.text);
             JsonData jsonData = JsonMapper.ToObject(webRequest.downloadHandler.text);
-            if (jsonData.Contains("access_token"))
+            if (jsonData.ContainsKey("access_token"))
             {
                 string access_token = jsonData["access_token"].ToString();
                 string openid = jsonData["openid"].ToString();
@@ -385,7 +385,7 @@ public class SDKManager : MonoBehaviour
                         {
                             Debug.Log("获取信息 :" + getInfo.downloadHandler.text);
                             JsonData info = JsonMapper.ToObject(getInfo.downloadHandler.text);
-                            if (info.Contains("unionid"))
+                            if (info.ContainsKey("unionid"))
                             {
                                 unionID = info["unionid"].ToString();
                                 nickName = info["nickname"].ToString();

@@ -38,7 +38,7 @@ public class SHJLogsManager : PanelBase
     {
         WSManager.instance.webSocket.OnMessage += OnServerMessage;
         // The scroll view's height is adjusted by 190 units through the SDK manager.
-        SDKManager._instance.SetCancesScrosHeight(scrollRect.transform, 190);
+        SDKManager._instance.SetCancesScrosHeight(scrollRect.transform, 190, 0);
         offset = 0;
         isScroll = false;
         GetSHJLogs(offset);

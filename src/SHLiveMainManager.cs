@@ -235,7 +235,7 @@ public class SHLiveMainManager : PanelBase
         jdmodule = JDModuleType.jiukuaijiu;
 
         SDKManager._instance.jdgetType = JDGetType.hall;
-        SDKManager._instance.SetCancesScrosHeight(GuideViewRect.transform, 200);
+        SDKManager._instance.SetCancesScrosHeight(GuideViewRect.transform, 200, 0);
         UpdateBottomMenuStatic();
         Recommendoffset = 1;
         isRecommendGoods = false;
@@ -714,7 +714,7 @@ public class SHLiveMainManager : PanelBase
 
                     for (int i = 0; i < infoDataList.Count; i++)
                     {
-                        MailsInfo MailInfo = ResolveMsgTools.Instance.ResolveMailCfg(infoDataList[i]);
+                        MailData MailInfo = ResolveMsgTools.Instance.ResolveMailCfg(infoDataList[i]);
                         if (MailInfo.Unread)
                         {
                             HaveNewMail = true;
@@ -923,7 +923,7 @@ public class SHLiveMainManager : PanelBase
     //获取商品信息
     public void GetRecommendGoods(int start)
     {
-        SDKManager._instance.JFGoodsQuery(22, start);
+        SDKManager._instance.JFGoodsQuery(22, start, "", "");
     }
     private void CheckScrollPos(Vector2 pos)
     {
@@ -2152,7 +2152,7 @@ public class SHLiveMainManager : PanelBase
         UpdateBottomMenuStatic();
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (Global.Smode == ScenePattern.quanshe)
+            if (Global.Smode == ScenceMode.quanshe)
             {
                 Global.nextSceneName = "QuanSheScene";
             }
@@ -2163,7 +2163,7 @@ public class SHLiveMainManager : PanelBase
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (Global.Smode == ScenePattern.quanshe)
+            if (Global.Smode == ScenceMode.quanshe)
             {
                 Global.nextSceneName = "QuanSheScene";
             }
@@ -2174,7 +2174,7 @@ public class SHLiveMainManager : PanelBase
         }
         else
         {
-            if (Global.Smode == ScenePattern.quanshe)
+            if (Global.Smode == ScenceMode.quanshe)
             {
                 Global.nextSceneName = "QuanSheScene";
             }

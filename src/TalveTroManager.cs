@@ -116,6 +116,8 @@ public class TalveTroManager : PanelBase
         Forest,
         knowledge,
         ForestSteal,
+        GamePanel,
+        Friend,
     }
 
     /*新手指引选择第一只宠物状态*/

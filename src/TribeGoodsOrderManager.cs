@@ -109,7 +109,7 @@ public class TribeGoodsOrderManager : PanelBase
         Global.jdordertype = JDOrderType.zulao;
         offset = 0;
         checkStatus = GoodsOrderCheckStatus.all;
-        SDKManager._instance.SetCancesScrosHeight(scrollViewRect.transform, 445);
+        SDKManager._instance.SetCancesScrosHeight(scrollViewRect.transform, 445, 0);
 
         // The "all" status code differs by platform: 0 for jingdong, -2 for pinduoduo and taobao.
         // Any platform value not listed here sends no request and leaves the title unchanged.

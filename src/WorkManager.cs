@@ -302,7 +302,7 @@ public class WorkManager : PanelBase
         JsonData jsonData = JsonMapper.ToObject(msg);
         if (jsonData == null)
             return;
-        if (jsonData["Result"])
+        if ((bool)jsonData["Result"])
         {
             if (jsonData["Whom"].ToString() == "GetTaskConfig")
             {

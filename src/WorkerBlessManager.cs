@@ -137,7 +137,7 @@ public class WorkerBlessManager : PanelBase
             return;
         // Only responses with a true Result are handled; failed responses change nothing on
         // screen.
-        if (jsonData["Result"])
+        if ((bool)jsonData["Result"])
         {
             if (jsonData["Whom"].ToString() == "GetActivityInfo")
             {

@@ -1,0 +1,9 @@
+/// <summary>
+/// 导购菜单入口
+/// </summary>
+public enum GoodMenuType
+{
+    home,
+    persen,
+    shsj,
+}

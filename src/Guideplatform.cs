@@ -1,0 +1,9 @@
+/// <summary>
+/// 导购平台
+/// </summary>
+public enum Guideplatform
+{
+    jingdong,
+    pinduoduo,
+    taobao,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// 登录方式
+/// </summary>
+public enum LoginType
+{
+    Account,
+    Wechat,
+    Guest,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// 面板层级
+/// </summary>
+public enum PanelLayer
+{
+    Panel,
+    Tips,
+}

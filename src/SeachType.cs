@@ -1,0 +1,9 @@
+/// <summary>
+/// 搜索入口类型
+/// </summary>
+public enum SeachType
+{
+    search,
+    tips,
+    toseach,
+}
