@@ -25,6 +25,8 @@ namespace GameStart
                 Root("Loading", typeof(Loading));
                 Canvas();
             });
+            PetWorldScenes.Register();
+            DomesticationScene.Register();
         }
 
         static void WelcomeScene()

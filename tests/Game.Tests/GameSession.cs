@@ -32,7 +32,7 @@ namespace Game.Tests
             string hosts = Path.Combine(dataDir, "hosts");
             File.WriteAllText(hosts, File.ReadAllText(Path.Combine(root, "stubs", "hosts")).Replace("127.0.0.1:18234", "127.0.0.1:" + Server.Port));
             beforeStart?.Invoke(this);
-            string dll = Path.Combine(root, "example", "bin", Configuration, "net10.0", "GameStart.dll");
+            string dll = StartDll(root);
             ProcessStartInfo psi = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -57,6 +57,14 @@ namespace Game.Tests
 
         public string DataDir => dataDir;
 
+        /// <summary>The start's build: beside the repository's example/ or, with --artifacts-path, beside this test build.</summary>
+        static string StartDll(string root)
+        {
+            string inRepo = Path.Combine(root, "example", "bin", Configuration, "net10.0", "GameStart.dll");
+            string inArtifacts = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "Example", Configuration.ToLowerInvariant(), "GameStart.dll"));
+            return File.Exists(inArtifacts) ? inArtifacts : inRepo;
+        }
+
         static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
@@ -66,12 +74,8 @@ namespace Game.Tests
             return port;
         }
 
-        static string RepoRoot()
-        {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-            return dir;
-        }
+        static string RepoRoot() => typeof(GameSession).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false)
+            .Cast<System.Reflection.AssemblyMetadataAttribute>().First(a => a.Key == "RepoRoot").Value;
 
         void Add(string line)
         {
