@@ -42,6 +42,25 @@ namespace StandIn
         public List<BagItem> Goods = new List<BagItem>();
         public List<DebrisItem> Debris = new List<DebrisItem>();
 
+        /// <summary>How often the player's requests succeeded, by MessageName, in all and per day: what tasks count.</summary>
+        public Dictionary<string, int> Actions = new Dictionary<string, int>();
+        public Dictionary<string, int> ActionsToday = new Dictionary<string, int>();
+        public string ActionsDay = "";
+
+        public void Did(string action)
+        {
+            string today = System.DateTime.Now.ToString("yyyy-MM-dd");
+            if (ActionsDay != today)
+            {
+                ActionsDay = today;
+                ActionsToday.Clear();
+            }
+            Actions[action] = Actions.GetValueOrDefault(action) + 1;
+            ActionsToday[action] = ActionsToday.GetValueOrDefault(action) + 1;
+        }
+
+        public int DoneToday(string action) => ActionsDay == System.DateTime.Now.ToString("yyyy-MM-dd") ? ActionsToday.GetValueOrDefault(action) : 0;
+
         public JsonObject PlayerJson(Store store)
         {
             Account referrer = store.ByUid(RefUID);

@@ -22,6 +22,11 @@ namespace StandIn
         public readonly Store Store = new Store();
         public readonly Action<string> Log;
 
+        /// <summary>Raised (under Lock) when the ad network reports that a player watched a rewarded video, with its IntParm.</summary>
+        public event Action<Account, int> AdWatched;
+
+        public void RaiseAdWatched(Account account, int intParm) => AdWatched?.Invoke(account, intParm);
+
         public GameServer(Action<string> log)
         {
             Log = log ?? (s => { });
@@ -96,6 +101,7 @@ namespace StandIn
                     Log("[server] " + name + " failed: " + e.Message);
                     reply = Reply.Fail("系统繁忙，请重试");
                 }
+                if (session.Account != null && (reply == null || reply["Result"]?.GetValue<bool>() != false)) session.Account.Did(name);
                 if (reply != null) session.Send(name, reply);
             }
         }
