@@ -27,6 +27,12 @@ namespace GameStart
             });
             PetWorldScenes.Register();
             DomesticationScene.Register();
+            ForestPrefabs.Register();
+            TribePrefabs.Register();
+            HomePrefabs.Register();
+            TasksPrefabs.Register();
+            PetScenes.Register();
+            ActivitiesPrefabs.Register();
         }
 
         static void WelcomeScene()

@@ -33,7 +33,10 @@ public class AccountAQManager : PanelBase
     void Start()
     {
         instance = this;
-        SHLiveMainManager.instance.currentPanel = SHLiveMainManager.CurentPanel.AccountAQ;
+        if (SHLiveMainManager.instance)
+        {
+            SHLiveMainManager.instance.currentPanel = SHLiveMainManager.CurentPanel.AccountAQ;
+        }
         UpdateTbBtnInfo();
     }
 
@@ -55,7 +58,10 @@ public class AccountAQManager : PanelBase
 
     void OnBackBtnClick()
     {
-        SHLiveMainManager.instance.currentPanel = SHLiveMainManager.CurentPanel.Person;
+        if (SHLiveMainManager.instance)
+        {
+            SHLiveMainManager.instance.currentPanel = SHLiveMainManager.CurentPanel.Person;
+        }
         Close();
     }
 }

@@ -116,8 +116,8 @@ public class TalveTroManager : PanelBase
         Forest,
         knowledge,
         ForestSteal,
-        GamePanel,
-        Friend,
+        GamePanel = AR,
+        Friend = AR,
     }
 
     /*新手指引选择第一只宠物状态*/
@@ -570,7 +570,7 @@ public class TalveTroManager : PanelBase
         else
         {
             ChangeModesBtn.GetComponent<Image>().sprite = Resources.Load("TextureUI/TalveTro/mode_ar", typeof(Sprite)) as Sprite;
-            MusicBtn.gameObject.SetActive(false);
+            MusicBtn.gameObject.SetActive(true);
         }
     }
 

@@ -316,7 +316,7 @@ public class TalveTroRoot : MonoBehaviour
                                     GetGoods.instance.Latitude = objHit.transform.GetComponent<LocationGoodsInfo>().Latitude;
                                     GetGoods.instance.goodClass = objHit.transform.GetComponent<LocationGoodsInfo>().goodClass;
                                     
-                                    TalveTroManager.instance.targetTransF = objHit.transform;
+                                    TalveTroManager.instance.targetTrans = objHit.transform;
                                 }
                                 else
                                 {

@@ -1,5 +1,6 @@
 // Stand-in for the ad SDK's Unity helper `Example` (Android ads): splash, banner and rewarded-video calls answered as the ad network would.
 using UnityEngine;
+using UnityEngine.Networking;
 
 public class Example : MonoBehaviour
 {
@@ -21,6 +22,19 @@ public class Example : MonoBehaviour
     public void ShowExpressBannerAd() => Engine.Print("[ad] show banner");
     public void DisposeAds() => Engine.Print("[ad] dispose banner");
 
-    public void LoadExpressRewardAd(string adsID, string uid, string name, string platform) => Engine.Print("[ad] load reward " + adsID + " " + name);
-    public void ShowExpressRewardAd() => Engine.Print("[ad] show reward");
+    string rewardUid, rewardName;
+
+    public void LoadExpressRewardAd(string adsID, string uid, string name, string platform)
+    {
+        Engine.Print("[ad] load reward " + adsID + " " + name);
+        rewardUid = uid;
+        rewardName = name;
+    }
+
+    /// <summary>No video plays: the ad network's server-side reward callback goes to the game server with the UID and the reward name.</summary>
+    public void ShowExpressRewardAd()
+    {
+        Engine.Print("[ad] show reward " + rewardName);
+        UnityWebRequest.Get("http://app.release.game.example/adReward?uid=" + rewardUid + "&name=" + System.Uri.EscapeDataString(rewardName)).SendWebRequest();
+    }
 }

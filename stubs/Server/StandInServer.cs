@@ -25,7 +25,7 @@ namespace StandIn
         {
             Port = port;
             Game = new GameServer(log);
-            WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
+            WebApplicationBuilder builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { Args = new[] { "--hostBuilder:reloadConfigOnChange=false" } });
             builder.WebHost.UseUrls("http://127.0.0.1:" + port);
             builder.Logging.ClearProviders();
             app = builder.Build();

@@ -18,18 +18,21 @@ namespace Game.Tests
         readonly Process process;
         readonly List<string> output = new List<string>();
         readonly string dataDir;
+        readonly bool ownsData;
         int cursor;
 
         public StandInServer Server { get; }
         public Store Store => Server.Game.Store;
 
-        public GameSession(string platform = "Android", Action<GameSession> beforeStart = null)
+        /// <param name="dataDir">a data folder to start with (a later run of the same install); the caller deletes it</param>
+        public GameSession(string platform = "Android", Action<GameSession> beforeStart = null, string dataDir = null)
         {
             Server = StandInServer.Start(FreePort(), line => Add(line));
-            dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dataDir);
+            ownsData = dataDir == null;
+            this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(this.dataDir);
             string root = RepoRoot();
-            string hosts = Path.Combine(dataDir, "hosts");
+            string hosts = Path.Combine(this.dataDir, "hosts");
             File.WriteAllText(hosts, File.ReadAllText(Path.Combine(root, "stubs", "hosts")).Replace("127.0.0.1:18234", "127.0.0.1:" + Server.Port));
             beforeStart?.Invoke(this);
             string dll = StartDll(root);
@@ -41,7 +44,7 @@ namespace Game.Tests
                 UseShellExecute = false,
                 StandardOutputEncoding = System.Text.Encoding.UTF8
             };
-            foreach (string a in new[] { dll, "--platform", platform, "--data", dataDir, "--hosts", hosts }) psi.ArgumentList.Add(a);
+            foreach (string a in new[] { dll, "--platform", platform, "--data", this.dataDir, "--hosts", hosts }) psi.ArgumentList.Add(a);
             process = Process.Start(psi);
             process.OutputDataReceived += (s, e) => { if (e.Data != null) Add(e.Data); };
             process.ErrorDataReceived += (s, e) => { if (e.Data != null) Add("[stderr] " + e.Data); };
@@ -209,7 +212,7 @@ namespace Game.Tests
             Server.Stop();
             try
             {
-                Directory.Delete(dataDir, true);
+                if (ownsData) Directory.Delete(dataDir, true);
             }
             catch (Exception)
             {

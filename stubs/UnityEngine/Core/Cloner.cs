@@ -21,8 +21,6 @@ namespace UnityEngine
             Runtime.creationScene = keep;
             copy.name = source.name + "(Clone)";
             if (parent != null) copy.transform.SetParent(parent, false);
-            if (position.HasValue) copy.transform.position = position.Value;
-            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 
             Func<object, object> mapper = o => o != null && map.TryGetValue(o, out object m) ? m : o;
             foreach (KeyValuePair<object, object> pair in map)
@@ -30,6 +28,9 @@ namespace UnityEngine
                 if (pair.Key is Component sc) ((Component)pair.Value).CopyFrom(sc, mapper);
                 if (pair.Key is MonoBehaviour sm) CopyScriptFields(sm, (MonoBehaviour)pair.Value, mapper);
             }
+            // Placed after the copied fields, which include the source's own local placement.
+            if (position.HasValue) copy.transform.position = position.Value;
+            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             List<GameObject> made = new List<GameObject>(Runtime.Walk(copy));
             foreach (GameObject g in made)
             {

@@ -373,18 +373,6 @@ namespace UnityEngine
             time = now;
             frameCount++;
 
-            while (mainThreadQueue.TryDequeue(out Action a))
-            {
-                try
-                {
-                    a();
-                }
-                catch (Exception e)
-                {
-                    LogException(e);
-                }
-            }
-
             foreach (AsyncOperation op in sceneLoads.ToArray())
             {
                 if (op.progressValue < 0.9f)
@@ -400,14 +388,33 @@ namespace UnityEngine
                 }
             }
 
-            foreach (MonoBehaviour mb in behaviours.ToArray())
+            // A behaviour added by another's Start starts in the same frame.
+            for (bool any = true; any;)
             {
-                if (!mb.started && mb.awoken && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
+                any = false;
+                foreach (MonoBehaviour mb in behaviours.ToArray())
                 {
-                    mb.started = true;
-                    Call(mb, "Start");
+                    if (!mb.started && mb.awoken && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
+                    {
+                        mb.started = any = true;
+                        Call(mb, "Start");
+                    }
                 }
             }
+            // Network and native callbacks are dispatched after the frame's Starts, as BestHTTP does from its Update.
+            while (mainThreadQueue.TryDequeue(out Action a))
+            {
+                try
+                {
+                    a();
+                }
+                catch (Exception e)
+                {
+                    LogException(e);
+                }
+            }
+
+            Contacts.Check();
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "Update");

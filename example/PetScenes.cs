@@ -1,0 +1,28 @@
+// The pet panels' prefabs where the code reads fixed parts: the cote's four growth-route labels, the toolkit's hidden row templates
+// and description box (food tab shown first), and the wheel's hidden 5× panel.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GameStart
+{
+    public static class PetScenes
+    {
+        public static void Register()
+        {
+            Engine.RegisterPrefab("Prefabs/AnimCotePanel", go =>
+            {
+                Transform route = go.transform.Find("Scroll View/Viewport/Content/GrowUpRoute");
+                foreach (string stage in new[] { "幼崽", "青年", "成年", "神兽" }) route.Find(stage).gameObject.AddComponent<Text>().text = stage;
+                go.transform.Find("CulturePanel").gameObject.SetActive(false);
+            });
+            Engine.RegisterPrefab("Prefabs/ToolKitPanel", go =>
+            {
+                go.transform.Find("bg/ToolItem").gameObject.SetActive(false);
+                go.transform.Find("bg/ToolDebrisItem").gameObject.SetActive(false);
+                go.transform.Find("bg/Shuoming").gameObject.SetActive(false);
+                go.transform.Find("bg/FoodBtn").gameObject.AddComponent<Button>().interactable = false;
+            });
+            Engine.RegisterPrefab("Prefabs/TurntablePanel", go => go.transform.Find("DoublePanel").gameObject.SetActive(false));
+        }
+    }
+}
