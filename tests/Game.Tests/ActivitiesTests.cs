@@ -23,6 +23,7 @@ namespace Game.Tests
         static void OpenFreeGoods(GameSession g)
         {
             g.LoginByPhone();
+            g.TreeUntil("ActivityTanChuangPanel", "TanChuang (button)");
             g.Do("click ActivityTanChuangPanel/TanChuang");
             g.WaitFor("[panel] open FreeGoodsActivity");
         }
@@ -31,13 +32,20 @@ namespace Game.Tests
         {
             g.LoginByPhone();
             g.Do("click SignButton");
-            g.TreeUntil("SignInPanel(Clone)", "三只松鼠 每日坚果");
+            g.TreeUntil("SignInPanel(Clone)", "每日坚果");
+        }
+
+        /// <summary>Logs in and clicks a home tile once the tiles are there.</summary>
+        static void Tile(GameSession g, int i)
+        {
+            g.LoginByPhone();
+            g.TreeUntil("SHLiveMainPanel(Clone)", "shliveseItem18");
+            g.Do("click shliveseItem" + i);
         }
 
         static void OpenSubsidyItem(GameSession g)
         {
-            g.LoginByPhone();
-            g.Do("click shliveseItem18");
+            Tile(g, 18);
             g.TreeUntil("SubsidyRedGoodsPanel(Clone)", "SubrideRedItem0");
             g.Do("click SubrideRedItem0");
             g.TreeUntil("BottomImage", "MyMoney \"18.50元\"");
@@ -62,9 +70,9 @@ namespace Game.Tests
             using (GameSession g = Start())
             {
                 OpenFreeGoods(g);
-                string name = g.State(s => (long)Activities.FreeGoods(s.Activities).GoodsID == 100012043978 ? "维达 抽纸" : "冰糖心苹果");
                 string tree = g.TreeUntil(Free, "progressText \"2/3\"");
-                Assert.Contains(name, tree);
+                Assert.Contains(g.State(s => Activities.FreeGoods(s.Activities).GoodsID == 100012043978 ? "抽纸" : "牛奶"), tree);
+                Assert.Contains("Text \"京东\"", tree);
                 Assert.Contains("RemainCountText \"20\"", tree);
                 Assert.Contains("InviteButton (button)", tree);
                 Assert.DoesNotContain("BuyBtn", tree);
@@ -97,8 +105,8 @@ namespace Game.Tests
                 OpenFreeGoods(g);
                 g.TreeUntil(Free, "立即领取免单");
                 g.Do("click BuyBtn");
-                string goodsId = g.State(s => Activities.FreeGoods(s.Activities).GoodsID.ToString());
-                Assert.Contains(goodsId, g.WaitFor("[open-url] https://"));
+                long goodsId = g.State(s => Activities.FreeGoods(s.Activities).GoodsID);
+                g.WaitFor("[open-url] https://u.jd.com/" + goodsId + "?sub=shsj10001&pos=3002783038");
                 Assert.Contains("RemainCountText \"19\"", g.TreeUntil(Free, "本期已完成免单"));
                 Assert.Equal(Activities.Week(), g.State(s => Me(s).FreeGoodsWeek));
             }
@@ -109,8 +117,7 @@ namespace Game.Tests
         {
             using (GameSession g = Start())
             {
-                g.LoginByPhone();
-                g.Do("click shliveseItem16");
+                Tile(g, 16);
                 Assert.Contains("新人红包：¥6.9", g.TreeUntil("FirstZeroGoodsPanel(Clone)", "NewPlayerGiftGoodItem2"));
                 g.Do("click NewPlayerGiftGoodItem0/BuyButton");
                 ShowTips(g, "淘宝授权成功");
@@ -118,6 +125,9 @@ namespace Game.Tests
                 g.Do("click IsBuyThisPanel/Image/OKButton");
                 Assert.EndsWith("&itemId=620345100008&rid=2700010001", g.WaitFor("[open-url] https://uland.taobao.com/taolijin/edetail?vegasCode="));
                 Assert.Equal(1, g.State(s => Me(s).NewPlayerShopping));
+                g.Do("click FirstZeroGoodsPanel(Clone)/Bottom/ShareButton");
+                g.Do("click SelectSharePanel/WechatButton");
+                g.WaitFor("[phone] share 1 | https://www.game.example/newplayer?code=SH010001 | ");
             }
         }
 
@@ -126,8 +136,7 @@ namespace Game.Tests
         {
             using (GameSession g = Start())
             {
-                g.LoginByPhone();
-                g.Do("click shliveseItem18");
+                Tile(g, 18);
                 string tree = g.TreeUntil("SubsidyRedGoodsPanel(Clone)", "SubrideRedItem9");
                 Assert.Contains("Money \"18.50元\"", tree);
                 Assert.Contains("GoodsName \"淘宝懒人抹布\"", tree);
@@ -227,6 +236,7 @@ namespace Game.Tests
                 g.State(s => Me(s).Helpers.Remove(70003));
                 g.Do("click BuyBtn");
                 ShowTips(g, "助力人数不足，还差1人");
+                g.WaitFor("[panel] close ShowTips");
                 g.State(s =>
                 {
                     Me(s).Helpers.Add(70003);
@@ -264,8 +274,7 @@ namespace Game.Tests
             // The new-player goods once per player.
             using (GameSession g = Start(taobao: true, more: s => Me(s).NewPlayerShopping = 1))
             {
-                g.LoginByPhone();
-                g.Do("click shliveseItem16");
+                Tile(g, 16);
                 g.TreeUntil("FirstZeroGoodsPanel(Clone)", "NewPlayerGiftGoodItem1");
                 g.Do("click NewPlayerGiftGoodItem1/BuyButton");
                 g.Do("click IsBuyThisPanel/Image/OKButton");

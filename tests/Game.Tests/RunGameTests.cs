@@ -68,7 +68,7 @@ namespace Game.Tests
                 Assert.Contains("DomesticationContore", g.Tree("animTrans"));
                 string status = g.Tree("DomesticationPanel(Clone)");
                 Assert.Contains("今日还可以驯养:5次", status);
-                Assert.Contains("还需休息:2分", status);
+                Assert.True(status.Contains("还需休息:2分"), status);
                 Assert.Contains("BestTime \"1分23秒45\"", status);
                 Assert.Contains("[ad] load reward ANDROID_REWARD_AD_SLOT_ID 驯养", g.Output);
             }

@@ -75,8 +75,7 @@ namespace StandIn.Areas
 {
     public static class Activities
     {
-        public static string Week(DateTime day) => ISOWeek.GetYear(day) + "-W" + ISOWeek.GetWeekOfYear(day);
-        public static string Week() => Week(DateTime.Now);
+        public static string Week() => ISOWeek.GetYear(DateTime.Now) + "-W" + ISOWeek.GetWeekOfYear(DateTime.Now);
 
         /// <summary>This week's help-free goods.</summary>
         public static ActivityGoods FreeGoods(ActivitiesData d) => d.FreeGoods[ISOWeek.GetWeekOfYear(DateTime.Now) % d.FreeGoods.Count];
@@ -195,13 +194,10 @@ namespace StandIn.Areas
                 ["Logs"] = new JsonArray(Wallet.Page(s.Account.GiftCouponLogs.AsEnumerable().Reverse(), req).Select(l =>
                 {
                     ActivityGoods c = d.Gifts.Find(x => x.ID == l.GiftID);
-                    JsonObject goods = GoodsJson(c, 0);
-                    return (JsonNode)new JsonObject
-                    {
-                        ["ID"] = l.ID, ["GoodsID"] = c.GoodsID, ["GoodsName"] = goods["GoodsName"]?.DeepClone(), ["GoodsImageUrl"] = goods["GoodsImageUrl"]?.DeepClone(),
-                        ["GoodsPrice"] = goods["GoodsPrice"]?.DeepClone(), ["GoodsUrl"] = goods["GoodsUrl"]?.DeepClone(), ["GiftMoney"] = l.GiftMoney, ["Shcrystal"] = l.Shcrystal,
-                        ["ShopPlatform"] = c.PlatFormID, ["HasUsed"] = l.HasUsed, ["CreateTime"] = l.CreateTime, ["GiftCouponKey"] = l.GiftCouponKey, ["GiftCouponUrl"] = l.GiftCouponUrl
-                    };
+                    JsonObject r = GoodsJson(c, 0);
+                    (r["ID"], r["GiftMoney"], r["Shcrystal"], r["ShopPlatform"], r["HasUsed"]) = (l.ID, l.GiftMoney, l.Shcrystal, c.PlatFormID, l.HasUsed);
+                    (r["CreateTime"], r["GiftCouponKey"], r["GiftCouponUrl"]) = (l.CreateTime, l.GiftCouponKey, l.GiftCouponUrl);
+                    return (JsonNode)r;
                 }).ToArray())
             });
             g.On("GetShcrystalLog", (s, req) => new JsonObject

@@ -109,13 +109,13 @@ namespace StandIn.Areas
                         break;
                     case 4:
                         money = Random.Shared.Next(10, 101) / 100.0;
-                        a.Money += money * count;
+                        a.AddMoney(money * count, "幸运轮盘红包");
                         break;
                     case 5:
-                        a.Money += count;
+                        a.AddMoney(count, "幸运轮盘红包");
                         break;
                     case 6:
-                        a.Money += 5 * count;
+                        a.AddMoney(5 * count, "幸运轮盘红包");
                         break;
                     case 7:
                         // Runs of the domestication game (RunGame's count of today's plays), three a piece.

@@ -27,7 +27,7 @@ namespace StandIn.Areas
 {
     public static class RunGame
     {
-        sealed class Rules
+        public sealed class Rules
         {
             public int PlaysPerDay, RestSeconds, SpeedUp;
             public List<Barrier> Barriers = new List<Barrier>();
@@ -36,11 +36,11 @@ namespace StandIn.Areas
             public List<Player> Players = new List<Player>();
         }
 
-        sealed class Barrier { public int Site, Speed, Gap; }
+        public sealed class Barrier { public int Site, Speed, Gap; }
         /// <summary>A run prize from Score (ms) up; a week prize down to Rank.</summary>
-        sealed class Prize { public int Score, PrizeID, Count; }
-        sealed class WeekPrize { public int Rank; public List<Prize> Prize = new List<Prize>(); }
-        sealed class Player { public int UID, Score, LastScore; public string NickName = "", Avatar = ""; }
+        public sealed class Prize { public int Score, PrizeID, Count; }
+        public sealed class WeekPrize { public int Rank; public List<Prize> Prize = new List<Prize>(); }
+        public sealed class Player { public int UID, Score, LastScore; public string NickName = "", Avatar = ""; }
 
         sealed class Run
         {

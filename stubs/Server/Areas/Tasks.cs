@@ -104,7 +104,7 @@ namespace StandIn.Areas
                 if (a.Claims.ContainsKey(TaskKey(t))) return Reply.Fail("奖励已领取");
                 if (Count(a, t, (int)t["TaskType"] == 1) < (int)t["ConfigDone"]) return Reply.Fail("任务未完成");
                 a.Claims[TaskKey(t)] = 1;
-                a.Money = Math.Round(a.Money + double.Parse(t["Reward"].ToString()), 2);
+                a.AddMoney(double.Parse(t["Reward"].ToString()), "任务奖励(" + t["Description"] + ")");
                 return Reply.Ok("恭喜获得" + t["Reward"] + "元");
             });
 
@@ -129,7 +129,7 @@ namespace StandIn.Areas
                 if (Count(a, t, false) < (int)t["ConfigDone"]) return Reply.Fail("挑战未完成");
                 if (store.Accounts.Count(x => x.Claims.ContainsKey(ActivityKey(t))) >= (int)t["LimitCount"]) return Reply.Fail("奖励已发完");
                 a.Claims[ActivityKey(t)] = 1;
-                a.Money = Math.Round(a.Money + (int)t["PrizeCount"], 2);
+                a.AddMoney((int)t["PrizeCount"], "劳动者的祝福(" + t["Description"] + ")");
                 return Reply.Ok("恭喜获得红包" + t["PrizeCount"] + "元");
             });
         }
