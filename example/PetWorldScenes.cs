@@ -100,7 +100,8 @@ namespace GameStart
         static void Pet(GameObject go)
         {
             go.AddComponent<AnimalAI>();
-            Child(go, "Body", "animCollider").AddComponent<BoxCollider>();
+            // About one lane wide on the run track once the game scales the pet up (3.9×).
+            Child(go, "Body", "animCollider").AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
             GameObject state = Child(go, "State");
             Child(state, "Emoji_Hunger").SetActive(false);
             Child(state, "Emoji_health").SetActive(false);

@@ -119,6 +119,7 @@ namespace StandIn.Areas
                         break;
                     case 7:
                         // Runs of the domestication game (RunGame's count of today's plays), three a piece.
+                        RunGame.NewDay(a);
                         a.RunPlaysLeft += 3 * count;
                         break;
                     case 8:

@@ -58,11 +58,22 @@ namespace StandIn.Areas
             return today.AddDays(-(((int)today.DayOfWeek + 6) % 7) + 7 * offset).ToString("yyyy-MM-dd");
         }
 
+        static Rules rules;
+
+        /// <summary>A new day fills the plays up again; plays won (the lucky wheel) are added after it.</summary>
+        public static void NewDay(Account a)
+        {
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            if (a.RunDay == today) return;
+            a.RunDay = today;
+            a.RunPlaysLeft = rules.PlaysPerDay;
+        }
+
         public static void Register(StandInServer server)
         {
             GameServer g = server.Game;
             Store store = g.Store;
-            Rules rules = Data.Load<Rules>("rungame.json");
+            rules = Data.Load<Rules>("rungame.json");
             Dictionary<Account, Run> runs = new Dictionary<Account, Run>();
             int lastGameId = 0;
             foreach (Player p in rules.Players)
@@ -77,14 +88,6 @@ namespace StandIn.Areas
 
             void On(string name, Func<Account, JsonObject, JsonObject> handler) =>
                 g.On(name, (s, req) => s.Account == null ? Reply.Fail("请先登录") : handler(s.Account, req));
-
-            void NewDay(Account a)
-            {
-                string today = DateTime.Today.ToString("yyyy-MM-dd");
-                if (a.RunDay == today) return;
-                a.RunDay = today;
-                a.RunPlaysLeft = rules.PlaysPerDay;
-            }
 
             int Rest(Account a) => Math.Max(0, (int)Math.Ceiling((a.RunRestUntil - DateTime.Now).TotalSeconds));
 
