@@ -2,6 +2,7 @@
 // with every frame carrying Whom (JSON string) and Result (JSON bool), and pushes sent to a player's connections.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -185,5 +186,8 @@ namespace StandIn
         public static int Int(JsonObject req, string key) => req[key] == null ? 0 : int.Parse(req[key].ToString());
         public static long Long(JsonObject req, string key) => req[key] == null ? 0 : long.Parse(req[key].ToString());
         public static string Str(JsonObject req, string key) => req[key]?.ToString();
+
+        /// <summary>The page a list request asks for: from its Offset, Count items (20 when it asks no Count).</summary>
+        public static IEnumerable<T> Page<T>(IEnumerable<T> items, JsonObject req) => items.Skip(Int(req, "Offset")).Take(req["Count"] == null ? 20 : Int(req, "Count"));
     }
 }

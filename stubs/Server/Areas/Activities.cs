@@ -191,7 +191,7 @@ namespace StandIn.Areas
             });
             g.On("GetChangeGiftMoneyLog", (s, req) => new JsonObject
             {
-                ["Logs"] = new JsonArray(Wallet.Page(s.Account.GiftCouponLogs.AsEnumerable().Reverse(), req).Select(l =>
+                ["Logs"] = new JsonArray(Reply.Page(s.Account.GiftCouponLogs.AsEnumerable().Reverse(), req).Select(l =>
                 {
                     ActivityGoods c = d.Gifts.Find(x => x.ID == l.GiftID);
                     JsonObject r = GoodsJson(c, 0);
@@ -202,7 +202,7 @@ namespace StandIn.Areas
             });
             g.On("GetShcrystalLog", (s, req) => new JsonObject
             {
-                ["Logs"] = new JsonArray(Wallet.Page(s.Account.ShcrystalLogs.AsEnumerable().Reverse(), req)
+                ["Logs"] = new JsonArray(Reply.Page(s.Account.ShcrystalLogs.AsEnumerable().Reverse(), req)
                     .Select(l => (JsonNode)new JsonObject { ["ChangeVal"] = l.ChangeVal, ["Description"] = l.Description, ["CreateTime"] = l.CreateTime }).ToArray())
             });
         }

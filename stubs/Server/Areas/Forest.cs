@@ -96,7 +96,7 @@ namespace StandIn.Areas
             On(g, "GetForestLog", (a, req) => new JsonObject
             {
                 ["Total"] = a.ForestNotes.Count,
-                ["Logs"] = Rows(Page(a.ForestNotes.OrderByDescending(n => n.Time), req).Select(n => new JsonObject
+                ["Logs"] = Rows(Reply.Page(a.ForestNotes.OrderByDescending(n => n.Time), req).Select(n => new JsonObject
                 {
                     ["ID"] = n.ID, ["Description"] = n.Description, ["CreateTime"] = new DateTimeOffset(n.Time).ToUnixTimeSeconds()
                 }))
@@ -114,7 +114,7 @@ namespace StandIn.Areas
 
             On(g, "GetEnergyLog", (a, req) => new JsonObject
             {
-                ["Logs"] = Rows(Page(a.Bubbles.OrderByDescending(b => b.CreateTime).ThenByDescending(b => b.ID), req).Select(b => new JsonObject
+                ["Logs"] = Rows(Reply.Page(a.Bubbles.OrderByDescending(b => b.CreateTime).ThenByDescending(b => b.ID), req).Select(b => new JsonObject
                 {
                     ["ID"] = b.ID, ["EnergyValue"] = b.EnergyValue, ["Status"] = b.Status(DateTime.Now),
                     ["CreateTime"] = b.CreateTime.ToString("yyyy-MM-dd HH:mm"), ["Description"] = b.Description
@@ -137,7 +137,7 @@ namespace StandIn.Areas
                 int offset = Reply.Int(req, "Offset");
                 return new JsonObject
                 {
-                    ["Info"] = Rows(Page(top, req).Select((x, i) => new JsonObject
+                    ["Info"] = Rows(Reply.Page(top, req).Select((x, i) => new JsonObject
                     {
                         ["RankNum"] = offset + i + 1, ["UID"] = x.UID, ["NickName"] = x.Nickname, ["Avatar"] = x.Avatar, ["EnergySum"] = x.Energy
                     })),
@@ -234,6 +234,5 @@ namespace StandIn.Areas
 
         public static JsonArray Rows(IEnumerable<JsonObject> items) => new JsonArray(items.ToArray<JsonNode>());
 
-        public static IEnumerable<T> Page<T>(IEnumerable<T> items, JsonObject req) => items.Skip(Reply.Int(req, "Offset")).Take(Reply.Int(req, "Count"));
     }
 }

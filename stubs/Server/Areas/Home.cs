@@ -271,8 +271,7 @@ namespace StandIn.Areas
         /// <summary>A page of a list, newest first, from the request's Offset (items) and Count (20 when not asked).</summary>
         static JsonArray Page<T>(IEnumerable<T> items, JsonObject req)
         {
-            int count = req["Count"] == null ? 20 : Reply.Int(req, "Count");
-            return new JsonArray(items.Skip(Reply.Int(req, "Offset")).Take(count).Select(i => Data.ToNode(i)).ToArray());
+            return new JsonArray(Reply.Page(items, req).Select(i => Data.ToNode(i)).ToArray());
         }
 
         static string Now() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");

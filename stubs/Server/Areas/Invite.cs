@@ -107,6 +107,6 @@ namespace StandIn.Areas
         static int LoginTimes(Account a) => a.Actions.GetValueOrDefault("Login");
 
         static JsonArray Page(JsonObject req, IEnumerable<Account> list, Func<Account, JsonObject> row) =>
-            new JsonArray(list.Skip(Reply.Int(req, "Offset")).Take(Reply.Int(req, "Count")).Select(x => (JsonNode)row(x)).ToArray());
+            new JsonArray(Reply.Page(list, req).Select(x => (JsonNode)row(x)).ToArray());
     }
 }

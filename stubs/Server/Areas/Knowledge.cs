@@ -142,7 +142,7 @@ namespace StandIn.Areas
                 {
                     ["MyRank"] = top.IndexOf(a) + 1,
                     ["MyCorrectCount"] = a.QuizCorrect.ToString(),
-                    ["Infos"] = Forest.Rows(Forest.Page(top, req).Select((x, i) => new JsonObject
+                    ["Infos"] = Forest.Rows(Reply.Page(top, req).Select((x, i) => new JsonObject
                     {
                         ["Rank"] = offset + i + 1, ["UID"] = x.UID, ["NickName"] = x.Nickname, ["Avatar"] = x.Avatar, ["CorrectCount"] = x.QuizCorrect
                     }))

@@ -101,7 +101,7 @@ namespace StandIn.Areas
                 int offset = Reply.Int(req, "Offset");
                 return new JsonObject
                 {
-                    ["Info"] = new JsonArray(top.Skip(offset).Take(Reply.Int(req, "Count")).Select((x, i) => (JsonNode)new JsonObject
+                    ["Info"] = new JsonArray(Reply.Page(top, req).Select((x, i) => (JsonNode)new JsonObject
                     {
                         ["UID"] = x.UID, ["Rank"] = offset + i + 1, ["Avatar"] = x.Avatar, ["NickName"] = x.Nickname, ["Score"] = x.RunBests[week]
                     }).ToArray()),

@@ -112,7 +112,7 @@ namespace StandIn.Areas
                     if (s.Account == null) return Reply.Fail("请先登录");
                     int status = Reply.Int(req, "Status");
                     IEnumerable<View> list = views(s.Account, generation, shop).Where(v => status == (shop == "jd" ? 0 : -2) || StatusCode(v.Order) == status);
-                    return new JsonObject { ["Infos"] = new JsonArray(list.Skip(Reply.Int(req, "Offset")).Take(Reply.Int(req, "Count")).Select(Row).ToArray()) };
+                    return new JsonObject { ["Infos"] = new JsonArray(Reply.Page(list, req).Select(Row).ToArray()) };
                 });
             }
             string[] gens = { "GetMy", "GetMySon", "GetMyGrandSon" };
@@ -181,7 +181,7 @@ namespace StandIn.Areas
                 decimal shop(List<View> v, string name) => ShopData.Money(v.Where(x => x.Order.Shop == name).Sum(x => x.Earning));
                 return new JsonObject
                 {
-                    ["Logs"] = new JsonArray(logs.Skip(Reply.Int(req, "Offset")).Take(Reply.Int(req, "Count")).Select(m => (JsonNode)new JsonObject
+                    ["Logs"] = new JsonArray(Reply.Page(logs, req).Select(m => (JsonNode)new JsonObject
                     {
                         ["ClearedMoney"] = ShopData.Money(m.Views.Sum(v => v.Earning)), ["ClearedMonthDate"] = m.Month.ToString("yyyy年M"),
                         ["ClearedTime"] = m.Cleared.ToString("yyyy-MM-dd HH:mm:ss"),

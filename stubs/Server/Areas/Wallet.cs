@@ -89,7 +89,7 @@ namespace StandIn.Areas
             g.On("GetWithdrawDepositInfo", (s, req) => new JsonObject { ["Infos"] = new JsonArray(s.Account.Withdrawals.AsEnumerable().Reverse().Select(w => w.Json()).ToArray()) });
             g.On("GetMoneyLogs", (s, req) => new JsonObject
             {
-                ["Logs"] = new JsonArray(Page(s.Account.MoneyLogs.AsEnumerable().Reverse(), req)
+                ["Logs"] = new JsonArray(Reply.Page(s.Account.MoneyLogs.AsEnumerable().Reverse(), req)
                     .Select(l => (JsonNode)new JsonObject { ["Time"] = l.Time, ["Description"] = l.Description, ["Money"] = l.Money }).ToArray())
             });
             g.On("UpdatePlayerInfo", (s, req) =>
@@ -117,6 +117,5 @@ namespace StandIn.Areas
             return Reply.Ok("提现申请已提交");
         }
 
-        public static IEnumerable<T> Page<T>(IEnumerable<T> items, JsonObject req) => items.Skip(Reply.Int(req, "Offset")).Take(req["Count"] == null ? 20 : Reply.Int(req, "Count"));
     }
 }

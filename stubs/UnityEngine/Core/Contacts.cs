@@ -10,7 +10,14 @@ namespace UnityEngine
         internal static void Check()
         {
             List<Collider> colliders = new List<Collider>();
-            foreach (GameObject root in Runtime.RootObjects()) Collect(root, colliders);
+            foreach (GameObject go in Runtime.AllSceneObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.components)
+                {
+                    if (c is Collider col && !col.destroyed && col.enabled && !col.isTrigger) colliders.Add(col);
+                }
+            }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -30,16 +37,6 @@ namespace UnityEngine
                 Enter(a, b);
                 Enter(b, a);
             }
-        }
-
-        static void Collect(GameObject go, List<Collider> colliders)
-        {
-            if (!go.activeInHierarchy) return;
-            foreach (Component c in go.components)
-            {
-                if (c is Collider col && !col.destroyed && col.enabled && !col.isTrigger) colliders.Add(col);
-            }
-            foreach (Transform child in go.transform.children) Collect(child.gameObject, colliders);
         }
 
         /// <summary>The Rigidbody the collider moves with: on its own object or a parent.</summary>
