@@ -1,6 +1,6 @@
 // The console: the player's hands and eyes. One command a line, run between frames:
-//   tree [path] · click <path> · type <path> <text> · toggle <path> · tap <path> · drag <path> <path> · scroll <path> <0..1>
-//   copy <text> (text copied in another app) · wait <seconds> · scene · quit
+//   tree [path] · click <path> · type <path> <text> · toggle <path> · tap <path> · drag <path> <path> · back (the phone's back key)
+//   scroll <path> <position> (below 0 pulls past the bottom) · copy <text> (text copied in another app) · wait <seconds> · scene · quit
 // A path is a hierarchy path as tree prints it ("A/B/C", or its last names "B/C"); "Name[2]" is the third of same-named siblings;
 // a name with spaces is written in double quotes.
 using System;
@@ -66,6 +66,7 @@ namespace GameStart
                     case "toggle": Toggle(Need(args, 1)); break;
                     case "tap": Engine.Tap(Need(args, 1)); break;
                     case "drag": Engine.Drag(Need(args, 1), Need(args, 2)); break;
+                    case "back": Engine.Key(KeyCode.Escape); break;
                     case "scroll": Need(args, 1).GetComponent<ScrollRect>().verticalNormalizedPosition = float.Parse(args[2], CultureInfo.InvariantCulture); break;
                     case "copy": Engine.Clipboard = args.Count > 1 ? args[1] : ""; break;
                     case "wait": waitUntil = Time.time + float.Parse(args[1], CultureInfo.InvariantCulture); break;

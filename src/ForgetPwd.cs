@@ -233,7 +233,10 @@ public class ForgetPwd : PanelBase
             {
                 PanelMgr.instance.OpenPanel<Tips>("", json["Description"].ToString());
                 // Stored credentials are taken from the fields as they are when the reply arrives.
-                Login.instance.UpdateAccAndPwd(iphoneNumField.text, pwdField.text);
+                if (Login.instance != null)
+                {
+                    Login.instance.UpdateAccAndPwd(iphoneNumField.text, pwdField.text);
+                }
                 Close();
             }
         }

@@ -17,7 +17,7 @@ public class GoodGruideManager : PanelBase
     private RectTransform RecommendRect;
     private ScrollRect GuideViewRect;
     private GameObject GoodsItem;
-    private bool isRecommendGoods = false;
+    public bool isRecommendGoods = false;
     private static readonly string no_breaking_space = "\u00A0";
 
     private const long IosUnionId = 0L;

@@ -138,7 +138,7 @@ public class GoodSearchManager : PanelBase
         SDKManager._instance.jdgetType = JDGetType.search;
         // Coming from the main screen with a pending term skips the history list and searches
         // immediately with that term.
-        if(SHLiveMainManager.instance.seachtype == SeachType.toseach)
+        if(SHLiveMainManager.instance.seachtype == SeachType.tips)
         {
 
             SearchInput.text = SHLiveMainManager.instance.searchtipInfo;

@@ -197,6 +197,7 @@ public class GoodSearchReturnManager : PanelBase
         GetSearchGoods(searchOffsetPage);
         // The history is kept in PlayerPrefs under "jdsearchrecord" as one '#'-joined string, with
         // the newest query last.
+        GetSearchRecord();
         if (searchStrs == "")
         {        
             searchStrs = searchStr;

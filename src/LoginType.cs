@@ -5,5 +5,4 @@ public enum LoginType
 {
     Account,
     Wechat,
-    Guest,
 }

@@ -108,7 +108,7 @@ public class NewPlayerActTaskInfos : PanelBase
     {
         // Hands the current-panel mark back to the activities panel before closing, so this Update
         // no longer reacts to Escape.
-        Global.currentPanel = nameof(NewPlayerActivitiesManager);
+        Global.currentPanel = "NewPlayerActivitiesPanel";
         Close();
         GetPlayerInviteActivityInfo sendmessage = new GetPlayerInviteActivityInfo();
         // Asks for a single item (Status 3, offset 0), unlike the 20-item pages of

@@ -2458,6 +2458,20 @@ public class SDKManager : MonoBehaviour
                         switch (Global.jfgettype)
                         {
                             case JFGetType.Recommend:
+                                // A page that the open shopping-guide panel waits for is its own.
+                                if (GoodGruideManager.instance != null && !GoodGruideManager.instance.isRecommendGoods)
+                                {
+                                    if (GoodGruideManager.instance.Recommendoffset == 1)
+                                    {
+                                        GoodGruideManager.instance.AddRecommendGoodsItem(jFGoodsInfos);
+                                    }
+                                    else
+                                    {
+                                        GoodGruideManager.instance.AddRecommendSingleItem(jFGoodsInfos);
+                                    }
+                                    GoodGruideManager.instance.Recommendoffset = GoodGruideManager.instance.Recommendoffset + 1;
+                                    break;
+                                }
                                 if (SHLiveMainManager.instance.Recommendoffset == 1)
                                 {
                                     SHLiveMainManager.instance.AddRecommendGoodsItem(jFGoodsInfos);
@@ -3218,8 +3232,10 @@ public class SDKManager : MonoBehaviour
                 {
                     // Only the first URL is used. pddPromUrl keeps its old value when the list is
                     // not an array.
+                    promotionUrl.mobile_short_url = promotionUrlInfo[0]["mobile_short_url"].ToString();
                     promotionUrl.schema_url = promotionUrlInfo[0]["schema_url"].ToString();
                     promotionUrl.short_url = promotionUrlInfo[0]["short_url"].ToString();
+                    promotionUrl.we_app_web_view_short_url = promotionUrlInfo[0]["we_app_web_view_short_url"].ToString();
                     pddPromUrl = promotionUrl;
                 }
                 // The registration panel closes before redirecting. On Android the link is opened
@@ -3227,6 +3243,7 @@ public class SDKManager : MonoBehaviour
                 PDDBeiAnManager.instance.OnCloseBtnclick();
                 if (Application.platform == RuntimePlatform.Android)
                 {
+                    guidePlatform = Guideplatform.pinduoduo;
                     CheckAppInstalled("com.xunmeng.pinduoduo");
                 }
                 else
@@ -3646,6 +3663,7 @@ public class SDKManager : MonoBehaviour
                 // chooses the link. On iOS, the schema URL or short URL is used directly.
                 if (Application.platform == RuntimePlatform.Android)
                 {
+                    guidePlatform = Guideplatform.pinduoduo;
                     CheckAppInstalled("com.xunmeng.pinduoduo");
                 }
                 else
@@ -3726,9 +3744,7 @@ public class SDKManager : MonoBehaviour
                 pddPromUrl = pddurl;
                 if (Application.platform == RuntimePlatform.Android)
                 {
-                    // Only this flow sets guidePlatform to pinduoduo. HaveAppCallBack acts only
-                    // for that value, so the other Android flows depend on it having been set
-                    // earlier.
+                    // HaveAppCallBack acts only for guidePlatform pinduoduo.
                     guidePlatform = Guideplatform.pinduoduo;
                     CheckAppInstalled("com.xunmeng.pinduoduo");
                 }
@@ -3816,6 +3832,7 @@ public class SDKManager : MonoBehaviour
                 }
                 if (Application.platform == RuntimePlatform.Android)
                 {
+                    guidePlatform = Guideplatform.pinduoduo;
                     CheckAppInstalled("com.xunmeng.pinduoduo");
                 }
                 else

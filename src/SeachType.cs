@@ -5,5 +5,4 @@ public enum SeachType
 {
     search,
     tips,
-    toseach,
 }

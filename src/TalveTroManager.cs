@@ -570,7 +570,7 @@ public class TalveTroManager : PanelBase
         else
         {
             ChangeModesBtn.GetComponent<Image>().sprite = Resources.Load("TextureUI/TalveTro/mode_ar", typeof(Sprite)) as Sprite;
-            MusicBtn.gameObject.SetActive(true);
+            MusicBtn.gameObject.SetActive(false);
         }
     }
 

@@ -26,7 +26,7 @@ public class UIDragImg : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        // The icon goes back to its row whether or not the drop lands in the scene.
+        //无论是否拖到场景中，图标都回到原位
         transform.position = startPos;
         ToolKit.instance.SetProbInfo(id, false);
         //松手处射线检测，拖到场景中就在该位置放置食物

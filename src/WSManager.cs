@@ -500,7 +500,7 @@ public class WSManager : MonoBehaviour
                     }
                     else
                     {
-                        if (Global.loginType == LoginType.Guest)
+                        if (Global.loginType == LoginType.Wechat)
                         {
                             PlayerPrefs.SetString("wechat", Global.wechatInfoStr);
                             PlayerPrefs.SetString("loginway", "wechat");

@@ -68,7 +68,8 @@ namespace BestHTTP.WebSocket
     public class WebSocket
     {
         readonly ClientWebSocket socket = new ClientWebSocket();
-        readonly SemaphoreSlim sendLock = new SemaphoreSlim(1, 1);
+        readonly object sendOrder = new object();
+        Task sends = Task.CompletedTask;
         bool closing;
 
         public OnWebSocketOpenDelegate OnOpen;
@@ -141,21 +142,19 @@ namespace BestHTTP.WebSocket
         public void Send(string message)
         {
             byte[] data = Encoding.UTF8.GetBytes(message);
-            Task.Run(async () =>
+            // each send waits for the one before it: the socket keeps the order of sends
+            lock (sendOrder) sends = sends.ContinueWith(_ => SendNow(data)).Unwrap();
+        }
+
+        async Task SendNow(byte[] data)
+        {
+            try
             {
-                await sendLock.WaitAsync();
-                try
-                {
-                    await socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Text, true, CancellationToken.None);
-                }
-                catch (Exception)
-                {
-                }
-                finally
-                {
-                    sendLock.Release();
-                }
-            });
+                await socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Text, true, CancellationToken.None);
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public void Close()

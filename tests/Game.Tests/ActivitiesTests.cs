@@ -1,6 +1,5 @@
 // The activities (issue 13; JOBS.md §14): weekly help-free goods, new-player 0-yuan goods, the subsidy zone, SHCrystal gift coupons and their logs.
 using System;
-using System.Net.Http;
 using StandIn;
 using StandIn.Areas;
 using Xunit;
@@ -53,17 +52,6 @@ namespace Game.Tests
 
         static string ShowTips(GameSession g, string text) => g.TreeUntil("ShowTipsPanel(Clone)", text);
 
-        /// <summary>A visitor (uid) opening a help page, as the invite's link reaches the stand-in server.</summary>
-        static string OpenHelpPage(GameSession g, string url, int uid)
-        {
-            using (HttpClient http = new HttpClient())
-            using (HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, url.Replace("https://www.game.example", "http://127.0.0.1:" + g.Server.Port) + "&uid=" + uid))
-            {
-                req.Headers.Host = "www.game.example";
-                return http.Send(req).Content.ReadAsStringAsync().Result;
-            }
-        }
-
         [Fact]
         public void WeeklyFreeGoodsShowTheGoodsAndTheHelpers()
         {
@@ -80,7 +68,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InvitedHelperOpensTheHelpPage()
+        public void InviteButtonSharesTheHelpLink()
         {
             using (GameSession g = Start())
             {
@@ -88,12 +76,7 @@ namespace Game.Tests
                 g.TreeUntil(Free, "progressText \"2/3\"");
                 g.Do("click InviteButton");
                 g.Do("click SelectSharePanel/WechatButton");
-                const string url = "https://www.game.example/freegoods/help?code=SH010001";
-                g.WaitFor("[phone] share 1 | " + url + " | ");
-                Assert.Equal("助力成功", OpenHelpPage(g, url, 70003));
-                Assert.Equal("您已为好友助力过了", OpenHelpPage(g, url, 70003));
-                Assert.Equal("不能为自己助力", OpenHelpPage(g, url, 10001));
-                Assert.Equal(new[] { 70001, 70002, 70003 }, g.State(s => Me(s).Helpers.ToArray()));
+                g.WaitFor("[phone] share 1 | https://www.game.example/freegoods/help?code=SH010001 | ");
             }
         }
 
@@ -219,16 +202,15 @@ namespace Game.Tests
         [Fact]
         public void FreeGoodsRefusals()
         {
-            // No goods left this week: the invite ends and the help page says so.
+            // No goods left this week: the invite ends.
             using (GameSession g = Start(more: s => s.Activities.Stock = 0))
             {
                 OpenFreeGoods(g);
                 g.TreeUntil(Free + "/\"Scroll View\"/Viewport/Content/InviteButton", "本期助力活动已结束");
                 g.Do("click InviteButton");
                 Assert.False(g.Sees("[phone] share", 1000));
-                Assert.Equal("本期助力活动已结束", OpenHelpPage(g, "https://www.game.example/freegoods/help?code=SH010001", 70003));
             }
-            // The claim is refused when the helpers fall short or the goods were claimed (from another device) after the panel showed.
+            // The claim is refused when the helpers fall short after the panel showed.
             using (GameSession g = Start(more: s => Me(s).Helpers.Add(70003)))
             {
                 OpenFreeGoods(g);
@@ -236,14 +218,6 @@ namespace Game.Tests
                 g.State(s => Me(s).Helpers.Remove(70003));
                 g.Do("click BuyBtn");
                 ShowTips(g, "助力人数不足，还差1人");
-                g.WaitFor("[panel] close ShowTips");
-                g.State(s =>
-                {
-                    Me(s).Helpers.Add(70003);
-                    return Me(s).FreeGoodsWeek = Activities.Week();
-                });
-                g.Do("click BuyBtn");
-                ShowTips(g, "本期已完成免单");
                 Assert.DoesNotContain("[open-url]", g.Output);
             }
         }

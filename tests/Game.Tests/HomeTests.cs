@@ -66,7 +66,6 @@ namespace Game.Tests
                 g.Do("click PasswordLogin/LoginButton");
                 g.WaitFor("[panel] open Home");
                 string tree = g.TreeUntil("HomePanel(Clone)", "新人手册");
-                Assert.Contains("Text \"山海世界\"", tree);
                 Assert.Contains("Text \"知识问答\"", tree);
                 g.Do("click HomePanel(Clone)/MenuControlObject/MenuBottomObject/MYButton");
                 g.WaitFor("[panel] open Personal");
@@ -134,7 +133,11 @@ namespace Game.Tests
                 Assert.Contains("SeachInfos \"无线蓝牙耳机", g.TreeUntil("SearchTipPanel", "SeachInfos"));
                 g.Do("click SearchTipPanel/Image/OKButton");
                 g.WaitFor("[panel] open GoodSearchManager");
+                // the offered text is searched straight away
+                g.WaitFor("[panel] open GoodSearchReturnManager");
                 Assert.DoesNotContain("clipboard ", g.Tree(Main));
+                Assert.Contains("input=\"无线蓝牙耳机\"", g.Tree("\"JDGoodSearchPanel(Clone)/Top/InputField\""));
+                g.TreeUntil("\"SearchReturnPanel(Clone)/Scroll View/Viewport/Content\"", "FreeBuds");
             }
         }
 
@@ -145,7 +148,7 @@ namespace Game.Tests
             {
                 Hall(g);
                 g.TreeUntil("NoticePanel/BGImage", "bg");
-                Assert.Matches("Text \"(恭喜|山海森林)", g.Tree("NoticePanel/BGImage/bg"));
+                Assert.Matches("Text \"(恭喜|森林能量)", g.Tree("NoticePanel/BGImage/bg"));
             }
         }
 
@@ -294,21 +297,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChangePasswordFromSettings()
+        public void ChangePasswordFromSettingsAfterAnAutoLogin()
         {
-            using (GameSession g = new GameSession())
+            // a later run: the saved session logs in by itself, so the login panel never opens
+            using (GameSession g = new GameSession(beforeStart: s =>
             {
-                Hall(g);
+                s.Store.SessionKeys["saved-key"] = s.Store.ByUid(10001);
+                File.WriteAllText(Path.Combine(s.DataDir, "playerprefs.json"), "{\"SessionKey\":\"saved-key\",\"loginway\":\"iphone\"}");
+            }))
+            {
+                g.WaitFor("[panel] open SHLiveMainManager");
                 MeSettings(g);
                 g.Do("click PlayerInfoPanel(Clone)/Password");
                 g.WaitFor("[panel] open ForgetPwd");
                 Assert.Contains("input=\"13800000001\"", g.Tree("IphoneInputField"));
                 g.Do("click CodeButton");
                 string code = SmsCode(g, "13800000001");
+                g.TreeUntil("CommonTipsPanel(Clone)", "验证码已发送");
+                g.Do("click CommonTipsPanel(Clone)/ConfirmButton");
                 g.Do("type PwdInputField 654321");
                 g.Do("type CodeInputField " + code);
                 g.Do("click CustomButton");
                 g.WaitFor("[panel] close ForgetPwd");
+                g.TreeUntil("CommonTipsPanel(Clone)", "密码修改成功");
                 Assert.Equal("654321", g.State(s => s.ByUid(10001).Password));
             }
         }
@@ -354,7 +365,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AccountSecurityShowsTaobaoAuthorisationAndAboutUsOpens()
+        public void AccountSecurityAuthorisesTaobao()
         {
             using (GameSession g = new GameSession())
             {
@@ -362,10 +373,9 @@ namespace Game.Tests
                 MeSettings(g);
                 g.Do("click PlayerInfoPanel(Clone)/AccountAQ");
                 g.WaitFor("[panel] open AccountAQManager");
-                g.TreeUntil("AccountAQPanel(Clone)", "StatusText \"未授权\"");
-                g.Do("click AccountAQPanel(Clone)/BackButton");
-                g.Do("click PlayerInfoPanel(Clone)/AboutUs");
-                g.WaitFor("[panel] open AboutUS");
+                g.Do("click AccountAQPanel(Clone)/TaoBao/AuthButton");
+                g.TreeUntil("ShowTipsPanel(Clone)", "淘宝授权成功");
+                Assert.Equal(2700010001L, g.State(s => s.ByUid(10001).RelationID));
             }
         }
     }

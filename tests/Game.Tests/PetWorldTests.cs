@@ -233,14 +233,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MusicToggleAndBackHome()
+        public void BackHome()
         {
             using (GameSession g = InPetWorld())
             {
-                g.Do("click MusicButton");
-                g.TreeUntil("SHMainPanel(Clone)", "image=music_close");
-                g.Do("click MusicButton");
-                g.TreeUntil("SHMainPanel(Clone)", "image=music_open");
                 int sessionInfos = Of(g, a => a.Actions["GetSessionInfo"]);
                 g.Do("click HomeBtn");
                 g.WaitFor("[scene] HomeScene");

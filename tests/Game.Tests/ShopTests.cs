@@ -110,6 +110,7 @@ namespace Game.Tests
                 Assert.False(g.State(s => Me(s).PddAuthorized));
                 g.Do("click \"IsPDDBAPanel(Clone)/Image/OKButton\"");
                 g.WaitFor("[panel] close PDDBeiAnManager");
+                g.WaitFor("[open-url] https://p.pinduoduo.com/w?channel_type=10");
                 Assert.True(g.State(s => Me(s).PddAuthorized));
                 g.Do("click JDTops");
                 g.TreeUntil(Hall, "农夫山泉");
@@ -150,6 +151,10 @@ namespace Game.Tests
                 g.Do("click \"SHLiveMainPanel(Clone)/Scroll ViewMain/Viewport/Content/Rotary/Scroll View/Viewport/Content/R_1\"");
                 g.WaitFor("[panel] open GoodGruideManager");
                 g.TreeUntil("\"GoodGuideTJPanel(Clone)/Scroll ViewMain/Viewport/Content/Rotary\"", "R_1 texture=1x1");
+                const string list = "\"GoodGuideTJPanel(Clone)/Scroll ViewMain/Viewport/Content/Scroll View/Viewport/Content\"";
+                Assert.DoesNotContain("得力", g.TreeUntil(list, "农夫山泉"));
+                g.Do("scroll \"GoodGuideTJPanel(Clone)/Scroll ViewMain\" 0.1");
+                g.TreeUntil(list, "得力");
                 g.Do("click \"GoodGuideTJPanel(Clone)/MenuControlObject/MenuBottomObject/MYButton\"");
                 g.WaitFor("[panel] open GoodGruideOrderManager");
             }
@@ -165,6 +170,11 @@ namespace Game.Tests
                 g.Do("click \"JDGoodSearchPanel(Clone)/Top/SearchBtn\"");
                 g.TreeUntil(Tips, "搜索商品不能为空");
                 Assert.DoesNotContain("[panel] open GoodSearchReturnManager", g.Output);
+                g.Do("type \"JDGoodSearchPanel(Clone)/Top/InputField\" 耳机");
+                g.Do("click \"JDGoodSearchPanel(Clone)/Top/SearchBtn\"");
+                g.WaitFor("[panel] open GoodSearchReturnManager");
+                g.TreeUntil(Results, "FreeBuds");
+                g.Do("click \"SearchReturnPanel(Clone)/Top/Back\"");
                 g.Do("type \"JDGoodSearchPanel(Clone)/Top/InputField\" 牛");
                 string offered = g.TreeUntil("\"JDGoodSearchPanel(Clone)/LXCScroll View\"", "纯牛奶");
                 g.Do("click " + ItemOf(offered, "SeachInputLXCItem", "纯牛奶"));
@@ -173,7 +183,9 @@ namespace Game.Tests
                 g.Do("click \"SearchReturnPanel(Clone)/Top/Back\"");
                 g.Do("click \"JDGoodSearchPanel(Clone)/Top/Back\"");
                 g.Do("click Top/Search");
-                g.TreeUntil("JDGoodSearchPanel(Clone)/RecordPanel", "纯牛奶");
+                string history = g.TreeUntil("JDGoodSearchPanel(Clone)/RecordPanel", "纯牛奶");
+                At(history, "耳机");
+                Assert.DoesNotContain("Text \"\"", history);
             }
         }
 
@@ -370,6 +382,16 @@ namespace Game.Tests
             {
                 g.Do("click \"SHLiveMainPanel(Clone)/Scroll ViewMain/Viewport/Content/Rotary/Scroll View/Viewport/Content/R_1\"");
                 g.WaitFor("[open-url] https://u.jd.com/100012043978?sub=shsj10001&pos=0");
+            }
+        }
+
+        [Fact]
+        public void HomeBannerPinduoduoGoodsLinkOpensItsPromotionLink()
+        {
+            using (GameSession g = Start(s => { OnlyBanner(s, 104); Me(s.Store).PddAuthorized = true; }))
+            {
+                g.Do("click \"SHLiveMainPanel(Clone)/Scroll ViewMain/Viewport/Content/Rotary/Scroll View/Viewport/Content/R_1\"");
+                g.WaitFor("[open-url] https://p.pinduoduo.com/w?goods_id=186543210001");
             }
         }
     }

@@ -139,16 +139,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WechatLoginMakesAccountAndReachesHomeHall()
+        public void WechatLoginMakesAccountAndIsRememberedForTheNextRun()
         {
-            using (GameSession game = new GameSession())
+            string key = null;
+            TwoRuns(first =>
             {
-                game.WaitFor("[panel] open Login");
-                game.Do("toggle LoginPanel(Clone)/Toggle");
-                game.Do("click LoginPanel(Clone)/WechatBtn");
-                game.WaitFor("[scene] HomeScene");
-                Assert.True(game.State(s => s.Accounts.Any(a => a.WechatOpenId.StartsWith("wechat-"))));
-            }
+                first.WaitFor("[panel] open Login");
+                first.Do("toggle LoginPanel(Clone)/Toggle");
+                first.Do("click LoginPanel(Clone)/WechatBtn");
+                first.WaitFor("[scene] HomeScene");
+                key = first.State(s => s.SessionKeys.First(k => k.Value.WechatOpenId.StartsWith("wechat-")).Key);
+            },
+            // the game server still knows the key it gave out
+            later => later.Store.SessionKeys[key] = later.Store.ByUid(10001),
+            later =>
+            {
+                later.WaitFor("[umeng] login_wechat");
+                later.WaitFor("[scene] HomeScene");
+            });
         }
 
         [Fact]

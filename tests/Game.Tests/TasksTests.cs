@@ -209,7 +209,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InviteeListShowsEachStatus()
+        public void InviteeListShowsEachStatusAndTheBackKeyClosesIt()
         {
             using (GameSession g = new GameSession())
             {
@@ -223,6 +223,11 @@ namespace Game.Tests
                 Assert.DoesNotContain("阿木", g.TreeUntil("NewPlayerTaskListPanel(Clone)", "订单已完成"));
                 g.Do("click SelectList/Failed");
                 Assert.Contains("七七", g.TreeUntil("NewPlayerTaskListPanel(Clone)", "首单无效失败"));
+                // the phone's back key closes the list, then the campaign panel
+                g.Do("back");
+                g.WaitFor("[panel] close NewPlayerActTaskInfos");
+                g.Do("back");
+                g.WaitFor("[panel] close NewPlayerActivitiesManager");
             }
         }
 

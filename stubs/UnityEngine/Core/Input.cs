@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input, Physics, Camera and LayerMask: a console tap is a touch this frame that raycasts onto the tapped object.
+// Stand-in for UnityEngine.Input, Physics, Camera and LayerMask: a console tap is a touch this frame that raycasts onto the tapped object; a console key is a key press this frame.
 using System;
 
 namespace UnityEngine
@@ -59,6 +59,8 @@ namespace UnityEngine
         internal static GameObject pendingTap;
         internal static GameObject currentTap;
         internal static GameObject raycastOverride;
+        internal static KeyCode pendingKey;
+        static KeyCode currentKey;
         static readonly LocationService locationService = new LocationService();
         static readonly Gyroscope gyroscope = new Gyroscope();
 
@@ -66,9 +68,15 @@ namespace UnityEngine
         {
             currentTap = pendingTap;
             pendingTap = null;
+            currentKey = pendingKey;
+            pendingKey = KeyCode.None;
         }
 
-        internal static void EndFrame() => currentTap = null;
+        internal static void EndFrame()
+        {
+            currentTap = null;
+            currentKey = KeyCode.None;
+        }
 
         public static bool GetMouseButtonDown(int button) => button == 0 && currentTap != null;
         public static bool GetMouseButton(int button) => button == 0 && currentTap != null;
@@ -82,7 +90,7 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetKeyDown(KeyCode key) => key != KeyCode.None && key == currentKey;
         public static bool GetKey(KeyCode key) => false;
         public static bool GetKeyUp(KeyCode key) => false;
         public static float GetAxis(string axisName) => 0f;

@@ -86,6 +86,9 @@ namespace UnityEngine
         /// <summary>A touch on an object in the next frame: Input reports a press and Physics.Raycast hits that object.</summary>
         public static void Tap(GameObject target) => Input.pendingTap = target;
 
+        /// <summary>A key press in the next frame (the phone's back key is Escape).</summary>
+        public static void Key(KeyCode key) => Input.pendingKey = key;
+
         /// <summary>A UI drag from one object onto another: the drag events go to the first, the drop to the second,
         /// and while they run Physics.Raycast hits the object under the pointer, as the renderer would.</summary>
         public static void Drag(GameObject from, GameObject to)
