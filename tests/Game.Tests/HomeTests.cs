@@ -175,8 +175,7 @@ namespace Game.Tests
                 g.Do("click " + Main + "/MenuControlObject/MenuBottomObject/MYButton");
                 g.WaitFor("[panel] open PersonalCenter");
                 g.TreeUntil("PersonaCenterlPanel(Clone)", "R_1 texture=1x1");
-                string tree = g.TreeUntil("PersonaCenterlPanel(Clone)", "Earnings_Total \"36.80\"");
-                Assert.Contains("Balance \"12.50\"", tree);
+                string tree = g.TreeUntil("PersonaCenterlPanel(Clone)", "Balance \"12.50\"");
                 Assert.Contains("GradeInfo \"驯兽师\"", tree);
             }
         }

@@ -316,16 +316,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GuideEarningsSummaryAddsUpTheOrders()
+        public void GuideEarningsSummaryAddsUpTheOrdersAsTheMePageDoes()
         {
             // One more order today: 农夫山泉 29.90 at 5% commission, half of it the player's.
             using (GameSession g = Start(s => s.Store.ShopOrders.Add(new ShopOrder { UID = 10001, Shop = "jd", Goods = 100007136953, OrderID = "230599999999", Time = DateTime.Now })))
             {
-                OpenOrderCenter(g);
+                g.Do("click MYButton");
+                g.WaitFor("[panel] open PersonalCenter");
+                string me = g.TreeUntil("\"PersonaCenterlPanel(Clone)/Scroll View/Viewport/Content/ProfitPanel\"", "Earnings_Total \"51.25\"");
+                Assert.Contains("Earnings_Today \"7.89\"", me);
+                g.Do("click FirstEnter/Order");
+                g.WaitFor("[panel] open GoodGruideOrderManager");
                 string sums = g.TreeUntil("GoodsOrdersCenterPanel(Clone)/ProfitPanel", "Earnings_Sum \"51.25\"");
                 Assert.Contains("SumSettlement \"17.45\"", sums);
                 Assert.Contains("UnsettledSum \"33.80\"", sums);
                 Assert.Contains("Earnings_Today \"7.89\"", sums);
+                Assert.Contains(Regex.Match(me, "Earnings_ThisMonth \"[\\d.]+\"").Value, sums);
             }
         }
 
@@ -340,10 +346,13 @@ namespace Game.Tests
                 string today = g.TreeUntil("JDGuideProfitDetailPanel(Clone)/DetailInfos/Infos", "EstimatedRevenue \"7.14\"");
                 Assert.Contains("ZYOrderNums \"1\"", today);
                 g.Do("click Title/All");
-                string all = g.TreeUntil("JDGuideProfitDetailPanel(Clone)/DetailInfos/Infos", "EstimatedRevenue \"50.50\"");
+                string all = g.TreeUntil("JDGuideProfitDetailPanel(Clone)/DetailInfos", "EstimatedRevenue \"50.50\"");
                 Assert.Contains("OrderNums \"21\"", all);
+                Assert.Matches("ProfitSum\\s+Text \"50.50\"", all);
                 g.Do("click Platform/SHSJ");
                 g.TreeUntil("JDGuideProfitDetailPanel(Clone)/SHDetailInfos/Infos", "AnimReward \"1.26\"");
+                g.Do("click Title/All");
+                Assert.Matches("ProfitSum\\s+Text \"10.96\"", g.TreeUntil("JDGuideProfitDetailPanel(Clone)/SHDetailInfos", "EstimatedRevenue \"10.96\""));
             }
         }
 

@@ -28,8 +28,6 @@ namespace StandIn
         public List<HomeMail> Mails = new List<HomeMail>();
         public List<HomeChat> Chats = new List<HomeChat>();
         public List<HomeIntegral> IntegralLogs = new List<HomeIntegral>();
-        public double TodayWillGetMoney, ThisMonthWillGetMoney, TotalWillGetMoney, TotalPlatformMoney;
-        public double ClearedRewardMoney, UnClearedRewardMoney, ShoppingGuideTotalWillGetMoney;
         public bool DividendComputed;
         public string EarningsYesterday = "0.00", EarningsTotal = "0.00", DividendPoint = "0";
 
@@ -146,15 +144,16 @@ namespace StandIn.Areas
                 };
             });
 
+            // The "me" page's earnings are the orders centre's (ShopOrders.EarningsOf); its total is the guide's.
             g.On("GetPersonalCenterInfo", (s, req) =>
             {
                 if (s.Account == null) return Reply.Fail("请先登录");
-                HomeState h = s.Account.Home;
+                ShopOrders.Earnings e = ShopOrders.EarningsOf(store, s.Account);
                 return new JsonObject
                 {
-                    ["RemainingMoney"] = s.Account.Money, ["TodayWillGetMoney"] = h.TodayWillGetMoney, ["ThisMonthWillGetMoney"] = h.ThisMonthWillGetMoney,
-                    ["TotalWillGetMoney"] = h.TotalWillGetMoney, ["TotalPlatformMoney"] = h.TotalPlatformMoney, ["ClearedRewardMoney"] = h.ClearedRewardMoney,
-                    ["UnClearedRewardMoney"] = h.UnClearedRewardMoney, ["ShoppingGuideTotalWillGetMoney"] = h.ShoppingGuideTotalWillGetMoney
+                    ["RemainingMoney"] = s.Account.Money, ["TodayWillGetMoney"] = e.Today, ["ThisMonthWillGetMoney"] = e.ThisMonth,
+                    ["TotalWillGetMoney"] = e.Total, ["TotalPlatformMoney"] = e.Platform, ["ClearedRewardMoney"] = e.Cleared,
+                    ["UnClearedRewardMoney"] = e.UnCleared, ["ShoppingGuideTotalWillGetMoney"] = e.Total
                 };
             });
             g.On("GetDividend", (s, req) =>

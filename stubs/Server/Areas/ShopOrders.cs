@@ -12,6 +12,8 @@ namespace StandIn
         public readonly List<ShopOrder> ShopOrders = new List<ShopOrder>();
         /// <summary>Invite rewards and platform earnings (task rewards, dividends, store exchange, other) by player.</summary>
         public readonly List<ShopReward> ShopRewards = new List<ShopReward>();
+        /// <summary>The player's share of an order's commission by generation: own, son's, grandson's.</summary>
+        public decimal[] ShopShares = new decimal[3];
     }
 
     public sealed class ShopOrder
@@ -94,16 +96,7 @@ namespace StandIn.Areas
             }
             foreach (SeedReward r in seed.Rewards)
                 store.ShopRewards.Add(new ShopReward { UID = r.UID, Kind = r.Kind, Money = r.Money, Time = DateTime.Today.AddDays(-r.DaysAgo).AddHours(9) });
-            decimal[] shares = { seed.Shares.GetValueOrDefault("Self"), seed.Shares.GetValueOrDefault("Son"), seed.Shares.GetValueOrDefault("Grandson") };
-
-            List<View> views(Account me, int generation, string shop)
-            {
-                IEnumerable<Account> buyers = new[] { me };
-                for (int i = 0; i < generation; i++) buyers = buyers.SelectMany(p => store.Accounts.Where(a => a.RefUID == p.UID && a.UID != p.UID && !a.Deleted)).ToList();
-                return buyers.SelectMany(b => store.ShopOrders.Where(o => o.UID == b.UID && (shop == null || o.Shop == shop)).Select(o => Value(o, b, generation, shares[generation])))
-                    .OrderByDescending(v => v.Order.Time).ToList();
-            }
-            List<View> all(Account me) => Enumerable.Range(0, 3).SelectMany(gen => views(me, gen, null)).ToList();
+            store.ShopShares = new[] { seed.Shares.GetValueOrDefault("Self"), seed.Shares.GetValueOrDefault("Son"), seed.Shares.GetValueOrDefault("Grandson") };
 
             void orders(string name, string shop, int generation)
             {
@@ -111,7 +104,7 @@ namespace StandIn.Areas
                 {
                     if (s.Account == null) return Reply.Fail("请先登录");
                     int status = Reply.Int(req, "Status");
-                    IEnumerable<View> list = views(s.Account, generation, shop).Where(v => status == (shop == "jd" ? 0 : -2) || StatusCode(v.Order) == status);
+                    IEnumerable<View> list = Views(store, s.Account, generation, shop).Where(v => status == (shop == "jd" ? 0 : -2) || StatusCode(v.Order) == status);
                     return new JsonObject { ["Infos"] = new JsonArray(Reply.Page(list, req).Select(Row).ToArray()) };
                 });
             }
@@ -126,16 +119,11 @@ namespace StandIn.Areas
             g.On("GetRewardInfo", (s, req) =>
             {
                 if (s.Account == null) return Reply.Fail("请先登录");
-                List<View> valid = all(s.Account).Where(v => v.Order.Status != "invalid").ToList();
-                List<ShopReward> invites = store.ShopRewards.Where(r => r.UID == s.Account.UID && r.Kind == "Invite").ToList();
-                decimal sum(Func<DateTime, bool> when) => valid.Where(v => when(v.Order.Time)).Sum(v => v.Earning) + invites.Where(r => when(r.Time)).Sum(r => r.Money);
+                Earnings e = EarningsOf(store, s.Account);
                 return new JsonObject
                 {
-                    ["ClearedRewardMoney"] = Text(valid.Where(v => v.Order.Status == "settled").Sum(v => v.Earning)),
-                    ["UnClearedRewardMoney"] = Text(valid.Where(v => v.Order.Status != "settled").Sum(v => v.Earning) + invites.Sum(r => r.Money)),
-                    ["TodayEstimateRewardMoney"] = Text(sum(In(1))),
-                    ["ThisMonthEstimateRewardMoney"] = Text(sum(In(3))),
-                    ["EstimateRewardMoney"] = ShopData.Money(sum(In(0)))
+                    ["ClearedRewardMoney"] = Text(e.Cleared), ["UnClearedRewardMoney"] = Text(e.UnCleared),
+                    ["TodayEstimateRewardMoney"] = Text(e.Today), ["ThisMonthEstimateRewardMoney"] = Text(e.ThisMonth), ["EstimateRewardMoney"] = e.Total
                 };
             });
 
@@ -143,8 +131,8 @@ namespace StandIn.Areas
             {
                 if (s.Account == null) return Reply.Fail("请先登录");
                 Func<DateTime, bool> when = In(Reply.Int(req, "DateType"));
-                List<View> valid = all(s.Account).Where(v => v.Order.Status != "invalid" && when(v.Order.Time)).ToList();
-                List<ShopReward> invites = store.ShopRewards.Where(r => r.UID == s.Account.UID && r.Kind == "Invite" && when(r.Time)).ToList();
+                List<View> valid = Valid(store, s.Account, when);
+                List<ShopReward> invites = Rewards(store, s.Account, true, when);
                 string money(int gen) => Text(valid.Where(v => v.Generation == gen).Sum(v => v.Earning));
                 string count(int gen) => valid.Count(v => v.Generation == gen).ToString();
                 return new JsonObject
@@ -160,8 +148,7 @@ namespace StandIn.Areas
             g.On("GetPlatformEarningsDetailInfo", (s, req) =>
             {
                 if (s.Account == null) return Reply.Fail("请先登录");
-                Func<DateTime, bool> when = In(Reply.Int(req, "DateType"));
-                List<ShopReward> list = store.ShopRewards.Where(r => r.UID == s.Account.UID && r.Kind != "Invite" && when(r.Time)).ToList();
+                List<ShopReward> list = Rewards(store, s.Account, false, In(Reply.Int(req, "DateType")));
                 string kind(string k) => Text(list.Where(r => r.Kind == k).Sum(r => r.Money));
                 return new JsonObject
                 {
@@ -174,7 +161,7 @@ namespace StandIn.Areas
             g.On("GetClearedLogs", (s, req) =>
             {
                 if (s.Account == null) return Reply.Fail("请先登录");
-                var logs = all(s.Account).Where(v => v.Order.Status == "settled")
+                var logs = All(store, s.Account).Where(v => v.Order.Status == "settled")
                     .GroupBy(v => new DateTime(v.Order.Time.Year, v.Order.Time.Month, 1))
                     .Select(m => new { Month = m.Key, Cleared = m.Key.AddMonths(1).AddDays(24).AddHours(10), Views = m.ToList() })
                     .Where(m => m.Cleared <= DateTime.Now).OrderByDescending(m => m.Month);
@@ -190,6 +177,45 @@ namespace StandIn.Areas
                 };
             });
         }
+
+        /// <summary>A player's earnings as the orders centre (GetRewardInfo) and the "me" page (GetPersonalCenterInfo) show them: the guide earnings
+        /// (the valid orders' and the invite rewards) today, this month and in all, of which settled orders are cleared, and the platform's earnings in all.</summary>
+        public sealed class Earnings
+        {
+            public decimal Today, ThisMonth, Total, Cleared, UnCleared, Platform;
+        }
+
+        public static Earnings EarningsOf(Store store, Account me)
+        {
+            decimal cleared = Valid(store, me, In(0)).Where(v => v.Order.Status == "settled").Sum(v => v.Earning), total = Guide(store, me, In(0));
+            return new Earnings
+            {
+                Today = ShopData.Money(Guide(store, me, In(1))), ThisMonth = ShopData.Money(Guide(store, me, In(3))), Total = ShopData.Money(total),
+                Cleared = ShopData.Money(cleared), UnCleared = ShopData.Money(total - cleared),
+                Platform = ShopData.Money(Rewards(store, me, false, In(0)).Sum(r => r.Money))
+            };
+        }
+
+        /// <summary>A player's orders of one shop (or all) at one generation, newest first.</summary>
+        static List<View> Views(Store store, Account me, int generation, string shop)
+        {
+            IEnumerable<Account> buyers = new[] { me };
+            for (int i = 0; i < generation; i++) buyers = buyers.SelectMany(p => store.Accounts.Where(a => a.RefUID == p.UID && a.UID != p.UID && !a.Deleted)).ToList();
+            return buyers.SelectMany(b => store.ShopOrders.Where(o => o.UID == b.UID && (shop == null || o.Shop == shop)).Select(o => Value(o, b, generation, store.ShopShares[generation])))
+                .OrderByDescending(v => v.Order.Time).ToList();
+        }
+
+        static List<View> All(Store store, Account me) => Enumerable.Range(0, 3).SelectMany(gen => Views(store, me, gen, null)).ToList();
+
+        /// <summary>The player's valid orders (of every generation) in a period.</summary>
+        static List<View> Valid(Store store, Account me, Func<DateTime, bool> when) => All(store, me).Where(v => v.Order.Status != "invalid" && when(v.Order.Time)).ToList();
+
+        /// <summary>The player's invite rewards, or the platform's earnings (all but invites), in a period.</summary>
+        static List<ShopReward> Rewards(Store store, Account me, bool invites, Func<DateTime, bool> when) =>
+            store.ShopRewards.Where(r => r.UID == me.UID && (r.Kind == "Invite") == invites && when(r.Time)).ToList();
+
+        /// <summary>The guide earnings of a period: the valid orders' earnings and the invite rewards.</summary>
+        static decimal Guide(Store store, Account me, Func<DateTime, bool> when) => Valid(store, me, when).Sum(v => v.Earning) + Rewards(store, me, true, when).Sum(r => r.Money);
 
         /// <summary>The order's amount (after coupon) and commission from its catalogue goods; the player's earning is the share of the commission, none for an invalid order.</summary>
         static View Value(ShopOrder o, Account buyer, int generation, decimal share)
