@@ -42,7 +42,7 @@ namespace StandIn
         public List<BagItem> Goods = new List<BagItem>();
         public List<DebrisItem> Debris = new List<DebrisItem>();
 
-        /// <summary>How often the player's requests succeeded, by MessageName, in all and per day: what tasks count.</summary>
+        /// <summary>How often the player's requests succeeded, by MessageName (a shop union's call made for the player by its type), in all and per day: what tasks count.</summary>
         public Dictionary<string, int> Actions = new Dictionary<string, int>();
         public Dictionary<string, int> ActionsToday = new Dictionary<string, int>();
         public string ActionsDay = "";

@@ -163,7 +163,7 @@ namespace Game.Tests
                 g.TreeUntil("/Location", "103");
                 g.Do("tap Location/103/Body");
                 g.TreeUntil("Tips", "恭喜获得小黄×1");
-                Assert.Contains(Of(g, a => a.Dogs.Select(d => d.IDDog).ToList()), x => x == 1000111);
+                Assert.Equal(2, Of(g, a => a.Dogs.Count(d => d.IDDog == 1000111)));
                 Assert.DoesNotContain("103", g.Tree("/Location"));
             }
         }

@@ -22,18 +22,6 @@ namespace Game.Tests
 
         static Dog Pet(GameSession g, int dogId) => g.State(s => s.ByUid(10001).Dogs.Find(d => d.DogID == dogId));
 
-        static Dog AddPet(Account a, int dogId, int stage, double growth, bool athome) => AddTo(a, new Dog
-        {
-            DogID = dogId, IDDog = 1000111, Nickname = "小黄", Growth = growth, Starvation = 80, Thirsty = 80, Neat = 80,
-            Healthy = 90, Athome = athome, Birthday = "2026-11-02", Stage = stage
-        });
-
-        static Dog AddTo(Account a, Dog d)
-        {
-            a.Dogs.Add(d);
-            return d;
-        }
-
         /// <summary>Waits until the server's state shows what the ad network's callback changed.</summary>
         static void Until(GameSession g, Func<Store, bool> done)
         {
@@ -81,7 +69,7 @@ namespace Game.Tests
         [Fact]
         public void ReleasingAPetRecallsTheOneOutFirst()
         {
-            using (GameSession g = InPetWorld((a, s) => AddPet(a, 2, 1, 0, true)))
+            using (GameSession g = InPetWorld((a, s) => a.Dogs[1].Athome = true))
             {
                 g.Do("click AnimCoteBtn");
                 g.TreeUntil("AnimCotePanel(Clone)", "NameText \"小黄\"");
@@ -117,29 +105,27 @@ namespace Game.Tests
         [Fact]
         public void EvolvingAnAdultWithFullGrowth()
         {
-            using (GameSession g = InPetWorld((a, s) =>
-            {
-                a.Dogs[0].Stage = 3;
-                a.Dogs[0].Growth = 100;
-            }))
+            using (GameSession g = InPetWorld())
             {
                 g.Do("click AnimCoteBtn");
-                g.TreeUntil("AnimEvolveBtn", "进化");
+                g.TreeUntil("AnimCotePanel(Clone)", "NameText \"小白\"");
+                g.Do("click NextBtn");
+                g.TreeUntil("AnimCotePanel(Clone)", "NameText \"小黄\"");
                 g.Do("click AnimEvolveBtn");
                 g.WaitFor("[panel] open AnimUpSpeed");
                 g.Do("click EvoButton");
                 g.TreeUntil(null, "进化成功");
                 g.TreeUntil("FormText", "神兽");
-                Assert.Equal(4, Pet(g, 1).Stage);
-                Assert.Equal(0, Pet(g, 1).Growth);
-                Assert.Equal(0, g.State(s => s.ByUid(10001).Debris.Find(d => d.ID == 3001).Amount));
+                Assert.Equal(4, Pet(g, 2).Stage);
+                Assert.Equal(0, Pet(g, 2).Growth);
+                Assert.Equal(0, g.State(s => s.ByUid(10001).Debris.Find(d => d.ID == 3002).Amount));
             }
         }
 
         [Fact]
         public void EvolvingIsRefusedBelowAdultOrWithGrowthNotFull()
         {
-            using (GameSession g = InPetWorld((a, s) => AddPet(a, 2, 3, 50, false)))
+            using (GameSession g = InPetWorld((a, s) => a.Dogs[1].Growth = 50))
             {
                 g.Do("click AnimCoteBtn");
                 g.TreeUntil("AnimCotePanel(Clone)", "NameText \"小白\"");

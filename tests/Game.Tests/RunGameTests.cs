@@ -163,11 +163,7 @@ namespace Game.Tests
         [Fact]
         public void TheLeaderboardShowsTheWeeksAndHandsOutLastWeeksPrize()
         {
-            using (GameSession g = InRunGame(a =>
-            {
-                a.RunBests[RunGame.Week()] = 50000;
-                a.RunBests[RunGame.Week(-1)] = 250000;
-            }))
+            using (GameSession g = InRunGame(a => a.RunBests[RunGame.Week()] = 50000))
             {
                 g.Do("click RankingButton");
                 string week = g.TreeUntil("DomesRankPanel(Clone)/Rank", "RankItem3");

@@ -106,6 +106,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BrowsingGoodsFoundOnPinduoduoFinishesTheBrowseTask()
+        {
+            using (GameSession g = After("RequestSignIn"))
+            {
+                g.LoginByPhone();
+                OpenSignIn(g);
+                g.Do("click SignTaskItem4/Button");
+                g.WaitFor("[panel] open GoodSearchManager");
+                g.Do("type \"JDGoodSearchPanel(Clone)/Top/InputField\" 纸");
+                g.Do("click \"JDGoodSearchPanel(Clone)/Top/SearchBtn\"");
+                g.TreeUntil("\"SearchReturnPanel(Clone)/Scroll View/Viewport/Content\"", "京东");
+                g.Do("click \"SearchReturnPanel(Clone)/Top/Platform/PDD\"");
+                g.TreeUntil("\"SearchReturnPanel(Clone)/Scroll View/Viewport/Content/GoodItem0\"", "拼多多");
+                g.Do("click \"SearchReturnPanel(Clone)/Scroll View/Viewport/Content/GoodItem0\"");
+                g.TreeUntil("\"GoodsDetailsPanel(Clone)/Scroll View/Viewport/Content/GoodsDesc\"", "百亿补贴，正品保障");
+                OpenSignIn(g);
+                g.TreeUntil("SignTaskItem4", "WanCheng");
+            }
+        }
+
+        [Fact]
         public void ActivityCenterPaysADoneTaskOnce()
         {
             using (GameSession g = After("BuyDog", "BuyDog", "BuyDog"))
@@ -124,7 +145,7 @@ namespace Game.Tests
         [Fact]
         public void WorkersBlessingPaysADoneChallenge()
         {
-            using (GameSession g = After("BuyDog", "BuyDog", "BuyDog", "BuyDog", "BuyDog"))
+            using (GameSession g = new GameSession())
             {
                 g.LoginByPhone();
                 string[] tiles = g.TreeUntil("\"SEScroll View\"", "劳动者的祝福").Split('\n');

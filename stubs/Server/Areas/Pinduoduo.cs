@@ -51,9 +51,11 @@ namespace StandIn.Areas
                         reply = Top(ctx);
                         break;
                     case "pdd.ddk.goods.search":
-                        reply = Search(ctx);
+                        reply = Search(ctx, uid);
                         break;
                     case "pdd.ddk.goods.detail":
+                        // Goods found by a player's search and looked at: the player's action, as a game request is (the daily task 浏览商品 counts it).
+                        lock (game.Lock) Player(game, Searcher(ShopData.Str(ctx, "search_id")))?.Did(type);
                         reply = Wrap("goods_detail_response", new JsonObject
                         {
                             ["goods_details"] = new JsonArray(Ids(ctx).Select(Find).Where(g => g != null).Select(g => Item(g, ShopData.Str(ctx, "search_id"), true)).ToArray())
@@ -103,6 +105,9 @@ namespace StandIn.Areas
             }
         }
 
+        /// <summary>The uid of the player a search_id's search was made for, "" when none.</summary>
+        static string Searcher(string searchId) => searchId.Contains('_') ? searchId.Substring(searchId.LastIndexOf('_') + 1) : "";
+
         static Account Player(GameServer game, string uid) => int.TryParse(uid, out int id) ? game.Store.ByUid(id) : null;
 
         static IEnumerable<long> Ids(HttpContext ctx) => ShopData.Str(ctx, "goods_id_list").Trim('[', ']').Split(',', StringSplitOptions.RemoveEmptyEntries)
@@ -138,8 +143,9 @@ namespace StandIn.Areas
             return Wrap("top_goods_list_get_response", new JsonObject { ["list"] = new JsonArray(page.Select(g => Item(g, searchId, false)).ToArray()), ["total"] = Catalogue.Count });
         }
 
-        /// <summary>Keyword search with sort_type 0 overall, 1/2 commission rate up/down, 3/4 price up/down, 5/6 sales up/down, and with_coupon.</summary>
-        static JsonNode Search(HttpContext ctx)
+        /// <summary>Keyword search with sort_type 0 overall, 1/2 commission rate up/down, 3/4 price up/down, 5/6 sales up/down, and with_coupon;
+        /// its search_id ends with "_" and the uid of the player it was made for.</summary>
+        static JsonNode Search(HttpContext ctx, string uid)
         {
             string keyword = ShopData.Str(ctx, "keyword");
             IEnumerable<Goods> list = Catalogue.Where(g => ShopData.Matches(keyword, g.Name, g.Mall, g.Opt));
@@ -150,7 +156,7 @@ namespace StandIn.Areas
             else if (sort == 5 || sort == 6) list = ShopData.Sort(list, g => g.Sold, sort == 6);
             List<Goods> all = list.ToList();
             int page = ShopData.Int(ctx, "page", 1);
-            string searchId = "s" + ShopData.Code(keyword + "|" + sort) + "p" + page;
+            string searchId = "s" + ShopData.Code(keyword + "|" + sort) + "p" + page + (uid == "" ? "" : "_" + uid);
             return Wrap("goods_search_response", new JsonObject
             {
                 ["goods_list"] = new JsonArray(ShopData.Page(all, page, ShopData.Int(ctx, "page_size", 10)).Select(g => Item(g, searchId, false)).ToArray()),

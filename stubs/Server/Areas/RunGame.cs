@@ -76,12 +76,11 @@ namespace StandIn.Areas
             rules = Data.Load<Rules>("rungame.json");
             Dictionary<Account, Run> runs = new Dictionary<Account, Run>();
             int lastGameId = 0;
+            // The ranked players' scores; one the other data doesn't seed is made here, with its name and picture.
             foreach (Player p in rules.Players)
             {
                 Account a = store.ByUid(p.UID);
-                if (a == null) store.Accounts.Add(a = new Account { UID = p.UID, RefCode = "SH" + p.UID.ToString("D6"), IsNew = false });
-                a.Nickname = p.NickName;
-                a.Avatar = p.Avatar;
+                if (a == null) store.Accounts.Add(a = new Account { UID = p.UID, RefCode = "SH" + p.UID.ToString("D6"), IsNew = false, Nickname = p.NickName, Avatar = p.Avatar });
                 a.RunBests[Week()] = p.Score;
                 a.RunBests[Week(-1)] = p.LastScore;
             }
