@@ -1,5 +1,5 @@
 // The prefabs of the forest and the quiz whose children the code counts or reads by name: a bubble container with its seven bubbles,
-// and the quiz panel's four answer toggles, named 1 to 4 as SubmitAnswer sends them.
+// and the quiz panel's four answer toggles, named 1 to 4 as SubmitAnswer sends them; the pop-ups the code opens start hidden.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,8 +13,13 @@ namespace GameStart
             {
                 for (int i = 0; i < 7; i++) go.transform.GetChild(i);
             });
+            Engine.RegisterPrefab("Prefabs/forest/SHForestPanel", go =>
+            {
+                foreach (string p in new[] { "EnergyPanel", "AdsPanel", "RulesPanel", "EnergyLogsPanel" }) go.transform.Find(p).gameObject.SetActive(false);
+            });
             Engine.RegisterPrefab("Prefabs/knowledge/SHKnowledgePanel", go =>
             {
+                foreach (string p in new[] { "GetEnergyPanel", "RulesPanel" }) go.transform.Find(p).gameObject.SetActive(false);
                 Transform choice = go.transform.Find("Knowledge/Choice");
                 ToggleGroup group = choice.gameObject.AddComponent<ToggleGroup>();
                 for (int i = 1; i <= 4; i++)

@@ -1,5 +1,6 @@
 // The prefabs of the home screens and their panels as the code expects them: the parts the code shows only when needed start hidden
-// (welcome guide, pop-ups, marquee, mail dot, detail views, item templates), and the old home has its five shortcut entries.
+// (welcome guide, pop-ups, marquee, mail dot, detail views, item templates, the settings' delete-account confirmation, the grade rules),
+// and the old home has its five shortcut entries.
 using UnityEngine;
 
 namespace GameStart
@@ -21,6 +22,8 @@ namespace GameStart
             Engine.RegisterPrefab("Prefabs/NoticePanel", go => Hide(go, "ContentPanel"));
             Engine.RegisterPrefab("Prefabs/Person/CommonProblemPanel", go => Hide(go, "AnserPanel"));
             Engine.RegisterPrefab("Prefabs/TalveTroHelperPanel", go => Hide(go, "Scroll View/SHHelpItem", "PlayerVideoBox"));
+            Engine.RegisterPrefab("Prefabs/PlayerInfoPanel", go => Hide(go, "CleanAccountPanel"));
+            Engine.RegisterPrefab("Prefabs/Hall/GradeInterestPanel", go => Hide(go, "CulturePanel"));
         }
 
         static void Hide(GameObject go, params string[] paths)

@@ -1,5 +1,5 @@
 // The pet panels' prefabs where the code reads fixed parts: the cote's four growth-route labels, the toolkit's hidden row templates
-// and description box (food tab shown first), and the wheel's hidden 5× panel.
+// and description box (food tab shown first), the wheel's hidden 5× panel, and the speed-up and evolve pages' fragment slots.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,6 +23,14 @@ namespace GameStart
                 go.transform.Find("bg/FoodBtn").gameObject.AddComponent<Button>().interactable = false;
             });
             Engine.RegisterPrefab("Prefabs/TurntablePanel", go => go.transform.Find("DoublePanel").gameObject.SetActive(false));
+            Engine.RegisterPrefab("Prefabs/AnimUpSpeedPanel", go =>
+            {
+                // a fragment slot for each creature on both pages, named as the fragment's name ends ("碎片-1000101")
+                foreach (string page in new[] { "bg/Debris/", "bgevo/Debris/" })
+                {
+                    foreach (string dog in new[] { "1000101", "1000111", "1000121", "1000131" }) go.transform.Find(page + dog + "/Name").gameObject.AddComponent<Text>().text = dog;
+                }
+            });
         }
     }
 }

@@ -183,7 +183,8 @@ namespace Game.Tests
             lock (Server.Game.Lock) return read(Store);
         }
 
-        /// <summary>The phone-and-password login of a seeded account, from the login screen to the home hall.</summary>
+        /// <summary>The phone-and-password login of a seeded account, from the login screen to the home hall, loaded to the end
+        /// of its request chain (the notice bar), so the hall's buttons have what they read.</summary>
         public void LoginByPhone(string phone = "13800000001", string password = "123456")
         {
             WaitFor("[panel] open Login");
@@ -193,6 +194,7 @@ namespace Game.Tests
             Do("toggle LoginPanel(Clone)/Toggle");
             Do("click PasswordLogin/LoginButton");
             WaitFor("[scene] HomeScene");
+            TreeUntil("SHLiveMainPanel(Clone)", "年末活动预告");
         }
 
         public void Dispose()

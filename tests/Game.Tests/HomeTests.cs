@@ -13,13 +13,6 @@ namespace Game.Tests
     {
         const string Main = "SHLiveMainPanel(Clone)";
 
-        /// <summary>Logs the seeded player in and waits for the end of the hall's load chain (the notice bar).</summary>
-        static void Hall(GameSession g)
-        {
-            g.LoginByPhone();
-            g.TreeUntil(Main, "年末活动预告");
-        }
-
         /// <summary>Logs in with WeChat: a new player with no phone.</summary>
         static void WechatLogin(GameSession g)
         {
@@ -46,7 +39,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.TreeUntil(Main, "R_1 texture=1x1");
                 g.TreeUntil(Main, "jiukuaijiu (button) image=");
                 Assert.Contains("Text \"补贴专区\"", g.TreeUntil(Main, "shliveseItem18 texture=1x1"));
@@ -84,7 +77,7 @@ namespace Game.Tests
                 foreach (JsonNode e in ui.Where(e => (string)e["List"] == "Shopping" && (int)e["ID"] != 101).ToList()) ui.Remove(e);
             }))
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.Do("click shliveseItem10");
                 g.WaitFor("[panel] open Notice");
                 g.Do("click NoticePanel(Clone)/TOPImage/Back");
@@ -98,7 +91,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession(beforeStart: s => s.Store.ByUid(10001).IsNew = true))
             {
-                Hall(g);
+                g.LoginByPhone();
                 Assert.Contains("Welcome", g.Tree(Main + "/MenuControlObject/NewPanel"));
                 g.Do("click NewPanel/Welcome/Button");
                 Assert.Contains("! no active object", g.TreeUntil(Main + "/MenuControlObject/NewPanel", "! no active object"));
@@ -111,7 +104,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 Assert.Contains("TanChuang (button) texture=1x1", g.TreeUntil("ActivityTanChuangPanel", "texture"));
                 g.Do("click ActivityTanChuangPanel/TanChuang");
                 g.WaitFor("[panel] open FreeGoodsActivity");
@@ -129,7 +122,7 @@ namespace Game.Tests
             }))
             {
                 g.Do("copy 无线蓝牙耳机");
-                Hall(g);
+                g.LoginByPhone();
                 Assert.Contains("SeachInfos \"无线蓝牙耳机", g.TreeUntil("SearchTipPanel", "SeachInfos"));
                 g.Do("click SearchTipPanel/Image/OKButton");
                 g.WaitFor("[panel] open GoodSearchManager");
@@ -146,7 +139,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession(beforeStart: s => s.Store.HomeData["Broadcasts"]["EverySeconds"] = 1))
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.TreeUntil("NoticePanel/BGImage", "bg");
                 Assert.Matches("Text \"(恭喜|森林能量)", g.Tree("NoticePanel/BGImage/bg"));
             }
@@ -157,7 +150,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.TreeUntil(Main + "/Top/MessageButton", "Tips");
                 g.Do("click Top/MessageButton");
                 g.WaitFor("[panel] open Message");
@@ -174,7 +167,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.Do("click " + Main + "/MenuControlObject/MenuBottomObject/MYButton");
                 g.WaitFor("[panel] open PersonalCenter");
                 g.TreeUntil("PersonaCenterlPanel(Clone)", "R_1 texture=1x1");
@@ -188,7 +181,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.Do("click shliveseItem13");
                 g.WaitFor("[panel] open TalveTroHelper");
                 g.TreeUntil("TalveTroHelperPanel(Clone)", "如何捕捉神兽");
@@ -212,7 +205,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.Do("click NoticePanel/BGImage");
                 g.WaitFor("[panel] open Notice");
                 g.TreeUntil("NoticePanel(Clone)", "年末活动预告");
@@ -226,7 +219,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.Do("click shliveseItem11");
                 g.WaitFor("[panel] open Message");
                 Assert.Contains("ReadText \"未读\"", g.TreeUntil("MailItem0", "签到奖励补发"));
@@ -244,7 +237,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.Do("click shliveseItem12");
                 g.WaitFor("[panel] open FeedBack");
                 g.TreeUntil("FeedBackPanel(Clone)", "请问有什么可以帮您");
@@ -263,7 +256,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 MeSettings(g);
                 string tree = g.Tree("PlayerInfoPanel(Clone)");
                 Assert.Contains("nickname \"测试玩家\"", tree);
@@ -328,7 +321,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 MeSettings(g);
                 g.Do("click PlayerInfoPanel(Clone)/Wechat");
                 g.WaitFor("[panel] open SetWechatManager");
@@ -349,7 +342,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 g.Do("click " + Main + "/MenuControlObject/MenuBottomObject/MYButton");
                 g.Do("click GradeInfo/Button");
                 g.WaitFor("[panel] open GradeInterestManager");
@@ -368,7 +361,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                Hall(g);
+                g.LoginByPhone();
                 MeSettings(g);
                 g.Do("click PlayerInfoPanel(Clone)/AccountAQ");
                 g.WaitFor("[panel] open AccountAQManager");

@@ -14,19 +14,11 @@ namespace Game.Tests
         static GameSession InPetWorld(Action<Account, Store> seed = null, string platform = "Android", string scene = "TalveTroScene")
         {
             GameSession g = new GameSession(platform, s => seed?.Invoke(s.Store.ByUid(10001), s.Store));
-            AtHome(g);
+            g.LoginByPhone();
             g.Do("click SHButton");
             g.WaitFor("[scene] " + scene);
             g.WaitFor("[panel] open TalveTroManager");
             return g;
-        }
-
-        /// <summary>Logs in and waits until the home hall knows the player's first actions (the pet-world button reads them).</summary>
-        static void AtHome(GameSession g)
-        {
-            g.LoginByPhone();
-            Until(g, a => a.Actions.ContainsKey("GetPlayerFirstActionInfo"));
-            g.Do("wait 0.3");
         }
 
         /// <summary>Waits until the server's state shows it.</summary>
@@ -52,7 +44,7 @@ namespace Game.Tests
         {
             using (GameSession g = new GameSession())
             {
-                AtHome(g);
+                g.LoginByPhone();
                 g.Do("click SHButton");
                 g.WaitFor("[scene] LoadingScene");
                 g.TreeUntil("Loading", "%");

@@ -94,6 +94,7 @@ namespace Game.Tests
                 g.WaitFor("[panel] open AnimCote");
                 g.Do("click UpSpeedBtn");
                 g.WaitFor("[panel] open AnimUpSpeed");
+                Assert.Contains("Num \"2\"", g.TreeUntil("AnimUpSpeedPanel(Clone)/bg/Debris/1000101", "Num"));
                 g.Do("click bg/SpeedButton");
                 g.TreeUntil(null, "成长值+20");
                 g.TreeUntil("GrowthValueText", "60/100");

@@ -21,8 +21,6 @@ namespace Game.Tests
                 seed?.Invoke(a);
             });
             g.LoginByPhone();
-            Until(g, a => a.Actions.ContainsKey("GetPlayerFirstActionInfo"));
-            g.Do("wait 0.3");
             g.Do("click SHButton");
             g.WaitFor("[panel] open TalveTroManager");
             return g;

@@ -104,7 +104,6 @@ namespace Game.Tests
             using (GameSession game = new GameSession())
             {
                 game.LoginByPhone();
-                game.WaitFor("[panel] open SHLiveMainManager");
             }
         }
 

@@ -11,7 +11,6 @@ namespace Game.Tests
         {
             GameSession g = new GameSession();
             g.LoginByPhone();
-            g.WaitFor("[panel] open SHLiveMainManager");
             g.Do("click MenuBottomObject/MYButton");
             g.WaitFor("[panel] open PersonalCenter");
             return g;
