@@ -7,15 +7,10 @@ namespace GameStart
     {
         public static void Register()
         {
-            Engine.RegisterPrefab("Prefabs/FreeGoodsActivityPanel", go => Hide(go, "SelectSharePanel"));
-            Engine.RegisterPrefab("Prefabs/goodgruide/FirstZeroGoodsPanel", go => Hide(go, "SelectSharePanel", "IsOpenAppPanel", "IsBuyThisPanel"));
-            Engine.RegisterPrefab("Prefabs/goodgruide/SubsidyRedGoodsPanel", go => Hide(go, "SelectSharePanel", "RulesPanel", "LoadingPanel"));
-            Engine.RegisterPrefab("Prefabs/goodgruide/SHJToGiftGoodsPanel", go => Hide(go, "SelectSharePanel"));
-        }
-
-        static void Hide(GameObject go, params string[] paths)
-        {
-            foreach (string p in paths) go.transform.Find(p).gameObject.SetActive(false);
+            Engine.RegisterPrefab("Prefabs/FreeGoodsActivityPanel", go => Prefab.Hide(go, "SelectSharePanel"));
+            Engine.RegisterPrefab("Prefabs/goodgruide/FirstZeroGoodsPanel", go => Prefab.Hide(go, "SelectSharePanel", "IsOpenAppPanel", "IsBuyThisPanel"));
+            Engine.RegisterPrefab("Prefabs/goodgruide/SubsidyRedGoodsPanel", go => Prefab.Hide(go, "SelectSharePanel", "RulesPanel", "LoadingPanel"));
+            Engine.RegisterPrefab("Prefabs/goodgruide/SHJToGiftGoodsPanel", go => Prefab.Hide(go, "SelectSharePanel"));
         }
     }
 }

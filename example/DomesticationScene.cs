@@ -38,11 +38,8 @@ namespace GameStart
             // An obstacle rolls down its lane on a Rigidbody; it hits the pet's animCollider or another obstacle (tag "ball").
             Engine.RegisterPrefab("Prefabs/Domestication/Ball", go => Obstacle(go, typeof(SphereCollider)));
             Engine.RegisterPrefab("Prefabs/Domestication/Wood", go => Obstacle(go, typeof(BoxCollider)));
-            Engine.RegisterPrefab("Prefabs/Domestication/DomesticationPanel", go =>
-            {
-                foreach (string name in new[] { "FailPanel", "SuccessPanel", "RulesPanel" }) go.transform.Find(name).gameObject.SetActive(false);
-            });
-            Engine.RegisterPrefab("Prefabs/Domestication/DomesRankPanel", go => go.transform.Find("LastRankPrizePanel").gameObject.SetActive(false));
+            Engine.RegisterPrefab("Prefabs/Domestication/DomesticationPanel", go => Prefab.Hide(go, "FailPanel", "SuccessPanel", "RulesPanel"));
+            Engine.RegisterPrefab("Prefabs/Domestication/DomesRankPanel", go => Prefab.Hide(go, "LastRankPrizePanel"));
         }
 
         static void Obstacle(GameObject go, System.Type collider)

@@ -13,13 +13,10 @@ namespace GameStart
             {
                 for (int i = 0; i < 7; i++) go.transform.GetChild(i);
             });
-            Engine.RegisterPrefab("Prefabs/forest/SHForestPanel", go =>
-            {
-                foreach (string p in new[] { "EnergyPanel", "AdsPanel", "RulesPanel", "EnergyLogsPanel" }) go.transform.Find(p).gameObject.SetActive(false);
-            });
+            Engine.RegisterPrefab("Prefabs/forest/SHForestPanel", go => Prefab.Hide(go, "EnergyPanel", "AdsPanel", "RulesPanel", "EnergyLogsPanel"));
             Engine.RegisterPrefab("Prefabs/knowledge/SHKnowledgePanel", go =>
             {
-                foreach (string p in new[] { "GetEnergyPanel", "RulesPanel" }) go.transform.Find(p).gameObject.SetActive(false);
+                Prefab.Hide(go, "GetEnergyPanel", "RulesPanel");
                 Transform choice = go.transform.Find("Knowledge/Choice");
                 ToggleGroup group = choice.gameObject.AddComponent<ToggleGroup>();
                 for (int i = 1; i <= 4; i++)

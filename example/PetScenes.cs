@@ -13,16 +13,14 @@ namespace GameStart
             {
                 Transform route = go.transform.Find("Scroll View/Viewport/Content/GrowUpRoute");
                 foreach (string stage in new[] { "幼崽", "青年", "成年", "神兽" }) route.Find(stage).gameObject.AddComponent<Text>().text = stage;
-                go.transform.Find("CulturePanel").gameObject.SetActive(false);
+                Prefab.Hide(go, "CulturePanel");
             });
             Engine.RegisterPrefab("Prefabs/ToolKitPanel", go =>
             {
-                go.transform.Find("bg/ToolItem").gameObject.SetActive(false);
-                go.transform.Find("bg/ToolDebrisItem").gameObject.SetActive(false);
-                go.transform.Find("bg/Shuoming").gameObject.SetActive(false);
+                Prefab.Hide(go, "bg/ToolItem", "bg/ToolDebrisItem", "bg/Shuoming");
                 go.transform.Find("bg/FoodBtn").gameObject.AddComponent<Button>().interactable = false;
             });
-            Engine.RegisterPrefab("Prefabs/TurntablePanel", go => go.transform.Find("DoublePanel").gameObject.SetActive(false));
+            Engine.RegisterPrefab("Prefabs/TurntablePanel", go => Prefab.Hide(go, "DoublePanel"));
             Engine.RegisterPrefab("Prefabs/AnimUpSpeedPanel", go =>
             {
                 // a fragment slot for each creature on both pages, named as the fragment's name ends ("碎片-1000101")

@@ -11,16 +11,11 @@ namespace GameStart
             {
                 Transform daily = go.transform.Find("Scroll View/Viewport/Content/Sign/Daily");
                 for (int i = 0; i < 7; i++) daily.GetChild(i);
-                Hide(go, "PrizeTipPanel");
+                Prefab.Hide(go, "PrizeTipPanel");
             });
-            Engine.RegisterPrefab("Prefabs/WorkPanel", go => Hide(go, "GetRewardPanel", "RulesPanel"));
-            Engine.RegisterPrefab("Prefabs/WorkerBless/WorkersBlessPanel", go => Hide(go, "GetRewardPanel"));
-            Engine.RegisterPrefab("Prefabs/laxin/NewPlayerActivitiesPanel", go => Hide(go, "SelectSharePanel", "RulesPanel"));
-        }
-
-        static void Hide(GameObject go, params string[] paths)
-        {
-            foreach (string p in paths) go.transform.Find(p).gameObject.SetActive(false);
+            Engine.RegisterPrefab("Prefabs/WorkPanel", go => Prefab.Hide(go, "GetRewardPanel", "RulesPanel"));
+            Engine.RegisterPrefab("Prefabs/WorkerBless/WorkersBlessPanel", go => Prefab.Hide(go, "GetRewardPanel"));
+            Engine.RegisterPrefab("Prefabs/laxin/NewPlayerActivitiesPanel", go => Prefab.Hide(go, "SelectSharePanel", "RulesPanel"));
         }
     }
 }

@@ -9,8 +9,8 @@ namespace GameStart
         {
             Engine.RegisterPrefab("Prefabs/SHTribePanel", p =>
             {
-                for (int i = 0; i < 3; i++) Hide(p, "Scroll View/Viewport/Content/MyTribe/Friends/" + i);
-                foreach (string popup in new[] { "CheckRewardPanel", "GetRewardPanel", "ProfitJSPanel", "RefPanel" }) Hide(p, popup);
+                for (int i = 0; i < 3; i++) Prefab.Hide(p, "Scroll View/Viewport/Content/MyTribe/Friends/" + i);
+                Prefab.Hide(p, "CheckRewardPanel", "GetRewardPanel", "ProfitJSPanel", "RefPanel");
             });
             Engine.RegisterPrefab("Prefabs/Tribe/TribeCashPanel", p => CashPanel(p, 0, 4));
             Engine.RegisterPrefab("Prefabs/WalletPanel", p => CashPanel(p, 1, 6));
@@ -24,9 +24,7 @@ namespace GameStart
         static void CashPanel(GameObject p, int first, int count)
         {
             for (int i = first; i < first + count; i++) p.transform.Find("Wallet/Cash/" + i);
-            Hide(p, "CashConfirmPanel");
+            Prefab.Hide(p, "CashConfirmPanel");
         }
-
-        static void Hide(GameObject p, string path) => p.transform.Find(path).gameObject.SetActive(false);
     }
 }
