@@ -43,12 +43,6 @@ namespace Game.Tests
 
         static Account Me(Store s) => s.ByUid(10001);
 
-        static void Until(GameSession g, Func<Store, bool> done)
-        {
-            for (int i = 0; i < 100 && !g.State(done); i++) System.Threading.Thread.Sleep(100);
-            Assert.True(g.State(done));
-        }
-
         [Fact]
         public void ViewMyForest()
         {
@@ -186,7 +180,7 @@ namespace Game.Tests
                 Assert.Contains("剩余 3 次", g.Tree("GetEnergyPanel"));
                 g.Do("click GetEnergyPanel/Image/GetButton");
                 g.TreeUntil("Infos/Energy", "5/5");
-                Until(g, s => Me(s).QuizAdsLeft == 2 && Me(s).QuizStrength == 5);
+                g.Until(s => Me(s).QuizAdsLeft == 2 && Me(s).QuizStrength == 5);
             }
         }
 

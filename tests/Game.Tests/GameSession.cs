@@ -183,6 +183,14 @@ namespace Game.Tests
             lock (Server.Game.Lock) return read(Store);
         }
 
+        /// <summary>Waits until the server's state shows it (what a reply, a push or another device changed).</summary>
+        public void Until(Func<Store, bool> done, int timeoutMs = 10000)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!State(done) && sw.ElapsedMilliseconds < timeoutMs) Thread.Sleep(100);
+            Assert.True(State(done));
+        }
+
         /// <summary>The phone-and-password login of a seeded account, from the login screen to the home hall, loaded to the end
         /// of its request chain (the notice bar), so the hall's buttons have what they read.</summary>
         public void LoginByPhone(string phone = "13800000001", string password = "123456")

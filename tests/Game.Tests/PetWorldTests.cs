@@ -21,13 +21,6 @@ namespace Game.Tests
             return g;
         }
 
-        /// <summary>Waits until the server's state shows it.</summary>
-        static void Until(GameSession g, Func<Account, bool> done)
-        {
-            for (int i = 0; i < 100 && !Of(g, done); i++) System.Threading.Thread.Sleep(100);
-            Assert.True(Of(g, done));
-        }
-
         static T Of<T>(GameSession g, Func<Account, T> read) => g.State(s => read(s.ByUid(10001)));
 
         static int Bag(Account a, int goodsId) => a.Goods.Find(x => x.GoodsID == goodsId)?.Amount ?? 0;
@@ -102,7 +95,7 @@ namespace Game.Tests
                 g.TreeUntil("FirstAnim", "我明白了", 30000);
                 Assert.Equal(100, Of(g, a => a.Dogs.Single(d => d.Athome).Starvation));
                 g.Do("click FirstAnim/Button");
-                Until(g, a => a.Home.FirstActions.Contains("talvetroscene"));
+                g.Until(s => s.ByUid(10001).Home.FirstActions.Contains("talvetroscene"));
             }
         }
 
@@ -233,7 +226,7 @@ namespace Game.Tests
                 g.Do("click HomeBtn");
                 g.WaitFor("[scene] HomeScene");
                 g.WaitFor("[panel] open SHLiveMainManager");
-                Until(g, a => a.Actions["GetSessionInfo"] > sessionInfos);
+                g.Until(s => s.ByUid(10001).Actions["GetSessionInfo"] > sessionInfos);
             }
         }
 

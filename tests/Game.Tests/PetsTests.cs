@@ -22,13 +22,6 @@ namespace Game.Tests
 
         static Dog Pet(GameSession g, int dogId) => g.State(s => s.ByUid(10001).Dogs.Find(d => d.DogID == dogId));
 
-        /// <summary>Waits until the server's state shows what the ad network's callback changed.</summary>
-        static void Until(GameSession g, Func<Store, bool> done)
-        {
-            for (int i = 0; i < 100 && !g.State(done); i++) System.Threading.Thread.Sleep(100);
-            Assert.True(g.State(done));
-        }
-
         /// <summary>Only this slot of the wheel can come up.</summary>
         static void OnlySlot(Store store, int goodsType)
         {
@@ -246,7 +239,7 @@ namespace Game.Tests
                 g.WaitFor("[ad] load reward");
                 Assert.Equal(4, g.State(s => s.ByUid(10001).Goods.Find(x => x.GoodsID == 2001001).Amount));
                 g.Do("click DoublePanel/AdsButton");
-                Until(g, s => s.ByUid(10001).Goods.Find(x => x.GoodsID == 2001001).Amount == 8);
+                g.Until(s => s.ByUid(10001).Goods.Find(x => x.GoodsID == 2001001).Amount == 8);
             }
         }
     }

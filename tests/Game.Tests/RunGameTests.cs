@@ -36,12 +36,6 @@ namespace Game.Tests
             return g;
         }
 
-        static void Until(GameSession g, Func<Account, bool> done, int timeoutMs = 10000)
-        {
-            for (int i = 0; i < timeoutMs / 100 && !Of(g, done); i++) Thread.Sleep(100);
-            Assert.True(Of(g, done));
-        }
-
         static T Of<T>(GameSession g, Func<Account, T> read) => g.State(s => read(s.ByUid(10001)));
 
         static int Bag(Account a, int goodsId) => a.Goods.Find(x => x.GoodsID == goodsId)?.Amount ?? 0;
@@ -80,7 +74,7 @@ namespace Game.Tests
                 Start(g);
                 Assert.DoesNotContain("MddleInfo", g.Tree("DomesticationPanel(Clone)"));
                 g.Do("tap PlayWay/One");
-                Until(g, a => a.RunPassed >= 1);
+                g.Until(s => s.ByUid(10001).RunPassed >= 1);
                 Assert.Contains("{BallsContror}", g.Tree("BallsParents"));
                 g.Do("tap PlayWay/Three");
                 g.WaitFor("[umeng] shsj_domestation_failed");
@@ -205,7 +199,7 @@ namespace Game.Tests
                 g.Do("click MddleInfo/SleepButton");
                 g.WaitFor("[scene] TalveTroScene");
                 g.WaitFor("[panel] open TalveTroManager");
-                Until(g, a => a.Actions.GetValueOrDefault("GetSessionInfo") > asked);
+                g.Until(s => s.ByUid(10001).Actions.GetValueOrDefault("GetSessionInfo") > asked);
             }
         }
     }

@@ -58,7 +58,7 @@ namespace Game.Tests
             {
                 game.LoginByPhone();
                 Account me = game.State(s => s.ByUid(10001));
-                Eventually(() => game.State(s => me.DoneToday("HeartBeat")) > 0);
+                game.Until(s => me.DoneToday("HeartBeat") > 0, 6000);
                 foreach (Session s in game.Server.Game.SessionsOf(me)) s.Close();
                 game.TreeUntil("CommonTipsPanel(Clone)", "服务器断开连接");
                 game.Do("click CommonTipsPanel(Clone)/ConfirmButton");
@@ -234,7 +234,7 @@ namespace Game.Tests
                 game.WaitFor("[scene] LoginScene");
                 game.WaitFor("[panel] open Login");
                 Account me = game.State(s => s.ByUid(10001));
-                Eventually(() => game.Server.Game.SessionsOf(me).Count == 0);
+                game.Until(s => game.Server.Game.SessionsOf(me).Count == 0, 6000);
             }
         }
 
@@ -266,13 +266,6 @@ namespace Game.Tests
             game.WaitFor("[sms] " + phone);
             Tip(game, "验证码已发送");
             return game.State(s => s.SmsCodes[phone]);
-        }
-
-        static void Eventually(Func<bool> condition)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!condition() && sw.ElapsedMilliseconds < 6000) Thread.Sleep(100);
-            Assert.True(condition());
         }
 
         /// <summary>The tip shows the text; the player confirms it.</summary>
