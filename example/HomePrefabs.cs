@@ -11,6 +11,7 @@ namespace GameStart
         {
             Engine.RegisterPrefab("Prefabs/goodgruide/SHLiveMainPanel", go => Prefab.Hide(go, "MenuControlObject/NewPanel", "SearchTipPanel",
                 "ActivityTanChuangPanel", "LoadingPanel", "Scroll ViewMain/Viewport/Content/NoticePanel/BGImage/bg", "Top/MessageButton/Tips"));
+            Engine.RegisterPrefab("Prefabs/goodgruide/GoodGuideTJPanel", go => Prefab.Hide(go, "SearchTipPanel"));
             Engine.RegisterPrefab("Prefabs/HomePanel", go =>
             {
                 Transform hall = go.transform.Find("HallPanel/Scroll View/Viewport/Content");

@@ -158,7 +158,7 @@ public class GoodGruideManager : PanelBase
         }
         List<string> arr = new List<string>();
         arr = SearchTipsText.text.Split('\n').ToList<string>();
-        searchtipInfo = arr[0];
+        SHLiveMainManager.instance.searchtipInfo = arr[0];
         SearchTipsTran.gameObject.SetActive(true);
 
     }
@@ -172,7 +172,7 @@ public class GoodGruideManager : PanelBase
 
     private void OnOKSearchTipClick()
     {
-        seachtype = SeachType.tips;
+        SHLiveMainManager.instance.seachtype = SeachType.tips;
        
         // The clipboard is cleared so the same copied text does not bring the prompt back the next
         // time the panel starts.
@@ -321,7 +321,7 @@ public class GoodGruideManager : PanelBase
         // The recommend list is emptied and paging reset before search opens, matching the
         // clipboard-search path.
         Recommendoffset = 1;
-        seachtype = SeachType.search;
+        SHLiveMainManager.instance.seachtype = SeachType.search;
         PanelMgr.instance.OpenPanel<GoodSearchManager>("");
     }
 

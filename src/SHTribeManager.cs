@@ -92,6 +92,7 @@ public class SHTribeManager : PanelBase
        
         RefCode = TopTran.Find("Code").GetComponent<Text>();
         CashBtn = TopTran.Find("CashButton").GetComponent<Button>();
+        CashBtn.onClick.AddListener(OnCaSHBtnClick);
 
         MiddleTran = skinTran.Find("Scroll View/Viewport/Content").transform;
 
@@ -236,6 +237,7 @@ public class SHTribeManager : PanelBase
         MyTribeTodayprofitTran.Find("SHFProfit/Money").GetComponent<Text>().text = SHFTodayProfit.ToString();//山海分奖励
         MyTribeTodayprofitTran.GetComponent<Button>().onClick.AddListener(LookTribeProfit);
 
+        TribeUseNum.text = TribalMembersCount.ToString();
         MyTribeBtn.transform.Find("ShuoMing").GetComponent<Button>().onClick.AddListener(LookMyTribeRule);
     }
 

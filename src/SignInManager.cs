@@ -374,6 +374,7 @@ public class SignInManager : PanelBase
                 break;
             case 6:
                 SHLiveMainManager.instance.OnTalveTroBtnClick();
+                OnCloseBtnClick();
                 break;
             case 7:
                 SDKManager._instance.ShowRewardAd();

@@ -28,6 +28,16 @@ namespace StandIn
 
         public void RaiseAdWatched(Account account, int intParm) => AdWatched?.Invoke(account, intParm);
 
+        /// <summary>Raised (under Lock) when a player's action is counted, with its name.</summary>
+        public event Action<Account, string> Counted;
+
+        /// <summary>Counts a player's action (what tasks count).</summary>
+        public void Did(Account account, string action)
+        {
+            account.Did(action);
+            Counted?.Invoke(account, action);
+        }
+
         public GameServer(Action<string> log)
         {
             Log = log ?? (s => { });
@@ -102,7 +112,7 @@ namespace StandIn
                     Log("[server] " + name + " failed: " + e.Message);
                     reply = Reply.Fail("系统繁忙，请重试");
                 }
-                if (session.Account != null && (reply == null || reply["Result"]?.GetValue<bool>() != false)) session.Account.Did(name);
+                if (session.Account != null && (reply == null || reply["Result"]?.GetValue<bool>() != false)) Did(session.Account, name);
                 if (reply != null) session.Send(name, reply);
             }
         }

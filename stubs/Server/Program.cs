@@ -1,6 +1,5 @@
 // The stand-in server on its own: `dotnet run --project stubs/Server -- --port 18234`.
 using System;
-using System.Threading;
 
 namespace StandIn
 {
@@ -13,9 +12,9 @@ namespace StandIn
             {
                 if (args[i] == "--port") port = int.Parse(args[i + 1]);
             }
-            StandInServer.Start(port, Console.WriteLine);
+            StandInServer server = StandInServer.Start(port, Console.WriteLine);
             Console.WriteLine("[server] listening on 127.0.0.1:" + port);
-            Thread.Sleep(Timeout.Infinite);
+            server.WaitForShutdown();
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace StandIn
@@ -42,6 +43,9 @@ namespace StandIn
         }
 
         public void Stop() => app.StopAsync().GetAwaiter().GetResult();
+
+        /// <summary>Returns when the server has stopped (Ctrl-C or SIGTERM stop it).</summary>
+        public void WaitForShutdown() => app.WaitForShutdown();
 
         /// <summary>An HTTP route: host (null for any) and a path prefix.</summary>
         public void Http(string host, string pathPrefix, HttpHandler handler) => routes.Add((host, pathPrefix, handler));

@@ -153,7 +153,7 @@ namespace Game.Tests
                 g.TreeUntil("SHJGiftExchangePanel(Clone)", "GiftInfo \"5元商品礼金券\"");
                 g.Do("click ExchangeBtn");
                 string key = g.WaitFor("[open-url] https://u.jd.com/100016034372?sub=shsj10001").Split("&gift=")[1];
-                Assert.Equal((300, key, 3), g.State(s => (Me(s).SHCrystal, Me(s).GiftCouponLogs[2].GiftCouponKey, Me(s).ShcrystalLogs.Count)));
+                Assert.Equal((305, key, 3), g.State(s => (Me(s).SHCrystal, Me(s).GiftCouponLogs[2].GiftCouponKey, Me(s).ShcrystalLogs.Count)));
             }
         }
 
@@ -234,7 +234,7 @@ namespace Game.Tests
                 g.Do("click SHJGoodsItem0/BuyButton");
                 g.Do("click ExchangeBtn");
                 ShowTips(g, "山海晶不足");
-                Assert.Equal((500, 2), g.State(s => (Me(s).SHCrystal, Me(s).GiftCouponLogs.Count)));
+                Assert.Equal((505, 2), g.State(s => (Me(s).SHCrystal, Me(s).GiftCouponLogs.Count)));
             }
             // A subsidy above the gift money left (spent elsewhere after the zone showed it).
             using (GameSession g = Start(taobao: true))

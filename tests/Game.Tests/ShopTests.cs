@@ -151,12 +151,28 @@ namespace Game.Tests
                 g.Do("click \"SHLiveMainPanel(Clone)/Scroll ViewMain/Viewport/Content/Rotary/Scroll View/Viewport/Content/R_1\"");
                 g.WaitFor("[panel] open GoodGruideManager");
                 g.TreeUntil("\"GoodGuideTJPanel(Clone)/Scroll ViewMain/Viewport/Content/Rotary\"", "R_1 texture=1x1");
+                Assert.DoesNotContain("SearchTipPanel", g.Tree("GoodGuideTJPanel(Clone)"));
                 const string list = "\"GoodGuideTJPanel(Clone)/Scroll ViewMain/Viewport/Content/Scroll View/Viewport/Content\"";
                 Assert.DoesNotContain("得力", g.TreeUntil(list, "农夫山泉"));
                 g.Do("scroll \"GoodGuideTJPanel(Clone)/Scroll ViewMain\" 0.1");
                 g.TreeUntil(list, "得力");
                 g.Do("click \"GoodGuideTJPanel(Clone)/MenuControlObject/MenuBottomObject/MYButton\"");
                 g.WaitFor("[panel] open GoodGruideOrderManager");
+            }
+        }
+
+        [Fact]
+        public void ShoppingGuideHomeOffersTheClipboardAsSearch()
+        {
+            using (GameSession g = Start(s => OnlyBanner(s, 110)))
+            {
+                g.Do("copy 农夫山泉");
+                g.Do("click \"SHLiveMainPanel(Clone)/Scroll ViewMain/Viewport/Content/Rotary/Scroll View/Viewport/Content/R_1\"");
+                g.TreeUntil("GoodGuideTJPanel(Clone)/SearchTipPanel", "SeachInfos \"农夫山泉");
+                g.Do("click GoodGuideTJPanel(Clone)/SearchTipPanel/Image/OKButton");
+                g.WaitFor("[panel] open GoodSearchReturnManager");
+                Assert.Contains("input=\"农夫山泉\"", g.Tree("\"JDGoodSearchPanel(Clone)/Top/InputField\""));
+                g.TreeUntil(Results, "农夫山泉");
             }
         }
 

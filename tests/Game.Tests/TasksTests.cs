@@ -41,7 +41,7 @@ namespace Game.Tests
         static string ShowTips(GameSession g, string text) => g.TreeUntil("ShowTipsPanel(Clone)", text);
 
         [Fact]
-        public void SignInGivesThePrizeOnceADay()
+        public void SignInGivesThePrizeOnceADayAndCountedTasksPayUpToTheirLimit()
         {
             using (GameSession g = new GameSession())
             {
@@ -55,6 +55,13 @@ namespace Game.Tests
                 Assert.Contains("Text \"已签到\"", tree);
                 Assert.DoesNotContain("PrizeTipPanel", tree);
                 Assert.Equal((4, 1), g.State(s => (Me(s).Goods.Find(x => x.GoodsID == 2001001).Amount, Me(s).Actions["RequestSignIn"])));
+                // 每日签到 has paid 5; 观看视频 pays 10 for each of its first 3 ads a day.
+                for (int i = 1; i <= 4; i++)
+                {
+                    g.Do("click SignTaskItem5/Button");
+                    g.Until(s => Me(s).DoneToday("ServerPushWatchTheAds") >= i);
+                }
+                Assert.Equal(535, g.State(s => Me(s).SHCrystal));
             }
         }
 
@@ -73,12 +80,18 @@ namespace Game.Tests
                 g.Do("click FirstZeroGoodsPanel(Clone)/TOPImage/Back");
                 g.Do("click SignTaskItem3/Button");
                 g.WaitFor("[panel] open JDModuleManager");
+                g.Do("click \"JDGoodSEPanel(Clone)/Top/Back\"");
                 OpenSignIn(g);
                 g.Do("click SignTaskItem4/Button");
                 g.WaitFor("[panel] open GoodSearchManager");
                 OpenSignIn(g);
                 g.Do("click SignTaskItem1/Button");
                 g.WaitFor("[scene] LoadingScene");
+                g.WaitFor("[panel] open TalveTroManager");
+                g.Do("click HomeBtn");
+                g.WaitFor("[panel] open SHLiveMainManager");
+                OpenSignIn(g);
+                Assert.DoesNotContain("[exception]", g.Output);
             }
         }
 

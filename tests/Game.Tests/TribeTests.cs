@@ -45,6 +45,9 @@ namespace Game.Tests
                 Assert.Contains("\"1/1\"", tasks);
                 Assert.Contains("GetButton", tasks);
                 g.TreeUntil("MyTribe/Friends/2", "Image");
+                Assert.Contains("Num \"15\"", g.Tree("MyTribe/NumButton"));
+                g.Do("click SHTribePanel(Clone)/TOPImage/CashButton");
+                g.WaitFor("[panel] open SHTribeCashManager");
             }
         }
 

@@ -55,7 +55,11 @@ namespace StandIn.Areas
                         break;
                     case "pdd.ddk.goods.detail":
                         // Goods found by a player's search and looked at: the player's action, as a game request is (the daily task 浏览商品 counts it).
-                        lock (game.Lock) Player(game, Searcher(ShopData.Str(ctx, "search_id")))?.Did(type);
+                        lock (game.Lock)
+                        {
+                            Account browser = Player(game, Searcher(ShopData.Str(ctx, "search_id")));
+                            if (browser != null) game.Did(browser, type);
+                        }
                         reply = Wrap("goods_detail_response", new JsonObject
                         {
                             ["goods_details"] = new JsonArray(Ids(ctx).Select(Find).Where(g => g != null).Select(g => Item(g, ShopData.Str(ctx, "search_id"), true)).ToArray())

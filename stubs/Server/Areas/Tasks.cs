@@ -28,7 +28,18 @@ namespace StandIn.Areas
         {
             GameServer g = server.Game;
             Store store = g.Store;
-            g.AdWatched += (a, intParm) => a.Did("ServerPushWatchTheAds");
+            g.AdWatched += (a, intParm) => g.Did(a, "ServerPushWatchTheAds");
+            // A counted task pays as it is counted, up to its limit a day: the client claims only the share tasks.
+            g.Counted += (a, action) =>
+            {
+                foreach (JsonNode t in data["Daily"].AsArray().Where(t => t["Counts"]?.AsArray().Any(n => n.ToString() == action) == true))
+                {
+                    int got = a.Claims.GetValueOrDefault(DailyKey(t));
+                    if (got >= (int)t["LimitTimes"]) continue;
+                    a.Claims[DailyKey(t)] = got + 1;
+                    a.SHCrystal += (int)t["Reward"];
+                }
+            };
 
             g.On("GetSignInInfo", (s, req) => s.Account == null ? Reply.Fail("请先登录") : new JsonObject
             {
