@@ -45,6 +45,10 @@ namespace StandIn
 
         public void On(string messageName, Handler handler) => handlers[messageName] = handler;
 
+        /// <summary>A handler for a logged-in player.</summary>
+        public void OnPlayer(string messageName, Func<Account, JsonObject, JsonObject> handler) =>
+            On(messageName, (s, req) => s.Account == null ? Reply.Fail("请先登录") : handler(s.Account, req));
+
         public async Task Accept(WebSocket ws)
         {
             Session session = new Session(this, ws);
@@ -199,5 +203,8 @@ namespace StandIn
 
         /// <summary>The page a list request asks for: from its Offset, Count items (20 when it asks no Count).</summary>
         public static IEnumerable<T> Page<T>(IEnumerable<T> items, JsonObject req) => items.Skip(Int(req, "Offset")).Take(req["Count"] == null ? 20 : Int(req, "Count"));
+
+        /// <summary>That page, an item a row.</summary>
+        public static JsonArray Page<T>(IEnumerable<T> items, JsonObject req, Func<T, JsonNode> row) => new JsonArray(Page(items, req).Select(row).ToArray());
     }
 }

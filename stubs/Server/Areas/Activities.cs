@@ -191,19 +191,19 @@ namespace StandIn.Areas
             });
             g.On("GetChangeGiftMoneyLog", (s, req) => new JsonObject
             {
-                ["Logs"] = new JsonArray(Reply.Page(s.Account.GiftCouponLogs.AsEnumerable().Reverse(), req).Select(l =>
+                ["Logs"] = Reply.Page(s.Account.GiftCouponLogs.AsEnumerable().Reverse(), req, l =>
                 {
                     ActivityGoods c = d.Gifts.Find(x => x.ID == l.GiftID);
                     JsonObject r = GoodsJson(c, 0);
                     (r["ID"], r["GiftMoney"], r["Shcrystal"], r["ShopPlatform"], r["HasUsed"]) = (l.ID, l.GiftMoney, l.Shcrystal, c.PlatFormID, l.HasUsed);
                     (r["CreateTime"], r["GiftCouponKey"], r["GiftCouponUrl"]) = (l.CreateTime, l.GiftCouponKey, l.GiftCouponUrl);
-                    return (JsonNode)r;
-                }).ToArray())
+                    return r;
+                })
             });
             g.On("GetShcrystalLog", (s, req) => new JsonObject
             {
-                ["Logs"] = new JsonArray(Reply.Page(s.Account.ShcrystalLogs.AsEnumerable().Reverse(), req)
-                    .Select(l => (JsonNode)new JsonObject { ["ChangeVal"] = l.ChangeVal, ["Description"] = l.Description, ["CreateTime"] = l.CreateTime }).ToArray())
+                ["Logs"] = Reply.Page(s.Account.ShcrystalLogs.AsEnumerable().Reverse(), req,
+                    l => new JsonObject { ["ChangeVal"] = l.ChangeVal, ["Description"] = l.Description, ["CreateTime"] = l.CreateTime })
             });
         }
 

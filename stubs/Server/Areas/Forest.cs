@@ -63,10 +63,6 @@ namespace StandIn.Areas
             return a;
         }
 
-        /// <summary>A handler for a logged-in player.</summary>
-        public static void On(GameServer g, string name, Func<Account, JsonObject, JsonObject> handler) =>
-            g.On(name, (s, req) => s.Account == null ? Reply.Fail("请先登录") : handler(s.Account, req));
-
         public static void Register(StandInServer server)
         {
             GameServer g = server.Game;
@@ -87,22 +83,22 @@ namespace StandIn.Areas
             }
             foreach (JsonNode n in data["Notes"].AsArray()) Note(store, Player(store, (int)n["UID"]), (string)n["Description"], now.AddMinutes(-(int)n["Ago"]));
 
-            On(g, "GetEnergyInfo", (a, req) =>
+            g.OnPlayer("GetEnergyInfo", (a, req) =>
             {
                 NewDay(a);
                 return new JsonObject { ["Infos"] = Infos(a, null), ["CanSteal"] = a.AdsSteal > 0 ? 1 : 0, ["AdsSteal"] = a.AdsSteal };
             });
 
-            On(g, "GetForestLog", (a, req) => new JsonObject
+            g.OnPlayer("GetForestLog", (a, req) => new JsonObject
             {
                 ["Total"] = a.ForestNotes.Count,
-                ["Logs"] = Rows(Reply.Page(a.ForestNotes.OrderByDescending(n => n.Time), req).Select(n => new JsonObject
+                ["Logs"] = Reply.Page(a.ForestNotes.OrderByDescending(n => n.Time), req, n => new JsonObject
                 {
                     ["ID"] = n.ID, ["Description"] = n.Description, ["CreateTime"] = new DateTimeOffset(n.Time).ToUnixTimeSeconds()
-                }))
+                })
             });
 
-            On(g, "GetEnergy", (a, req) =>
+            g.OnPlayer("GetEnergy", (a, req) =>
             {
                 Bubble b = a.Bubbles.Find(x => x.ID == Reply.Int(req, "ID"));
                 if (b == null || b.Status(DateTime.Now) != 1) return Reply.Fail("能量还不能收取");
@@ -112,16 +108,16 @@ namespace StandIn.Areas
                 return Reply.Ok();
             });
 
-            On(g, "GetEnergyLog", (a, req) => new JsonObject
+            g.OnPlayer("GetEnergyLog", (a, req) => new JsonObject
             {
-                ["Logs"] = Rows(Reply.Page(a.Bubbles.OrderByDescending(b => b.CreateTime).ThenByDescending(b => b.ID), req).Select(b => new JsonObject
+                ["Logs"] = Reply.Page(a.Bubbles.OrderByDescending(b => b.CreateTime).ThenByDescending(b => b.ID), req, b => new JsonObject
                 {
                     ["ID"] = b.ID, ["EnergyValue"] = b.EnergyValue, ["Status"] = b.Status(DateTime.Now),
                     ["CreateTime"] = b.CreateTime.ToString("yyyy-MM-dd HH:mm"), ["Description"] = b.Description
-                }))
+                })
             });
 
-            On(g, "GetDebrisKJ", (a, req) =>
+            g.OnPlayer("GetDebrisKJ", (a, req) =>
             {
                 if (a.Energy < 2500) return Reply.Fail("能量不足2500g");
                 JsonNode debris = store.DebrisConfig[random.Next(store.DebrisConfig.Count)];
@@ -131,7 +127,7 @@ namespace StandIn.Areas
                 return Reply.Ok("兑换成功，获得" + debris["Name"] + "x1");
             });
 
-            On(g, "GetEnergyRankTop", (a, req) =>
+            g.OnPlayer("GetEnergyRankTop", (a, req) =>
             {
                 List<Account> top = store.Accounts.Where(x => !x.Deleted && x.Energy > 0).OrderByDescending(x => x.Energy).ThenBy(x => x.UID).Take(50).ToList();
                 int offset = Reply.Int(req, "Offset");
@@ -159,7 +155,7 @@ namespace StandIn.Areas
                     .FirstOrDefault()?.UID ?? 0;
             };
 
-            On(g, "GetStealPlayerForestInfo", (a, req) =>
+            g.OnPlayer("GetStealPlayerForestInfo", (a, req) =>
             {
                 Account t = store.ByUid(a.StealTarget);
                 if (t == null) return Reply.Fail("请先观看视频");
@@ -169,7 +165,7 @@ namespace StandIn.Areas
                 };
             });
 
-            On(g, "StealEnergy", (a, req) =>
+            g.OnPlayer("StealEnergy", (a, req) =>
             {
                 Account t = store.ByUid(Reply.Int(req, "UID"));
                 if (t == null || t.UID != a.StealTarget) return Reply.Fail("请先观看视频");
@@ -188,7 +184,7 @@ namespace StandIn.Areas
                 return Reply.Ok();
             });
 
-            On(g, "GetOtherPlayerForestInfo", (a, req) =>
+            g.OnPlayer("GetOtherPlayerForestInfo", (a, req) =>
             {
                 Account t = store.ByUid(Reply.Int(req, "UID"));
                 return t == null ? Reply.Fail("该御兽师不存在") : new JsonObject { ["Infos"] = Infos(t, a) };

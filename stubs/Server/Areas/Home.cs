@@ -106,7 +106,7 @@ namespace StandIn.Areas
             g.On("GetIntegralLog", (s, req) =>
             {
                 if (s.Account == null) return Reply.Fail("请先登录");
-                return new JsonObject { ["Logs"] = Page(s.Account.Home.IntegralLogs.AsEnumerable().Reverse(), req) };
+                return new JsonObject { ["Logs"] = Reply.Page(s.Account.Home.IntegralLogs.AsEnumerable().Reverse(), req, i => Data.ToNode(i)) };
             });
 
             g.On("GetPlayerFirstActionInfo", (s, req) =>
@@ -170,7 +170,7 @@ namespace StandIn.Areas
             g.On("GetMails", (s, req) =>
             {
                 if (s.Account == null) return Reply.Fail("请先登录");
-                return new JsonObject { ["Mails"] = Page(s.Account.Home.Mails.AsEnumerable().Reverse(), req) };
+                return new JsonObject { ["Mails"] = Reply.Page(s.Account.Home.Mails.AsEnumerable().Reverse(), req, i => Data.ToNode(i)) };
             });
             g.On("ReadMail", (s, req) =>
             {
@@ -188,14 +188,14 @@ namespace StandIn.Areas
                 if (s.Account == null) return Reply.Fail("请先登录");
                 // The service's greeting opens every player's chat.
                 HomeChat greeting = new HomeChat { Time = (string)data["ChatGreeting"]["Time"], Content = (string)data["ChatGreeting"]["Content"], Direction = "R" };
-                return new JsonObject { ["Chats"] = Page(s.Account.Home.Chats.AsEnumerable().Reverse().Append(greeting), req) };
+                return new JsonObject { ["Chats"] = Reply.Page(s.Account.Home.Chats.AsEnumerable().Reverse().Append(greeting), req, i => Data.ToNode(i)) };
             });
             g.On("SendChatsMessage", (s, req) =>
             {
                 string content = (Reply.Str(req, "Content") ?? "").Trim();
                 if (s.Account == null || content == "") return Reply.Fail("消息不能为空");
                 List<HomeChat> chats = s.Account.Home.Chats;
-                chats.Add(new HomeChat { MID = chats.Count + 1, Time = Now(), Content = content, Direction = "S" });
+                chats.Add(new HomeChat { MID = chats.Count + 1, Time = Wallet.Now(), Content = content, Direction = "S" });
                 return Reply.Ok();
             });
 
@@ -249,13 +249,9 @@ namespace StandIn.Areas
         public static void SendMail(GameServer g, Account a, string message, int goodsId = 0, int amount = 0)
         {
             List<HomeMail> mails = a.Home.Mails;
-            mails.Add(new HomeMail { ID = mails.Count == 0 ? 1 : mails.Max(m => m.ID) + 1, Time = Now(), Message = message, GoodsID = goodsId, Amount = amount });
+            mails.Add(new HomeMail { ID = mails.Count == 0 ? 1 : mails.Max(m => m.ID) + 1, Time = Wallet.Now(), Message = message, GoodsID = goodsId, Amount = amount });
             g.Push(a, "ServerPushMessage", new JsonObject { ["Type"] = "NewMail" });
         }
-
-        /// <summary>Points earned (or taken) with a line in the player's points log.</summary>
-        public static void AddIntegral(Account a, int integral, string description) =>
-            a.Home.IntegralLogs.Add(new HomeIntegral { Integral = integral, Description = description, CreateTime = DateTimeOffset.Now.ToUnixTimeSeconds() });
 
         static JsonArray UiList(JsonObject data, string list) => new JsonArray(data["UI"].AsArray()
             .Where(e => (string)e["List"] == list)
@@ -266,13 +262,5 @@ namespace StandIn.Areas
                 ["PictureUrl"] = "https://assets.example/ui/" + (int)e["ID"] + ".png",
                 ["PlatFormID"] = (int?)e["PlatFormID"] ?? 0, ["ChildID"] = (int?)e["ChildID"] ?? 0
             }).ToArray());
-
-        /// <summary>A page of a list, newest first, from the request's Offset (items) and Count (20 when not asked).</summary>
-        static JsonArray Page<T>(IEnumerable<T> items, JsonObject req)
-        {
-            return new JsonArray(Reply.Page(items, req).Select(i => Data.ToNode(i)).ToArray());
-        }
-
-        static string Now() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
     }
 }

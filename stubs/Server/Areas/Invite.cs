@@ -10,7 +10,7 @@ namespace StandIn
     {
         /// <summary>As an invitee of the new-player campaign: when bound, the first order (0 none, 1 paid, 2 done),
         /// the status (0 doing, 1 complete, 2 failed), the reward it will bring and has brought the inviter.</summary>
-        public string InvitedOn = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        public string InvitedOn = Areas.Wallet.Now();
         public int InviteOrder;
         public int InviteStatus;
         public double InviteWillGet = 5;
@@ -52,7 +52,7 @@ namespace StandIn.Areas
                 if (inviter == null || inviter.Deleted) return Reply.Fail("邀请码不存在");
                 if (inviter == a) return Reply.Fail("不能绑定自己的邀请码");
                 a.RefUID = inviter.UID;
-                a.InvitedOn = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                a.InvitedOn = Wallet.Now();
                 return Reply.Ok("绑定成功");
             });
 
@@ -73,7 +73,7 @@ namespace StandIn.Areas
                 int status = Reply.Int(req, "Status");
                 return new JsonObject
                 {
-                    ["Infos"] = Page(req, Invitees(store, s.Account).Where(x => status == 3 || x.InviteStatus == status), x => new JsonObject
+                    ["Infos"] = Reply.Page(Invitees(store, s.Account).Where(x => status == 3 || x.InviteStatus == status), req, x => new JsonObject
                     {
                         ["UID"] = x.UID, ["NickName"] = x.Nickname, ["HeadImg"] = HeadImg(x),
                         ["TaskStatus1"] = 1, ["TaskStatus2"] = x.InviteOrder,
@@ -89,7 +89,7 @@ namespace StandIn.Areas
                 if (s.Account == null) return Reply.Fail("请先登录");
                 return new JsonObject
                 {
-                    ["Logs"] = Page(req, Invitees(store, s.Account).Where(x => x.InviteGot != 0).OrderByDescending(x => x.InviteRewardOn), x => new JsonObject
+                    ["Logs"] = Reply.Page(Invitees(store, s.Account).Where(x => x.InviteGot != 0).OrderByDescending(x => x.InviteRewardOn), req, x => new JsonObject
                     {
                         ["UID"] = x.UID, ["NickName"] = x.Nickname, ["HeadImg"] = HeadImg(x), ["CreateOn"] = x.InviteRewardOn,
                         ["Description"] = "好友" + x.Nickname + "完成新人任务", ["RewardMoney"] = x.InviteGot
@@ -105,8 +105,5 @@ namespace StandIn.Areas
         static string HeadImg(Account a) => a.Avatar == "" ? "https://cdn.example/avatar/default.png" : a.Avatar;
 
         static int LoginTimes(Account a) => a.Actions.GetValueOrDefault("Login");
-
-        static JsonArray Page(JsonObject req, IEnumerable<Account> list, Func<Account, JsonObject> row) =>
-            new JsonArray(Reply.Page(list, req).Select(x => (JsonNode)row(x)).ToArray());
     }
 }

@@ -74,7 +74,7 @@ namespace StandIn.Areas
                 a.QuizDoneToday = 0;
             }
 
-            Forest.On(g, "GetFinishedProgress", (a, req) =>
+            g.OnPlayer("GetFinishedProgress", (a, req) =>
             {
                 NewDay(a);
                 return new JsonObject
@@ -84,7 +84,7 @@ namespace StandIn.Areas
             });
 
             // The next question the player has not yet got right; when all are, they come round again.
-            Forest.On(g, "GetKnowledge", (a, req) =>
+            g.OnPlayer("GetKnowledge", (a, req) =>
             {
                 QuizQuestion q = quiz.Questions.Find(x => !a.QuizSolved.Contains(x.ID)) ?? quiz.Questions[a.QuizSolved.Count % quiz.Questions.Count];
                 return new JsonObject
@@ -97,7 +97,7 @@ namespace StandIn.Areas
                 };
             });
 
-            Forest.On(g, "SubmitAnswer", (a, req) =>
+            g.OnPlayer("SubmitAnswer", (a, req) =>
             {
                 NewDay(a);
                 QuizQuestion q = quiz.Questions.Find(x => x.ID == Reply.Int(req, "ID"));
@@ -134,7 +134,7 @@ namespace StandIn.Areas
                 a.QuizStrength = quiz.Strength;
             };
 
-            Forest.On(g, "GetKnowledgeTopMember", (a, req) =>
+            g.OnPlayer("GetKnowledgeTopMember", (a, req) =>
             {
                 List<Account> top = store.Accounts.Where(x => !x.Deleted && x.QuizCorrect > 0).OrderByDescending(x => x.QuizCorrect).ThenBy(x => x.UID).Take(50).ToList();
                 int offset = Reply.Int(req, "Offset");

@@ -41,27 +41,27 @@ namespace StandIn.Areas
                 a.PickupDoubles++;
             };
 
-            g.On("EnterTalveTroScene", Player((a, req) => null));
+            g.OnPlayer("EnterTalveTroScene", (a, req) => null);
 
-            g.On("BuyDog", Player((a, req) =>
+            g.OnPlayer("BuyDog", (a, req) =>
             {
                 JsonObject cfg = store.DogConfigOf(Reply.Int(req, "IDDog"));
                 if (cfg == null) return Reply.Fail("没有这种宠物");
                 NewDog(store, a, (int)cfg["IDDog"], Reply.Str(req, "Nickname"), Reply.Str(req, "Gender"));
                 a.IsNew = false;
                 return Reply.Ok();
-            }));
+            });
 
-            g.On("BuyGoods", Player((a, req) =>
+            g.OnPlayer("BuyGoods", (a, req) =>
             {
                 int id = Reply.Int(req, "GoodsID"), amount = Reply.Int(req, "Amount");
                 if (store.GoodsConfigOf(id) == null) return Reply.Fail("没有这种物品");
                 if (!TakeCount(a, amount)) return Reply.Fail("领取数量不对");
                 a.AddGoods(id, amount);
                 return Reply.Ok();
-            }));
+            });
 
-            g.On("ConsumeGoods", Player((a, req) =>
+            g.OnPlayer("ConsumeGoods", (a, req) =>
             {
                 int id = Reply.Int(req, "GoodsID"), amount = Reply.Int(req, "Amount");
                 Dog dog = a.Dogs.Find(d => d.DogID == Reply.Int(req, "DogID"));
@@ -80,9 +80,9 @@ namespace StandIn.Areas
                 else dog.Starvation = now;
                 a.AddGoods(id, -used);
                 return Reply.Ok();
-            }));
+            });
 
-            g.On("UpdateLocation", Player((a, req) =>
+            g.OnPlayer("UpdateLocation", (a, req) =>
             {
                 double lat = double.Parse(Reply.Str(req, "Latitude"), Inv), lon = double.Parse(Reply.Str(req, "Longitude"), Inv);
                 if (a.TargetAnchor == null || Metres(a.TargetAnchor, lat, lon) > 1000)
@@ -104,9 +104,9 @@ namespace StandIn.Areas
                     });
                 }
                 return new JsonObject { ["LocationInfos"] = infos };
-            }));
+            });
 
-            g.On("GetLocationItem", Player((a, req) =>
+            g.OnPlayer("GetLocationItem", (a, req) =>
             {
                 int lid = Reply.Int(req, "Lid"), count = Reply.Int(req, "Count");
                 JsonObject t = Targets().FirstOrDefault(x => (int)x["Lid"] == lid);
@@ -116,9 +116,9 @@ namespace StandIn.Areas
                 Give(store, a, kind, (int)t["Item"], count);
                 a.CollectedTargets.Add(lid);
                 return Reply.Ok("恭喜获得" + Config(store, kind, (int)t["Item"])["Name"] + "×" + count);
-            }));
+            });
 
-            g.On("GetStoreConfig", Player((a, req) => new JsonObject
+            g.OnPlayer("GetStoreConfig", (a, req) => new JsonObject
             {
                 ["Configs"] = new JsonArray(Rows("Store").Select(s =>
                 {
@@ -130,9 +130,9 @@ namespace StandIn.Areas
                         ["Description"] = cfg["Description"].ToString()
                     };
                 }).ToArray())
-            }));
+            });
 
-            g.On("BuyStoreGoods", Player((a, req) =>
+            g.OnPlayer("BuyStoreGoods", (a, req) =>
             {
                 int id = Reply.Int(req, "ID"), count = Reply.Int(req, "Count");
                 JsonObject s = Rows("Store").FirstOrDefault(x => (int)x["ID"] == id);
@@ -145,9 +145,9 @@ namespace StandIn.Areas
                 a.MarketToday[id] += count;
                 Give(store, a, " gdf"[(int)s["StoreType"]], (int)s["StoreID"], count);
                 return Reply.Ok("购买成功");
-            }));
+            });
 
-            g.On("GetRecycleConfig", Player((a, req) =>
+            g.OnPlayer("GetRecycleConfig", (a, req) =>
             {
                 JsonArray rows = new JsonArray();
                 foreach (JsonObject r in Rows("Recycle"))
@@ -170,9 +170,9 @@ namespace StandIn.Areas
                     }
                 }
                 return new JsonObject { ["Configs"] = rows };
-            }));
+            });
 
-            g.On("RecycleGoods", Player((a, req) =>
+            g.OnPlayer("RecycleGoods", (a, req) =>
             {
                 int id = Reply.Int(req, "ID"), count = Reply.Int(req, "Count");
                 JsonObject r = Rows("Recycle").FirstOrDefault(x => (int)x["ID"] == id);
@@ -189,7 +189,7 @@ namespace StandIn.Areas
                 a.SHCrystal += (int)r["Price"] * count;
                 a.MarketToday[id] += count;
                 return Reply.Ok("回收物品成功");
-            }));
+            });
         }
 
         /// <summary>A pet of that type for the player; it follows the player when none does yet.</summary>
@@ -204,8 +204,6 @@ namespace StandIn.Areas
             a.Dogs.Add(d);
             return d;
         }
-
-        static Handler Player(Func<Account, JsonObject, JsonObject> handle) => (s, req) => s.Account == null ? Reply.Fail("请先登录") : handle(s.Account, req);
 
         static IEnumerable<JsonObject> Rows(string list) => data[list].AsArray().Select(n => n.AsObject());
 

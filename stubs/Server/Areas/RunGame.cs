@@ -85,9 +85,6 @@ namespace StandIn.Areas
                 a.RunBests[Week(-1)] = p.LastScore;
             }
 
-            void On(string name, Func<Account, JsonObject, JsonObject> handler) =>
-                g.On(name, (s, req) => s.Account == null ? Reply.Fail("请先登录") : handler(s.Account, req));
-
             int Rest(Account a) => Math.Max(0, (int)Math.Ceiling((a.RunRestUntil - DateTime.Now).TotalSeconds));
 
             // The players with a score that week, best first.
@@ -131,7 +128,7 @@ namespace StandIn.Areas
                 }
             }
 
-            On("GetParkourGameInfo", (a, req) =>
+            g.OnPlayer("GetParkourGameInfo", (a, req) =>
             {
                 NewDay(a);
                 int rest = Rest(a);
@@ -142,7 +139,7 @@ namespace StandIn.Areas
                 };
             });
 
-            On("ParkourGameStart", (a, req) =>
+            g.OnPlayer("ParkourGameStart", (a, req) =>
             {
                 NewDay(a);
                 if (a.RunPlaysLeft < 1) return Reply.Fail("今天驯养次数已用完，明天再来吧");
@@ -157,7 +154,7 @@ namespace StandIn.Areas
             });
 
             // An obstacle of this run that left the track without a hit.
-            On("CheckParkourGameData", (a, req) =>
+            g.OnPlayer("CheckParkourGameData", (a, req) =>
             {
                 int id = Reply.Int(req, "BarrierID");
                 if (runs.TryGetValue(a, out Run run) && run.GameID == Reply.Int(req, "GameID") && run.Pushed.Contains(id) && run.Passed.Add(id)) a.RunPassed++;
@@ -165,7 +162,7 @@ namespace StandIn.Areas
             });
 
             // The run ends: its time is the score, kept as the week's best; a long enough run earns the data's prize for it.
-            On("ParkourGameOver", (a, req) =>
+            g.OnPlayer("ParkourGameOver", (a, req) =>
             {
                 if (!runs.TryGetValue(a, out Run run) || run.GameID != Reply.Int(req, "GameID"))
                 {
@@ -195,11 +192,11 @@ namespace StandIn.Areas
                 if (parm == 2) a.RunRestUntil = DateTime.Now;
             };
 
-            On("GetThisWeekParkourTopInfo", (a, req) => TopInfo(a, req, Week()));
-            On("GetLastWeekParkourTopInfo", (a, req) => TopInfo(a, req, Week(-1)));
+            g.OnPlayer("GetThisWeekParkourTopInfo", (a, req) => TopInfo(a, req, Week()));
+            g.OnPlayer("GetLastWeekParkourTopInfo", (a, req) => TopInfo(a, req, Week(-1)));
 
             // Last week's ranking prize is handed out the first time it is asked for in a week; after that the answer is empty.
-            On("GetLastWeekParkourTopPrize", (a, req) =>
+            g.OnPlayer("GetLastWeekParkourTopPrize", (a, req) =>
             {
                 if (a.RunPrizeWeek == Week()) return new JsonObject { ["Description"] = "", ["Prize"] = new JsonArray(), ["MyRank"] = 0 };
                 a.RunPrizeWeek = Week();

@@ -105,7 +105,7 @@ namespace StandIn.Areas
                     if (s.Account == null) return Reply.Fail("请先登录");
                     int status = Reply.Int(req, "Status");
                     IEnumerable<View> list = Views(store, s.Account, generation, shop).Where(v => status == (shop == "jd" ? 0 : -2) || StatusCode(v.Order) == status);
-                    return new JsonObject { ["Infos"] = new JsonArray(Reply.Page(list, req).Select(Row).ToArray()) };
+                    return new JsonObject { ["Infos"] = Reply.Page(list, req, Row) };
                 });
             }
             string[] gens = { "GetMy", "GetMySon", "GetMyGrandSon" };
@@ -168,12 +168,12 @@ namespace StandIn.Areas
                 decimal shop(List<View> v, string name) => ShopData.Money(v.Where(x => x.Order.Shop == name).Sum(x => x.Earning));
                 return new JsonObject
                 {
-                    ["Logs"] = new JsonArray(Reply.Page(logs, req).Select(m => (JsonNode)new JsonObject
+                    ["Logs"] = Reply.Page(logs, req, m => new JsonObject
                     {
                         ["ClearedMoney"] = ShopData.Money(m.Views.Sum(v => v.Earning)), ["ClearedMonthDate"] = m.Month.ToString("yyyy年M"),
                         ["ClearedTime"] = m.Cleared.ToString("yyyy-MM-dd HH:mm:ss"),
                         ["ClearedJDMoney"] = shop(m.Views, "jd"), ["ClearedPDDMoney"] = shop(m.Views, "pdd"), ["ClearedTBMoney"] = shop(m.Views, "tb")
-                    }).ToArray())
+                    })
                 };
             });
         }

@@ -34,10 +34,7 @@ namespace StandIn.Areas
             {
                 foreach (JsonNode t in data["Daily"].AsArray().Where(t => t["Counts"]?.AsArray().Any(n => n.ToString() == action) == true))
                 {
-                    int got = a.Claims.GetValueOrDefault(DailyKey(t));
-                    if (got >= (int)t["LimitTimes"]) continue;
-                    a.Claims[DailyKey(t)] = got + 1;
-                    a.SHCrystal += (int)t["Reward"];
+                    if (a.Claims.GetValueOrDefault(DailyKey(t)) < (int)t["LimitTimes"]) Pay(a, t);
                 }
             };
 
@@ -91,8 +88,7 @@ namespace StandIn.Areas
                 if (got >= (int)t["LimitTimes"]) return Reply.Fail("今日奖励已领取");
                 // A share task (no Counts) is done by the share that this claim reports: the server cannot see a share.
                 if (t["Counts"] != null && Count(a, t, true) <= got) return Reply.Fail("任务未完成");
-                a.Claims[DailyKey(t)] = got + 1;
-                a.SHCrystal += (int)t["Reward"];
+                Pay(a, t);
                 return Reply.Ok("任务完成，获得" + t["Reward"] + "刷好晶");
             });
 
@@ -152,6 +148,13 @@ namespace StandIn.Areas
             t["Counts"].AsArray().Sum(n => today ? a.DoneToday(n.ToString()) : a.Actions.GetValueOrDefault(n.ToString()));
 
         static string DailyKey(JsonNode t) => "daily " + t["ID"] + " " + Today;
+
+        /// <summary>A daily task's reward in 刷好晶, recorded in its claims.</summary>
+        static void Pay(Account a, JsonNode t)
+        {
+            a.Claims[DailyKey(t)] = a.Claims.GetValueOrDefault(DailyKey(t)) + 1;
+            a.SHCrystal += (int)t["Reward"];
+        }
 
         /// <summary>A daily activity-center task (TaskType 1) is claimed once a day, a growth task once.</summary>
         static string TaskKey(JsonNode t) => "task " + t["ID"] + ((int)t["TaskType"] == 1 ? " " + Today : "");

@@ -75,7 +75,7 @@ namespace StandIn.Areas
             }
             JsonObject List(List<Account> members, JsonObject req) => new JsonObject
             {
-                ["Total"] = members.Count, ["Members"] = new JsonArray(Reply.Page(members, req).Select(Member).ToArray())
+                ["Total"] = members.Count, ["Members"] = Reply.Page(members, req, Member)
             };
             JsonObject ByID(List<Account> members, JsonObject req)
             {
@@ -111,12 +111,12 @@ namespace StandIn.Areas
                 IEnumerable<int> days = sons.Concat(grandsons).SelectMany(m => m.TribeEarned.Keys).Concat(a.TribeDividend.Keys).Distinct().OrderBy(d => d);
                 return new JsonObject
                 {
-                    ["Infos"] = new JsonArray(Reply.Page(days, req).Select(d => (JsonNode)new JsonObject
+                    ["Infos"] = Reply.Page(days, req, d => new JsonObject
                     {
                         ["EarningsSum"] = Math.Round(Sum(sons, d) + Sum(grandsons, d) + a.TribeDividend.GetValueOrDefault(d), 2),
                         ["EarningsOfSon"] = Math.Round(Sum(sons, d), 2), ["EarningsOfGrandson"] = Math.Round(Sum(grandsons, d), 2),
                         ["Dividend"] = a.TribeDividend.GetValueOrDefault(d), ["Time"] = Day(d)
-                    }).ToArray())
+                    })
                 };
             });
 
@@ -152,7 +152,7 @@ namespace StandIn.Areas
             g.On("TribalGetWithdrawDeposit", (s, req) => Wallet.Withdraw(data.Cash, s.Account.TribeWithdrawals, Balance(s.Account), req));
             g.On("TribalGetWithdrawDepositInfo", (s, req) => new JsonObject
             {
-                ["Infos"] = new JsonArray(Reply.Page(s.Account.TribeWithdrawals.AsEnumerable().Reverse(), req).Select(w => w.Json()).ToArray())
+                ["Infos"] = Reply.Page(s.Account.TribeWithdrawals.AsEnumerable().Reverse(), req, w => w.Json())
             });
 
             g.On("GetDividendUnitPriceInfo", (s, req) => new JsonObject

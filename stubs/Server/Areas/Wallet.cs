@@ -89,8 +89,8 @@ namespace StandIn.Areas
             g.On("GetWithdrawDepositInfo", (s, req) => new JsonObject { ["Infos"] = new JsonArray(s.Account.Withdrawals.AsEnumerable().Reverse().Select(w => w.Json()).ToArray()) });
             g.On("GetMoneyLogs", (s, req) => new JsonObject
             {
-                ["Logs"] = new JsonArray(Reply.Page(s.Account.MoneyLogs.AsEnumerable().Reverse(), req)
-                    .Select(l => (JsonNode)new JsonObject { ["Time"] = l.Time, ["Description"] = l.Description, ["Money"] = l.Money }).ToArray())
+                ["Logs"] = Reply.Page(s.Account.MoneyLogs.AsEnumerable().Reverse(), req,
+                    l => new JsonObject { ["Time"] = l.Time, ["Description"] = l.Description, ["Money"] = l.Money })
             });
             g.On("UpdatePlayerInfo", (s, req) =>
             {
