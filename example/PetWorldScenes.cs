@@ -52,19 +52,10 @@ namespace GameStart
             foreach (string id in new[] { "3001", "3002" }) Engine.RegisterPrefab("Suipian/" + id, go => go.tag = "Suipian");
             Engine.RegisterPrefab("Prefabs/SHMainPanel", go =>
             {
-                GameObject guide = Child(go, "NewPlayerPanel");
-                Child(guide, "FirstAnim").SetActive(false);
-                GameObject pick = Child(guide, "NewUserAnim");
-                GameObject anims = Child(pick, "Anims");
-                foreach (string id in Pets) Child(anims, id).AddComponent<Button>();
-                pick.SetActive(false);
-                guide.SetActive(false);
+                foreach (string id in Pets) go.transform.Find("NewPlayerPanel/NewUserAnim/Anims/" + id).gameObject.AddComponent<Button>();
+                Prefab.Hide(go, "NewPlayerPanel/FirstAnim", "NewPlayerPanel/NewUserAnim", "NewPlayerPanel");
             });
-            Engine.RegisterPrefab("Prefabs/TalveTro/SHJYHPanel", go =>
-            {
-                Child(go, "BuyPanel").SetActive(false);
-                Child(go, "HSPanel").SetActive(false);
-            });
+            Engine.RegisterPrefab("Prefabs/TalveTro/SHJYHPanel", go => Prefab.Hide(go, "BuyPanel", "HSPanel"));
         }
 
         /// <summary>What every pet-world scene holds: where pets, foods and GPS targets go, the small camera of the cote, sound, the
