@@ -145,7 +145,7 @@ namespace Game.Tests
         {
             Do(path == null ? "tree" : "tree " + path);
             List<string> block = new List<string>();
-            string line = WaitFor("begin tree");
+            WaitFor("begin tree");
             lock (output)
             {
                 int start = cursor;
@@ -165,16 +165,27 @@ namespace Game.Tests
         }
 
         /// <summary>Polls the tree until it shows the text.</summary>
-        public string TreeUntil(string path, string text, int timeoutMs = 20000)
+        public string TreeUntil(string path, string text, int timeoutMs = 20000) => TreeUntil(path, t => t.Contains(text), "showed \"" + text + "\"", timeoutMs);
+
+        /// <summary>Polls the tree until it passes the check.</summary>
+        public string TreeUntil(string path, Func<string, bool> ok, string what = "passed", int timeoutMs = 20000)
         {
             Stopwatch sw = Stopwatch.StartNew();
             string tree;
-            while (!(tree = Tree(path)).Contains(text))
+            while (!ok(tree = Tree(path)))
             {
-                if (sw.ElapsedMilliseconds > timeoutMs) throw new Xunit.Sdk.XunitException("tree " + path + " never showed \"" + text + "\":\n" + tree);
+                if (sw.ElapsedMilliseconds > timeoutMs) throw new Xunit.Sdk.XunitException("tree " + path + " never " + what + ":\n" + tree);
                 Thread.Sleep(200);
             }
             return tree;
+        }
+
+        /// <summary>The tip shows the text; the player confirms it.</summary>
+        public void ConfirmTip(string text)
+        {
+            TreeUntil("CommonTipsPanel(Clone)", text);
+            Do("click CommonTipsPanel(Clone)/ConfirmButton");
+            WaitFor("[panel] close Tips");
         }
 
         /// <summary>Runs something against the server's state under its lock.</summary>

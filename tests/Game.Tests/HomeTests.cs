@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using StandIn;
 using Xunit;
 
 namespace Game.Tests

@@ -2,7 +2,6 @@
 // its lanes, obstacles and hit, the rest skipped by an ad, the run prize, the leaderboard with last week's prize, the rules, going back.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using StandIn;
 using StandIn.Areas;
 using Xunit;

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using System.Threading;
 using StandIn;
 using Xunit;
 
@@ -42,18 +41,6 @@ namespace Game.Tests
             int i = tree.IndexOf(text);
             Assert.True(i >= 0, "\"" + text + "\" not in:\n" + tree);
             return i;
-        }
-
-        /// <summary>Polls the tree until it passes the check.</summary>
-        static string Until(GameSession g, string path, Func<string, bool> ok)
-        {
-            for (int i = 0; ; i++)
-            {
-                string tree = g.Tree(path);
-                if (ok(tree)) return tree;
-                if (i > 100) throw new Xunit.Sdk.XunitException("tree " + path + " never passed:\n" + tree);
-                Thread.Sleep(200);
-            }
         }
 
         /// <summary>The item of a list (by its prefab name) whose text is the title.</summary>
@@ -217,7 +204,7 @@ namespace Game.Tests
                 g.TreeUntil(Results, "得力");
                 g.Do("type \"SearchReturnPanel(Clone)/Top/InputField\" 牛奶");
                 g.Do("click \"SearchReturnPanel(Clone)/Top/SearchBtn\"");
-                string milk = Until(g, Results, t => t.Contains("特仑苏") && !t.Contains("农夫山泉"));
+                string milk = g.TreeUntil(Results, t => t.Contains("特仑苏") && !t.Contains("农夫山泉"));
                 Assert.True(At(milk, "伊利") < At(milk, "特仑苏"));
                 g.Do("click \"SearchReturnPanel(Clone)/Title/Price\"");
                 g.TreeUntil(Results + "/GoodItem0", "特仑苏");
@@ -226,7 +213,7 @@ namespace Game.Tests
                 g.Do("click \"SearchReturnPanel(Clone)/Top/SearchBtn\"");
                 g.TreeUntil(Results, "婴儿湿纸巾");
                 g.Do("click \"SearchReturnPanel(Clone)/TBTmallButton\"");
-                string tmall = Until(g, Results, t => !t.Contains("婴儿湿纸巾"));
+                string tmall = g.TreeUntil(Results, t => !t.Contains("婴儿湿纸巾"));
                 Assert.Contains("维达", tmall);
             }
         }
@@ -307,7 +294,7 @@ namespace Game.Tests
                 string all = g.TreeUntil(Orders, "苏泊尔");
                 Assert.Contains("已结算", all);
                 g.Do("click \"MyGuideOrderPanel(Clone)/SelectList/Paid\"");
-                string paid = Until(g, Orders, t => !t.Contains("苏泊尔"));
+                string paid = g.TreeUntil(Orders, t => !t.Contains("苏泊尔"));
                 Assert.Contains("卫龙", paid);
                 Assert.DoesNotContain("已完成", paid);
                 g.Do("click \"MyGuideOrderPanel(Clone)/TOPImage/Platform/PDD\"");

@@ -1,6 +1,5 @@
 // The start and login jobs (JOBS.md §1), from the start with the stand-in server.
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.WebSockets;
@@ -114,11 +113,11 @@ namespace Game.Tests
             {
                 game.WaitFor("[panel] open Login");
                 game.Do("click LoginPanel(Clone)/LoginButton");
-                Tip(game, "请先阅读并同意用户隐私协议");
+                game.ConfirmTip("请先阅读并同意用户隐私协议");
                 game.Do("toggle LoginPanel(Clone)/Toggle");
                 game.Do("click LoginPanel(Clone)/LoginButton");
                 game.Do("click PasswordLogin/LoginButton");
-                Tip(game, "手机号或密码不能为空");
+                game.ConfirmTip("手机号或密码不能为空");
                 game.Do("type AcountInputField " + Seeded);
                 game.Do("type PassWordInputField 000000");
                 game.Do("click PasswordLogin/LoginButton");
@@ -127,12 +126,12 @@ namespace Game.Tests
                 // the server goes away: the connection drops and nothing answers any more
                 foreach (Session s in game.Server.Game.SessionsOf(null)) s.Close();
                 game.Server.Stop();
-                Tip(game, "服务器断开连接");
+                game.ConfirmTip("服务器断开连接");
                 game.WaitFor("[panel] open Login");
                 game.Do("toggle LoginPanel(Clone)/Toggle");
                 game.Do("click LoginPanel(Clone)/LoginButton");
                 game.Do("click PasswordLogin/LoginButton");
-                Tip(game, "无法连接服务器");
+                game.ConfirmTip("无法连接服务器");
                 Assert.DoesNotContain("[scene] HomeScene", game.Output);
             }
         }
@@ -170,19 +169,19 @@ namespace Game.Tests
                 game.WaitFor("[panel] open Register");
                 game.Do("type PhoneNumInputField 1390000000");
                 game.Do("click RegistButton");
-                Tip(game, "请输入正确的手机号");
+                game.ConfirmTip("请输入正确的手机号");
                 game.Do("type PhoneNumInputField " + phone);
                 game.Do("type PasswordInputField abc123");
                 game.Do("type RePwdInputField abc124");
                 game.Do("click RegistButton");
-                Tip(game, "两次输入的密码不一样");
+                game.ConfirmTip("两次输入的密码不一样");
                 game.Do("type RePwdInputField abc123");
                 game.Do("type RegistPanel(Clone)/CodeInputField 123");
                 game.Do("click RegistButton");
-                Tip(game, "请输入正确的验证码");
+                game.ConfirmTip("请输入正确的验证码");
                 game.Do("type RegistPanel(Clone)/CodeInputField " + code);
                 game.Do("click RegistButton");
-                Tip(game, "注册成功");
+                game.ConfirmTip("注册成功");
                 Assert.Equal("abc123", game.State(s => s.ByPhone(phone).Password));
                 game.Do("click PasswordLogin/LoginButton");
                 game.WaitFor("[scene] HomeScene");
@@ -198,7 +197,7 @@ namespace Game.Tests
                 game.Do("type PwdInputField 654321");
                 game.Do("type ForgetPwdPanel(Clone)/CodeInputField " + code);
                 game.Do("click CustomButton");
-                Tip(game, "密码修改成功");
+                game.ConfirmTip("密码修改成功");
                 Assert.Equal("654321", game.State(s => s.ByPhone(Seeded).Password));
                 game.Do("click PasswordLogin/LoginButton");
                 game.WaitFor("[scene] HomeScene");
@@ -264,15 +263,8 @@ namespace Game.Tests
             game.Do("type IphoneInputField " + phone);
             game.Do("click CodeButton");
             game.WaitFor("[sms] " + phone);
-            Tip(game, "验证码已发送");
+            game.ConfirmTip("验证码已发送");
             return game.State(s => s.SmsCodes[phone]);
-        }
-
-        /// <summary>The tip shows the text; the player confirms it.</summary>
-        static void Tip(GameSession game, string text)
-        {
-            game.TreeUntil("CommonTipsPanel(Clone)", text);
-            game.Do("click CommonTipsPanel(Clone)/ConfirmButton");
         }
     }
 }

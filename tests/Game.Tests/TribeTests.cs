@@ -26,13 +26,6 @@ namespace Game.Tests
 
         static Account Player(GameSession g) => g.Store.ByUid(10001);
 
-        static void Tip(GameSession g, string text)
-        {
-            g.TreeUntil("CommonTipsPanel(Clone)", text);
-            g.Do("click CommonTipsPanel(Clone)/ConfirmButton");
-            g.WaitFor("[panel] close Tips");
-        }
-
         [Fact]
         public void OverviewShowsEarningsTasksAndMembers()
         {
@@ -134,7 +127,7 @@ namespace Game.Tests
                 g.Do("type AlipayInputField zs@example.com");
                 g.Do("toggle CashConfirm/Toggle");
                 g.Do("click CashConfirm/CashButton");
-                Tip(g, "提现申请已提交,请耐心等待");
+                g.ConfirmTip("提现申请已提交,请耐心等待");
                 g.TreeUntil("TribeCashPanel(Clone)/Wallet/Money", "3.02元");
                 Withdrawal w = g.State(s => Player(g).TribeWithdrawals.Last());
                 Assert.Equal((10.0, 9.5, 1), (w.Money, w.RealMoney, w.Status));
@@ -193,7 +186,7 @@ namespace Game.Tests
                 g.Do("type NameInputField 李四");
                 g.Do("type AlipayInputField 13800000001");
                 g.Do("click CashConfirm/CashButton");
-                Tip(g, "提现申请已提交,请耐心等待");
+                g.ConfirmTip("提现申请已提交,请耐心等待");
                 Assert.Equal(9.5, g.State(s => Player(g).Money));
                 Assert.Equal((3.0, 1), g.State(s => (Player(g).Withdrawals.Last().Money, Player(g).Withdrawals.Last().Status)));
                 Assert.Equal("", g.State(s => Player(g).RealName));
@@ -247,9 +240,9 @@ namespace Game.Tests
                 g.TreeUntil("WalletPanel(Clone)", "免手续费");
                 g.Do("click WalletPanel(Clone)/Wallet/Cash/1");
                 g.Do("click WalletPanel(Clone)/Wallet/CashButton");
-                Tip(g, "请先绑定手机号");
+                g.ConfirmTip("请先绑定手机号");
                 g.Do("click TribeCashPanel(Clone)/Wallet/CashButton");
-                Tip(g, "请先绑定手机号");
+                g.ConfirmTip("请先绑定手机号");
             }
         }
 
@@ -257,17 +250,17 @@ namespace Game.Tests
         {
             string confirm = panel + "/CashConfirmPanel/CashConfirm/";
             g.Do("click " + panel + "/Wallet/CashButton");
-            Tip(g, "请选择提现金额");
+            g.ConfirmTip("请选择提现金额");
             g.Do("click " + panel + "/Wallet/Cash/" + slotAboveBalance);
             g.Do("click " + panel + "/Wallet/CashButton");
             g.Do("click " + confirm + "CashButton");
-            Tip(g, "姓名不能为空");
+            g.ConfirmTip("姓名不能为空");
             g.Do("type " + confirm + "NameInputField 张三");
             g.Do("click " + confirm + "CashButton");
-            Tip(g, "支付宝不能为空");
+            g.ConfirmTip("支付宝不能为空");
             g.Do("type " + confirm + "AlipayInputField zs@example.com");
             g.Do("click " + confirm + "CashButton");
-            Tip(g, "余额不足");
+            g.ConfirmTip("余额不足");
             g.Do("click " + confirm + "CloseButton");
         }
     }
