@@ -89,11 +89,10 @@ namespace StandIn.Areas
                     .Select(h => (JsonNode)new JsonObject { ["ID"] = (int)h["ID"], ["Title"] = (string)h["Title"], ["ThumbUrl"] = (string)h["ThumbUrl"], ["VideoUrl"] = (string)h["VideoUrl"] }).ToArray())
             });
 
-            g.On("GetGradeRightsInfo", (s, req) =>
+            g.OnPlayer("GetGradeRightsInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
                 JsonArray grades = data["Grades"].AsArray();
-                int integral = s.Account.Home.Integral;
+                int integral = a.Home.Integral;
                 int i = grades.Count(gr => (int)gr["NeedIntegral"] <= integral) - 1;
                 JsonNode now = grades[Math.Max(i, 0)], next = grades[Math.Min(i + 1, grades.Count - 1)];
                 return new JsonObject
@@ -103,16 +102,11 @@ namespace StandIn.Areas
                     ["CommissionSelf"] = (double)now["CommissionSelf"], ["NextCommissionSelf"] = (double)next["CommissionSelf"]
                 };
             });
-            g.On("GetIntegralLog", (s, req) =>
-            {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                return new JsonObject { ["Logs"] = Reply.Page(s.Account.Home.IntegralLogs.AsEnumerable().Reverse(), req, i => Data.ToNode(i)) };
-            });
+            g.OnPlayer("GetIntegralLog", (a, req) => new JsonObject { ["Logs"] = Reply.Page(a.Home.IntegralLogs.AsEnumerable().Reverse(), req, i => Data.ToNode(i)) });
 
-            g.On("GetPlayerFirstActionInfo", (s, req) =>
+            g.OnPlayer("GetPlayerFirstActionInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                List<string> done = s.Account.Home.FirstActions;
+                List<string> done = a.Home.FirstActions;
                 return new JsonObject
                 {
                     ["Info"] = new JsonObject
@@ -129,10 +123,8 @@ namespace StandIn.Areas
                 if (!s.Account.Home.FirstActions.Contains(key)) s.Account.Home.FirstActions.Add(key);
                 return null;
             });
-            g.On("GetGuidanceInfo", (s, req) =>
+            g.OnPlayer("GetGuidanceInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                Account a = s.Account;
                 return new JsonObject
                 {
                     ["Info"] = new JsonObject
@@ -145,21 +137,19 @@ namespace StandIn.Areas
             });
 
             // The "me" page's earnings are the orders centre's (ShopOrders.EarningsOf); its total is the guide's.
-            g.On("GetPersonalCenterInfo", (s, req) =>
+            g.OnPlayer("GetPersonalCenterInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                ShopOrders.Earnings e = ShopOrders.EarningsOf(store, s.Account);
+                ShopOrders.Earnings e = ShopOrders.EarningsOf(store, a);
                 return new JsonObject
                 {
-                    ["RemainingMoney"] = s.Account.Money, ["TodayWillGetMoney"] = e.Today, ["ThisMonthWillGetMoney"] = e.ThisMonth,
+                    ["RemainingMoney"] = a.Money, ["TodayWillGetMoney"] = e.Today, ["ThisMonthWillGetMoney"] = e.ThisMonth,
                     ["TotalWillGetMoney"] = e.Total, ["TotalPlatformMoney"] = e.Platform, ["ClearedRewardMoney"] = e.Cleared,
                     ["UnClearedRewardMoney"] = e.UnCleared, ["ShoppingGuideTotalWillGetMoney"] = e.Total
                 };
             });
-            g.On("GetDividend", (s, req) =>
+            g.OnPlayer("GetDividend", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                HomeState h = s.Account.Home;
+                HomeState h = a.Home;
                 return new JsonObject
                 {
                     ["IsComputed"] = h.DividendComputed, ["MyEarnings_Yesterday"] = h.EarningsYesterday,
@@ -167,11 +157,7 @@ namespace StandIn.Areas
                 };
             });
 
-            g.On("GetMails", (s, req) =>
-            {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                return new JsonObject { ["Mails"] = Reply.Page(s.Account.Home.Mails.AsEnumerable().Reverse(), req, i => Data.ToNode(i)) };
-            });
+            g.OnPlayer("GetMails", (a, req) => new JsonObject { ["Mails"] = Reply.Page(a.Home.Mails.AsEnumerable().Reverse(), req, i => Data.ToNode(i)) });
             g.On("ReadMail", (s, req) =>
             {
                 HomeMail m = s.Account?.Home.Mails.Find(x => x.ID == Reply.Int(req, "ID"));
@@ -183,12 +169,11 @@ namespace StandIn.Areas
                 return Reply.Ok("获得" + (store.GoodsConfigOf(m.GoodsID)?["Name"]?.ToString() ?? "物品") + "×" + m.Amount);
             });
 
-            g.On("GetChatsHistory", (s, req) =>
+            g.OnPlayer("GetChatsHistory", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
                 // The service's greeting opens every player's chat.
                 HomeChat greeting = new HomeChat { Time = (string)data["ChatGreeting"]["Time"], Content = (string)data["ChatGreeting"]["Content"], Direction = "R" };
-                return new JsonObject { ["Chats"] = Reply.Page(s.Account.Home.Chats.AsEnumerable().Reverse().Append(greeting), req, i => Data.ToNode(i)) };
+                return new JsonObject { ["Chats"] = Reply.Page(a.Home.Chats.AsEnumerable().Reverse().Append(greeting), req, i => Data.ToNode(i)) };
             });
             g.On("SendChatsMessage", (s, req) =>
             {
@@ -199,25 +184,23 @@ namespace StandIn.Areas
                 return Reply.Ok();
             });
 
-            g.On("BindingPhone", (s, req) =>
+            g.OnPlayer("BindingPhone", (a, req) =>
             {
                 string phone = Reply.Str(req, "PhoneNumber") ?? "";
-                if (s.Account == null) return Reply.Fail("请先登录");
-                if (s.Account.PhoneNumber.Length >= 11) return Reply.Fail("已绑定手机号");
+                if (a.PhoneNumber.Length >= 11) return Reply.Fail("已绑定手机号");
                 if (phone.Length < 11) return Reply.Fail("请输入正确的手机号");
                 if (store.ByPhone(phone) is Account other && !other.Deleted) return Reply.Fail("该手机号已被绑定");
                 if (!Login.CodeMatches(store, phone, Reply.Str(req, "VerifyCode"))) return Reply.Fail("验证码错误");
-                s.Account.PhoneNumber = phone;
+                a.PhoneNumber = phone;
                 JsonNode gift = data["BindPhoneMail"];
-                SendMail(g, s.Account, (string)gift["Message"], (int)gift["GoodsID"], (int)gift["Amount"]);
+                SendMail(g, a, (string)gift["Message"], (int)gift["GoodsID"], (int)gift["Amount"]);
                 return Reply.Ok("绑定成功");
             });
-            g.On("SetWechatAccount", (s, req) =>
+            g.OnPlayer("SetWechatAccount", (a, req) =>
             {
                 string wechat = Reply.Str(req, "WechatAccount") ?? "";
-                if (s.Account == null) return Reply.Fail("请先登录");
                 if (wechat.Length < 6) return Reply.Fail("请输入正确的微信号");
-                s.Account.Wechat = wechat;
+                a.Wechat = wechat;
                 return Reply.Ok("设置成功");
             });
 

@@ -37,16 +37,12 @@ namespace StandIn.Areas
                 await ctx.Response.Body.WriteAsync(poster, 0, poster.Length);
             });
 
-            g.On("GetWechatBindingUrl", (s, req) => s.Account == null ? Reply.Fail("请先登录")
-                : new JsonObject { ["URL"] = Uri.EscapeDataString("https://www.game.example/invite?code=" + s.Account.RefCode) });
-            g.On("GetActivityUrlOfInvite", (s, req) => s.Account == null ? Reply.Fail("请先登录")
-                : new JsonObject { ["URL"] = Uri.EscapeDataString("https://www.game.example/newplayer?code=" + s.Account.RefCode) });
+            g.OnPlayer("GetWechatBindingUrl", (a, req) => new JsonObject { ["URL"] = Uri.EscapeDataString("https://www.game.example/invite?code=" + a.RefCode) });
+            g.OnPlayer("GetActivityUrlOfInvite", (a, req) => new JsonObject { ["URL"] = Uri.EscapeDataString("https://www.game.example/newplayer?code=" + a.RefCode) });
             g.On("GetPosterConfig", (s, req) => new JsonObject { ["Configs"] = config["Posters"].DeepClone() });
 
-            g.On("UseRefCode", (s, req) =>
+            g.OnPlayer("UseRefCode", (a, req) =>
             {
-                Account a = s.Account;
-                if (a == null) return Reply.Fail("请先登录");
                 if (a.RefUID != 0) return Reply.Fail("您已绑定过邀请人");
                 Account inviter = store.ByRefCode(Reply.Str(req, "RefCode"));
                 if (inviter == null || inviter.Deleted) return Reply.Fail("邀请码不存在");
@@ -56,10 +52,9 @@ namespace StandIn.Areas
                 return Reply.Ok("绑定成功");
             });
 
-            g.On("GetInviteActivityInfo", (s, req) =>
+            g.OnPlayer("GetInviteActivityInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                List<Account> invited = Invitees(store, s.Account);
+                List<Account> invited = Invitees(store, a);
                 return new JsonObject
                 {
                     ["WillGetMoney"] = invited.Where(x => x.InviteStatus == 0).Sum(x => x.InviteWillGet).ToString("0.00"),
@@ -67,13 +62,12 @@ namespace StandIn.Areas
                 };
             });
 
-            g.On("GetPlayerInviteActivityInfo", (s, req) =>
+            g.OnPlayer("GetPlayerInviteActivityInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
                 int status = Reply.Int(req, "Status");
                 return new JsonObject
                 {
-                    ["Infos"] = Reply.Page(Invitees(store, s.Account).Where(x => status == 3 || x.InviteStatus == status), req, x => new JsonObject
+                    ["Infos"] = Reply.Page(Invitees(store, a).Where(x => status == 3 || x.InviteStatus == status), req, x => new JsonObject
                     {
                         ["UID"] = x.UID, ["NickName"] = x.Nickname, ["HeadImg"] = HeadImg(x),
                         ["TaskStatus1"] = 1, ["TaskStatus2"] = x.InviteOrder,
@@ -84,12 +78,11 @@ namespace StandIn.Areas
                 };
             });
 
-            g.On("GetPlayerInviteActivityLog", (s, req) =>
+            g.OnPlayer("GetPlayerInviteActivityLog", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
                 return new JsonObject
                 {
-                    ["Logs"] = Reply.Page(Invitees(store, s.Account).Where(x => x.InviteGot != 0).OrderByDescending(x => x.InviteRewardOn), req, x => new JsonObject
+                    ["Logs"] = Reply.Page(Invitees(store, a).Where(x => x.InviteGot != 0).OrderByDescending(x => x.InviteRewardOn), req, x => new JsonObject
                     {
                         ["UID"] = x.UID, ["NickName"] = x.Nickname, ["HeadImg"] = HeadImg(x), ["CreateOn"] = x.InviteRewardOn,
                         ["Description"] = "好友" + x.Nickname + "完成新人任务", ["RewardMoney"] = x.InviteGot

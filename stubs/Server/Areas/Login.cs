@@ -64,15 +64,14 @@ namespace StandIn.Areas
                 return Reply.Ok();
             });
 
-            g.On("GetSessionInfo", (s, req) =>
+            g.OnPlayer("GetSessionInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
                 return new JsonObject
                 {
-                    ["Player"] = s.Account.PlayerJson(store),
-                    ["Dogs"] = s.Account.DogsJson(),
-                    ["Goods"] = s.Account.GoodsJson(store),
-                    ["Debris"] = s.Account.DebrisJson(store)
+                    ["Player"] = a.PlayerJson(store),
+                    ["Dogs"] = a.DogsJson(),
+                    ["Goods"] = a.GoodsJson(store),
+                    ["Debris"] = a.DebrisJson(store)
                 };
             });
 
@@ -109,12 +108,11 @@ namespace StandIn.Areas
                 return Reply.Ok("密码修改成功");
             });
 
-            g.On("LogoutAccount", (s, req) =>
+            g.OnPlayer("LogoutAccount", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                s.Account.Deleted = true;
-                s.Account.PhoneNumber = "";
-                s.Account.WechatOpenId = "";
+                a.Deleted = true;
+                a.PhoneNumber = "";
+                a.WechatOpenId = "";
                 return Reply.Ok("注销成功");
             });
         }

@@ -89,10 +89,8 @@ namespace StandIn.Areas
                 }).ToArray())
             });
 
-            g.On("StartLuckyWheel", (s, req) =>
+            g.OnPlayer("StartLuckyWheel", (a, req) =>
             {
-                Account a = s.Account;
-                if (a == null) return Reply.Fail("请先登录");
                 if (a.LuckyWheel < 1) return Reply.Fail("转盘次数不足");
                 JsonObject prize = Draw(cfg["Wheel"].AsArray());
                 a.LuckyWheel--;

@@ -100,11 +100,10 @@ namespace StandIn.Areas
 
             void orders(string name, string shop, int generation)
             {
-                g.On(name, (s, req) =>
+                g.OnPlayer(name, (a, req) =>
                 {
-                    if (s.Account == null) return Reply.Fail("请先登录");
                     int status = Reply.Int(req, "Status");
-                    IEnumerable<View> list = Views(store, s.Account, generation, shop).Where(v => status == (shop == "jd" ? 0 : -2) || StatusCode(v.Order) == status);
+                    IEnumerable<View> list = Views(store, a, generation, shop).Where(v => status == (shop == "jd" ? 0 : -2) || StatusCode(v.Order) == status);
                     return new JsonObject { ["Infos"] = Reply.Page(list, req, Row) };
                 });
             }
@@ -116,10 +115,9 @@ namespace StandIn.Areas
                 orders(gens[gen] + "TBOrders", "tb", gen);
             }
 
-            g.On("GetRewardInfo", (s, req) =>
+            g.OnPlayer("GetRewardInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                Earnings e = EarningsOf(store, s.Account);
+                Earnings e = EarningsOf(store, a);
                 return new JsonObject
                 {
                     ["ClearedRewardMoney"] = Text(e.Cleared), ["UnClearedRewardMoney"] = Text(e.UnCleared),
@@ -127,12 +125,11 @@ namespace StandIn.Areas
                 };
             });
 
-            g.On("GetRewardDetailInfo", (s, req) =>
+            g.OnPlayer("GetRewardDetailInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
                 Func<DateTime, bool> when = In(Reply.Int(req, "DateType"));
-                List<View> valid = Valid(store, s.Account, when);
-                List<ShopReward> invites = Rewards(store, s.Account, true, when);
+                List<View> valid = Valid(store, a, when);
+                List<ShopReward> invites = Rewards(store, a, true, when);
                 string money(int gen) => Text(valid.Where(v => v.Generation == gen).Sum(v => v.Earning));
                 string count(int gen) => valid.Count(v => v.Generation == gen).ToString();
                 return new JsonObject
@@ -145,10 +142,9 @@ namespace StandIn.Areas
                 };
             });
 
-            g.On("GetPlatformEarningsDetailInfo", (s, req) =>
+            g.OnPlayer("GetPlatformEarningsDetailInfo", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                List<ShopReward> list = Rewards(store, s.Account, false, In(Reply.Int(req, "DateType")));
+                List<ShopReward> list = Rewards(store, a, false, In(Reply.Int(req, "DateType")));
                 string kind(string k) => Text(list.Where(r => r.Kind == k).Sum(r => r.Money));
                 return new JsonObject
                 {
@@ -158,10 +154,9 @@ namespace StandIn.Areas
             });
 
             // A month's settled orders are cleared on the 25th of the next month.
-            g.On("GetClearedLogs", (s, req) =>
+            g.OnPlayer("GetClearedLogs", (a, req) =>
             {
-                if (s.Account == null) return Reply.Fail("请先登录");
-                var logs = All(store, s.Account).Where(v => v.Order.Status == "settled")
+                var logs = All(store, a).Where(v => v.Order.Status == "settled")
                     .GroupBy(v => new DateTime(v.Order.Time.Year, v.Order.Time.Month, 1))
                     .Select(m => new { Month = m.Key, Cleared = m.Key.AddMonths(1).AddDays(24).AddHours(10), Views = m.ToList() })
                     .Where(m => m.Cleared <= DateTime.Now).OrderByDescending(m => m.Month);

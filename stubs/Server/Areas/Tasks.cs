@@ -38,18 +38,16 @@ namespace StandIn.Areas
                 }
             };
 
-            g.On("GetSignInInfo", (s, req) => s.Account == null ? Reply.Fail("请先登录") : new JsonObject
+            g.OnPlayer("GetSignInInfo", (a, req) => new JsonObject
             {
-                ["SignInToday"] = s.Account.SignDay == Today ? 1 : 0,
-                ["ContinuousSignIn"] = Streak(s.Account),
+                ["SignInToday"] = a.SignDay == Today ? 1 : 0,
+                ["ContinuousSignIn"] = Streak(a),
                 ["SpecialInfo"] = data["SpecialInfo"].DeepClone(),
                 ["Infos"] = data["SignIn"].DeepClone()
             });
 
-            g.On("RequestSignIn", (s, req) =>
+            g.OnPlayer("RequestSignIn", (a, req) =>
             {
-                Account a = s.Account;
-                if (a == null) return Reply.Fail("请先登录");
                 if (a.SignDay == Today) return Reply.Fail("今天已经签到过了");
                 a.SignStreak = Streak(a) + 1;
                 a.SignDay = Today;
@@ -64,12 +62,12 @@ namespace StandIn.Areas
                 return new JsonObject { ["PrizeID"] = id, ["PrizeCount"] = count };
             });
 
-            g.On("GetDailyTaskInfo", (s, req) => s.Account == null ? Reply.Fail("请先登录") : new JsonObject
+            g.OnPlayer("GetDailyTaskInfo", (a, req) => new JsonObject
             {
                 ["Infos"] = List("Daily", t =>
                 {
-                    int got = s.Account.Claims.GetValueOrDefault(DailyKey(t));
-                    int done = t["Counts"] == null ? got : Count(s.Account, t, true);
+                    int got = a.Claims.GetValueOrDefault(DailyKey(t));
+                    int done = t["Counts"] == null ? got : Count(a, t, true);
                     return new JsonObject
                     {
                         ["ID"] = (int)t["ID"], ["Reward"] = (int)t["Reward"], ["LimitTimes"] = (int)t["LimitTimes"],
@@ -92,14 +90,14 @@ namespace StandIn.Areas
                 return Reply.Ok("任务完成，获得" + t["Reward"] + "刷好晶");
             });
 
-            g.On("GetTaskConfig", (s, req) => s.Account == null ? Reply.Fail("请先登录") : new JsonObject
+            g.OnPlayer("GetTaskConfig", (a, req) => new JsonObject
             {
                 ["Tasks"] = List("Tasks", t => new JsonObject
                 {
                     ["ID"] = (int)t["ID"], ["Description"] = t["Description"].ToString(), ["ConfigDone"] = (int)t["ConfigDone"],
                     ["Reward"] = t["Reward"].ToString(), ["TaskType"] = (int)t["TaskType"],
-                    ["HasDone"] = Math.Min(Count(s.Account, t, (int)t["TaskType"] == 1), (int)t["ConfigDone"]),
-                    ["GotReward"] = s.Account.Claims.ContainsKey(TaskKey(t))
+                    ["HasDone"] = Math.Min(Count(a, t, (int)t["TaskType"] == 1), (int)t["ConfigDone"]),
+                    ["GotReward"] = a.Claims.ContainsKey(TaskKey(t))
                 })
             });
 
@@ -115,15 +113,15 @@ namespace StandIn.Areas
                 return Reply.Ok("恭喜获得" + t["Reward"] + "元");
             });
 
-            g.On("GetActivityInfo", (s, req) => s.Account == null ? Reply.Fail("请先登录") : new JsonObject
+            g.OnPlayer("GetActivityInfo", (a, req) => new JsonObject
             {
                 ["Infos"] = List("Activities", t => new JsonObject
                 {
                     ["ID"] = (int)t["ID"], ["Description"] = t["Description"].ToString(), ["ConfigDone"] = (int)t["ConfigDone"],
                     ["PrizeID"] = (int)t["PrizeID"], ["PrizeCount"] = (int)t["PrizeCount"],
                     ["GotCount"] = store.Accounts.Count(x => x.Claims.ContainsKey(ActivityKey(t))), ["LimitCount"] = (int)t["LimitCount"],
-                    ["HasDone"] = Math.Min(Count(s.Account, t, false), (int)t["ConfigDone"]),
-                    ["GotReward"] = s.Account.Claims.ContainsKey(ActivityKey(t))
+                    ["HasDone"] = Math.Min(Count(a, t, false), (int)t["ConfigDone"]),
+                    ["GotReward"] = a.Claims.ContainsKey(ActivityKey(t))
                 })
             });
 
