@@ -206,5 +206,9 @@ namespace StandIn
 
         /// <summary>That page, an item a row.</summary>
         public static JsonArray Page<T>(IEnumerable<T> items, JsonObject req, Func<T, JsonNode> row) => new JsonArray(Page(items, req).Select(row).ToArray());
+
+        /// <summary>That page of a ranking, a row with its rank (from 1 at the top of the list).</summary>
+        public static JsonArray Page<T>(IEnumerable<T> items, JsonObject req, Func<T, int, JsonNode> row) =>
+            new JsonArray(Page(items, req).Select((x, i) => row(x, Int(req, "Offset") + i + 1)).ToArray());
     }
 }

@@ -24,6 +24,10 @@ namespace StandIn
         public Account ByPhone(string phone) => string.IsNullOrEmpty(phone) ? null : Accounts.Find(a => a.PhoneNumber == phone);
         public Account ByRefCode(string code) => string.IsNullOrEmpty(code) ? null : Accounts.Find(a => a.RefCode == code);
 
+        /// <summary>The players with a score, best first (the lower UID first on a tie), the first take of them.</summary>
+        public List<Account> Ranking(Func<Account, int> score, int take) =>
+            Accounts.Where(x => !x.Deleted && score(x) > 0).OrderByDescending(score).ThenBy(x => x.UID).Take(take).ToList();
+
         public Account NewAccount(string nickname)
         {
             int uid = Accounts.Count == 0 ? 10001 : Accounts.Max(a => a.UID) + 1;

@@ -129,14 +129,13 @@ namespace StandIn.Areas
 
             g.OnPlayer("GetEnergyRankTop", (a, req) =>
             {
-                List<Account> top = store.Accounts.Where(x => !x.Deleted && x.Energy > 0).OrderByDescending(x => x.Energy).ThenBy(x => x.UID).Take(50).ToList();
-                int offset = Reply.Int(req, "Offset");
+                List<Account> top = store.Ranking(x => x.Energy, 50);
                 return new JsonObject
                 {
-                    ["Info"] = Rows(Reply.Page(top, req).Select((x, i) => new JsonObject
+                    ["Info"] = Reply.Page(top, req, (x, rank) => new JsonObject
                     {
-                        ["RankNum"] = offset + i + 1, ["UID"] = x.UID, ["NickName"] = x.Nickname, ["Avatar"] = x.Avatar, ["EnergySum"] = x.Energy
-                    })),
+                        ["RankNum"] = rank, ["UID"] = x.UID, ["NickName"] = x.Nickname, ["Avatar"] = x.Avatar, ["EnergySum"] = x.Energy
+                    }),
                     ["MyRank"] = top.IndexOf(a) + 1,
                     ["MyEnergy"] = a.Energy.ToString()
                 };

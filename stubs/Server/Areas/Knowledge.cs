@@ -136,16 +136,15 @@ namespace StandIn.Areas
 
             g.OnPlayer("GetKnowledgeTopMember", (a, req) =>
             {
-                List<Account> top = store.Accounts.Where(x => !x.Deleted && x.QuizCorrect > 0).OrderByDescending(x => x.QuizCorrect).ThenBy(x => x.UID).Take(50).ToList();
-                int offset = Reply.Int(req, "Offset");
+                List<Account> top = store.Ranking(x => x.QuizCorrect, 50);
                 return new JsonObject
                 {
                     ["MyRank"] = top.IndexOf(a) + 1,
                     ["MyCorrectCount"] = a.QuizCorrect.ToString(),
-                    ["Infos"] = Forest.Rows(Reply.Page(top, req).Select((x, i) => new JsonObject
+                    ["Infos"] = Reply.Page(top, req, (x, rank) => new JsonObject
                     {
-                        ["Rank"] = offset + i + 1, ["UID"] = x.UID, ["NickName"] = x.Nickname, ["Avatar"] = x.Avatar, ["CorrectCount"] = x.QuizCorrect
-                    }))
+                        ["Rank"] = rank, ["UID"] = x.UID, ["NickName"] = x.Nickname, ["Avatar"] = x.Avatar, ["CorrectCount"] = x.QuizCorrect
+                    })
                 };
             });
         }

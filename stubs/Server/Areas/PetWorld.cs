@@ -184,8 +184,7 @@ namespace StandIn.Areas
                 Dog dog = a.Dogs.Find(d => d.DogID == Reply.Int(req, "DogID") && d.IDDog == what && !d.Athome);
                 if (kind == 'd' ? dog == null || count > 1 : Owned(a, kind, what) < count) return Reply.Fail("超出了拥有数量！");
                 if (kind == 'd') a.Dogs.Remove(dog);
-                else if (kind == 'g') a.AddGoods(what, -count);
-                else a.AddDebris(what, -count);
+                else Give(store, a, kind, what, -count);
                 a.SHCrystal += (int)r["Price"] * count;
                 a.MarketToday[id] += count;
                 return Reply.Ok("回收物品成功");

@@ -88,19 +88,17 @@ namespace StandIn.Areas
             int Rest(Account a) => Math.Max(0, (int)Math.Ceiling((a.RunRestUntil - DateTime.Now).TotalSeconds));
 
             // The players with a score that week, best first.
-            List<Account> Top(string week) => store.Accounts.Where(x => !x.Deleted && x.RunBests.GetValueOrDefault(week) > 0)
-                .OrderByDescending(x => x.RunBests[week]).ThenBy(x => x.UID).Take(100).ToList();
+            List<Account> Top(string week) => store.Ranking(x => x.RunBests.GetValueOrDefault(week), 100);
 
             JsonObject TopInfo(Account a, JsonObject req, string week)
             {
                 List<Account> top = Top(week);
-                int offset = Reply.Int(req, "Offset");
                 return new JsonObject
                 {
-                    ["Info"] = new JsonArray(Reply.Page(top, req).Select((x, i) => (JsonNode)new JsonObject
+                    ["Info"] = Reply.Page(top, req, (x, rank) => new JsonObject
                     {
-                        ["UID"] = x.UID, ["Rank"] = offset + i + 1, ["Avatar"] = x.Avatar, ["NickName"] = x.Nickname, ["Score"] = x.RunBests[week]
-                    }).ToArray()),
+                        ["UID"] = x.UID, ["Rank"] = rank, ["Avatar"] = x.Avatar, ["NickName"] = x.Nickname, ["Score"] = x.RunBests[week]
+                    }),
                     ["MyRank"] = top.IndexOf(a) + 1,
                     ["MyScore"] = a.RunBests.GetValueOrDefault(week)
                 };
