@@ -281,7 +281,7 @@ public class AnimalAI : MonoBehaviour
 
                     if (Physics.Raycast(TalveTroRoot.instance.mainCam.ScreenPointToRay(Input.mousePosition), out hit))
                     {
-                        if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+                        if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
                         {//如果点击到了UI上
                             Debug.Log("当前触摸在UI上");
                             return;
@@ -488,6 +488,7 @@ public class AnimalAI : MonoBehaviour
 	{
 		StopCoroutine(nextAnimatorCountDown);
 		animCurrentStatus = AnimalStatus.None;
+		anim.SetBool("zhuanquan", false);
 		Vector3 tmpTargetPos;
 		Vector3 tmpCamPos;
         if (Global.Smode == ScenceMode.SLAM)
