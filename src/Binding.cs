@@ -163,6 +163,7 @@ public class Binding : PanelBase
                 // fresh player data.
                 PlayerInfoPanel.instance.iphoneNum.text = phoneInput.text;
                 Close();
+                WSManager.instance.webSocket.OnMessage -= OnServerMessage;
                 WSManager.instance.GetPlayerInfoMsg();
             }
         }
