@@ -17,6 +17,7 @@ public class BoardPanelManager : MonoBehaviour
     public GameObject boardPanel; //公告面板
     public Text contentText; //内容文本
     Tweener tween;
+    private bool isWaitingToPlay; //延迟播放中
 
     public List<string> contentList = new List<string>();
     private float speed = 150f;//单位时间移动距离
@@ -42,7 +43,7 @@ public class BoardPanelManager : MonoBehaviour
     {
         // While the panel is visible, new entries are only queued; the running scroll chain picks
         // them up through OnTweenFinish.
-        if (boardPanel.activeSelf)
+        if (boardPanel.activeSelf || isWaitingToPlay)
         {
 
             return;
@@ -50,18 +51,20 @@ public class BoardPanelManager : MonoBehaviour
         if (contentList.Count > 0)
         {
             UpdateContentText();
+            isWaitingToPlay = true;
             StartCoroutine(StartPlayBoard());
         }
     }
 
     /// <summary>
     /// The panel stays hidden for 3 seconds before the first scroll; a second call during that wait
-    /// is not blocked because the panel is still inactive.
+    /// only queues its entry.
     /// </summary>
     IEnumerator StartPlayBoard()
     {
         yield return new WaitForSeconds(3); //延迟3秒
         boardPanel.SetActive(true);
+        isWaitingToPlay = false;
 
         StartScroll();
     }
