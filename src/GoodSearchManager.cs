@@ -558,7 +558,7 @@ public class GoodSearchManager : PanelBase
 
     /// <summary>
     /// Dispatches the query to the active platform's API with a page size of 15. The JD and PDD
-    /// branches take the start page. The Taobao branch always asks for page 1, whatever start is.
+    /// branches take the start page, and so does the Taobao branch.
     /// </summary>
     public void GetSearchGoods(int start)
     {
@@ -595,7 +595,7 @@ public class GoodSearchManager : PanelBase
               
                 break;
             case Guideplatform.taobao:
-                SDKManager._instance.TaoBaoOptimusMaterial(searchStr, tbsort , istbcounpon, 110868800012L, 1, 15, istmall);
+                SDKManager._instance.TaoBaoOptimusMaterial(searchStr, tbsort , istbcounpon, 110868800012L, start, 15, istmall);
                 break;
             default:
                 break;
