@@ -45,10 +45,10 @@ public class GradeInterestManager : PanelBase
         BackBtn.onClick.AddListener(OnBackBtnClick);
 
         MainTrans = skinTrans.Find("Scroll View/Viewport/Content");
-        // Grade_1 and Grade_2 are found under MainTrans, so the full path is the content path
-        // twice over.
-        Grade_1 = MainTrans.Find("Scroll View/Viewport/Content/grade_1");
-        Grade_2 = MainTrans.Find("Scroll View/Viewport/Content/grade_2");
+        // Grade_1 and Grade_2 are found under MainTrans, so their paths are relative to the
+        // content.
+        Grade_1 = MainTrans.Find("grade_1");
+        Grade_2 = MainTrans.Find("grade_2");
 
         GradeQYImg = MainTrans.Find("GradeQY/Image").GetComponent<Image>();
       
