@@ -1131,7 +1131,8 @@ public class Home : PanelBase
             item.Find("Text").GetComponent<Text>().text = PlayerData.Instance.SEUIInfoList[i].Title;
         }
 
-        // The listener is added each time this runs and never removed here.
+        // Earlier runtime listeners are cleared before the listener is added again.
+        item.GetComponent<Button>().onClick.RemoveAllListeners();
         item.GetComponent<Button>().onClick.AddListener(() => { OnOpenSEWindow(i); });
     }
 
@@ -1305,6 +1306,16 @@ public class Home : PanelBase
                     break;
                 case "新人手册":
                     PanelMgr.instance.OpenPanel<NewGuideManager>("");
+                    break;
+                case "部落":
+                    if (Application.platform == RuntimePlatform.Android && 62 > PlayerData.Instance.SbunldCode)
+                    {
+                        PanelMgr.instance.OpenPanel<TalveTroHelper>("");
+                    }
+                    else
+                    {
+                        PanelMgr.instance.OpenPanel<SHTribeManager>("");
+                    }
                     break;
                 case "新人0元购":
                     if (Application.platform == RuntimePlatform.Android)
