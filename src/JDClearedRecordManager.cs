@@ -176,7 +176,7 @@ public class JDClearedRecordManager : PanelBase
         }
         else
         {
-            item.transform.Find("Status").GetComponent<Text>().text = "-" + Mathf.Abs(data.ClearedMoney) + "元";
+            item.transform.Find("Money").GetComponent<Text>().text = "-" + Mathf.Abs(data.ClearedMoney) + "元";
         }
 
         item.transform.Find("JDMoney").GetComponent<Text>().text = "京    东：+" + data.ClearedJDMoney + "元";
