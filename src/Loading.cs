@@ -35,6 +35,7 @@ public class Loading : MonoBehaviour
 
     void Update()
     {
+        if (operation == null) return;
         targetValue = operation.progress;
         if (operation.progress >= 0.9f)
         {
