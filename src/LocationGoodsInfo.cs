@@ -22,6 +22,7 @@ public class LocationGoodsInfo : MonoBehaviour
     {
         intance = this;
         ishave = false;
+        isCheck = true;
         // Distance in world units from the main camera, shown with two decimals (3.456 becomes
         // "3.46").
         distance = Vector3.Distance(this.transform.position, Camera.main.transform.position);
@@ -102,7 +103,7 @@ public class LocationGoodsInfo : MonoBehaviour
 
         for (int i = 0; i < PlayerData.Instance.locationgolist.Count; i++)
         {
-            if (transform.name == PlayerData.Instance.locationlist[i].mapID)
+            if (transform.name == PlayerData.Instance.locationgolist[i].mapID)
             {
                 ishave = true;
                 break;
