@@ -20,6 +20,7 @@ public class LocationItem : MonoBehaviour
     {
         intance = this;
         ishave = false;
+        isCheck = true;
         // Longitude and Latitude must be set before Start and parse as floats.
         place = new float[] { float.Parse(Longitude), float.Parse(Latitude) };
         UpdateGoodsPosition();
@@ -210,7 +211,7 @@ public class LocationItem : MonoBehaviour
                 }
                 else
                 {
-                    pos = ((x - 0.5f) * 300 + 90 - A) / ((x - 0.5f) * 300) * Screen.width / 2;
+                    pos = ((x - 0.5f) * 300 + 90 - A) / ((x - 0.5f) * 300 + 90) * Screen.width / 2;
                 }
             }
             // Only this quadrant lifts the marker, by index * 100 + 300, so items with different
