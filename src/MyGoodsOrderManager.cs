@@ -9,8 +9,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Panel listing the user's own affiliate orders for the selected guide platform and status.
 /// Requests go out over the shared WebSocket and replies arrive in OnServerMessage, matched by
-/// their "Whom" field rather than by request, so a late reply from a previous platform or status is
-/// handled like a fresh one.
+/// their "Whom" field and by the order the requests went out, so a late reply from a previous
+/// platform or status is dropped.
 /// </summary>
 public class MyGoodsOrderManager : PanelBase
 {
@@ -46,6 +46,8 @@ public class MyGoodsOrderManager : PanelBase
     /// page came back.
     /// </summary>
     public int orderCount = 0;  //每次获取的订单数量
+    private int pendingOrderReplies = 0;  // order requests sent whose replies have not arrived
+    private int staleOrderReplies = 0;    // replies still to come that belong to a previous tab
     private Transform orderItemParent;
     private ScrollRect scrollViewRect;
     private GameObject oderItem;
@@ -301,6 +303,8 @@ public class MyGoodsOrderManager : PanelBase
     {
         // Request for one page of JD orders. Count is fixed at 10, and this panel sizes each
         // scroll page by it.
+        if (start == 0) staleOrderReplies = pendingOrderReplies;
+        pendingOrderReplies++;
         GetMyOrders getMyOrder = new GetMyOrders();
         getMyOrder.Status = status;
         getMyOrder.Offset = start;
@@ -315,6 +319,8 @@ public class MyGoodsOrderManager : PanelBase
     /// <param name="status">状态 -2全部 0 已付款 1已完成 2.已结算 -1 无效</param>
     private void GetPDDOrderInfos(int start, int status)
     {
+        if (start == 0) staleOrderReplies = pendingOrderReplies;
+        pendingOrderReplies++;
         GetMyPDDOrders req = new GetMyPDDOrders();
         req.Status = status;
         req.Offset = start;
@@ -329,6 +335,8 @@ public class MyGoodsOrderManager : PanelBase
     /// <param name="status">状态 -2全部 0 已付款 1已完成 2.已结算 -1 无效</param>
     private void GetTBOrderInfos(int start, int status)
     {
+        if (start == 0) staleOrderReplies = pendingOrderReplies;
+        pendingOrderReplies++;
         GetMyTBOrders req = new GetMyTBOrders();
         req.Status = status;
         req.Offset = start;
@@ -498,6 +506,16 @@ public class MyGoodsOrderManager : PanelBase
         JsonData json = JsonMapper.ToObject(msg);
         if (json == null)
             return;
+        string whom = json.Keys.Contains("Whom") ? json["Whom"].ToString() : "";
+        if (whom == "GetMyOrders" || whom == "GetMyPDDOrders" || whom == "GetMyTBOrders")
+        {
+            if (pendingOrderReplies > 0) pendingOrderReplies--;
+            if (staleOrderReplies > 0)
+            {
+                staleOrderReplies--;
+                return;
+            }
+        }
         // Only successful replies are handled. A failed reply is ignored silently, so isOrderInfo
         // stays false and scroll paging does not resume.
         if ((bool)json["Result"])
