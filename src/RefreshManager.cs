@@ -165,7 +165,7 @@ public class RefreshManager : MonoBehaviour {
 				}
 				else
 				{
-					standb = (((az - 0.5f) * 300f + 90f - juddleg) / ((az - 0.5f) * 300f)) * Screen.width / 2;
+					standb = (((az - 0.5f) * 300f + 90f - juddleg) / ((az - 0.5f) * 300f + 90f)) * Screen.width / 2;
 				}
 			}
 		}
