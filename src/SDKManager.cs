@@ -643,9 +643,9 @@ public class SDKManager : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            // On iOS, the scene is entered only when the native status equals 3. Any other value
-            // opens the permission panel.
-            if (_getCameraAuthor() == 3)
+            // On iOS, the scene is entered only when the camera and location statuses both equal
+            // 3. Any other value opens the permission panel.
+            if (_getCameraAuthor() == 3 && _getLocationAuthor() == 3)
             {
                 Home.instance?.EnterTalveTroScene();
             }
@@ -2816,10 +2816,14 @@ public class SDKManager : MonoBehaviour
                                 GoodSearchReturnManager.instance.AddRecommendGoodsItem(jDGoodsInfos);
                                 break;
                             case JDGetType.detail:
-                                // On failure from the detail page, searches again with the first
-                                // five characters of the current item's name. Substring throws if
-                                // the name is shorter than five characters.
-                                JDGoodsQuery(PlayerData.Instance.JFgoodDetailInfo.skuName.Substring(0, 5), 0, 5, "", "", 1, 0,"");
+                                // On failure from the detail page, searches again with at most the
+                                // first five characters of the current item's name, unless that
+                                // keyword was the one that just failed.
+                                string retryKeyword = PlayerData.Instance.JFgoodDetailInfo.skuName.Substring(0, Math.Min(5, PlayerData.Instance.JFgoodDetailInfo.skuName.Length));
+                                if (JDkeyword != retryKeyword)
+                                {
+                                    JDGoodsQuery(retryKeyword, 0, 5, "", "", 1, 0,"");
+                                }
                                 break;
                         }
                     }
