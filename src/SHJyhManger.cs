@@ -444,7 +444,7 @@ public class SHJyhManger : PanelBase
         JsonData data = JsonMapper.ToObject(msg);
         if (data != null && (bool)data["Result"])
         {
-            if(data["Whom"].ToString() == "GetStoreConfig")
+            if(data["Whom"].ToString() == "GetStoreConfig" && jyhType == JYHType.sc)
             {
                 JsonData temp = data["Configs"];
                 // An empty config list only shows a tip. The earlier list in PlayerData is left as
@@ -467,7 +467,7 @@ public class SHJyhManger : PanelBase
                 }
 
             }
-            else if (data["Whom"].ToString() == "GetRecycleConfig")
+            else if (data["Whom"].ToString() == "GetRecycleConfig" && jyhType == JYHType.hsz)
             {
                 JsonData temp = data["Configs"];
                 if (temp.Count < 1)
