@@ -593,6 +593,8 @@ public class SHLiveMainManager : PanelBase
                 {
                     if (ShopInfodataList.Count < 1)
                     {
+                        GetSEWindowUIInfo();
+                        GetHomeMainUIInfos();
                         return;
                     }
 
