@@ -329,6 +329,10 @@ public class SHTribeListManager : PanelBase
 			if (jd["Whom"].ToString() == "GetTribalMembersList")
 			{
 				JsonData jdList = jd["Members"];
+				if (ttype != TribeType.zulao)
+				{
+					return;
+				}
 				// The total and its label update before the empty check, so an empty page still
 				// refreshes the count.
 				tribelNum = (int)jd["Total"];
@@ -372,6 +376,10 @@ public class SHTribeListManager : PanelBase
 			}else if (jd["Whom"].ToString() == "GetTribalGrandsonList")
 			{
 				JsonData jdList = jd["Members"];
+				if (ttype != TribeType.zuyuan)
+				{
+					return;
+				}
 				tribelNum = (int)jd["Total"];
 				UpdateTribeNumStatus(1);
 				if (jdList.Count < 1)
