@@ -570,7 +570,7 @@ public class TalveTroManager : PanelBase
         else
         {
             ChangeModesBtn.GetComponent<Image>().sprite = Resources.Load("TextureUI/TalveTro/mode_ar", typeof(Sprite)) as Sprite;
-            MusicBtn.gameObject.SetActive(false);
+            MusicBtn.gameObject.SetActive(true);
         }
     }
 
@@ -1325,7 +1325,7 @@ public class TalveTroManager : PanelBase
                 }
             }
         }
-        Vector3 v3 = TalveTroRoot.instance.mainCam.transform.localPosition + new Vector3(UnityEngine.Random.Range(TalveTroRoot.instance.mainCam.transform.localPosition.x - 3f, TalveTroRoot.instance.mainCam.transform.localPosition.x + 3f),
+        Vector3 v3 = new Vector3(UnityEngine.Random.Range(TalveTroRoot.instance.mainCam.transform.localPosition.x - 3f, TalveTroRoot.instance.mainCam.transform.localPosition.x + 3f),
                 TalveTroRoot.instance.mainCam.transform.localPosition.y - 0.5f,
                 UnityEngine.Random.Range(TalveTroRoot.instance.mainCam.transform.localPosition.z - 3f, TalveTroRoot.instance.mainCam.transform.localPosition.z + 3f));
         switch (data.goodClass)
