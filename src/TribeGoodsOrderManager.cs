@@ -165,8 +165,8 @@ public class TribeGoodsOrderManager : PanelBase
 
     /// <summary>
     /// A normalized y below 0 means the content has been pulled past its bottom edge. The -0.01
-    /// margin ignores tiny overscroll jitter. The status numbers are the jingdong codes: 0 all, 16
-    /// paid, 17 completed, 18 settled, 15 invalid.
+    /// margin ignores tiny overscroll jitter. Each case passes the jingdong code, then the
+    /// pinduoduo and taobao code: 0/-2 all, 16/0 paid, 17/1 completed, 18/2 settled, 15/-1 invalid.
     /// </summary>
     private void CheckScrollPos(Vector2 pos)
     {
@@ -175,22 +175,38 @@ public class TribeGoodsOrderManager : PanelBase
             switch (checkStatus)
             {
                 case GoodsOrderCheckStatus.all:
-                    GetJDOrderInfos(offset, 0);
+                    RequestNextPage(0, -2);
                     break;
                 case GoodsOrderCheckStatus.paid:
-                    GetJDOrderInfos(offset, 16);
+                    RequestNextPage(16, 0);
                     break;
                 case GoodsOrderCheckStatus.completed:
-                    GetJDOrderInfos(offset, 17);
+                    RequestNextPage(17, 1);
                     break;
                 case GoodsOrderCheckStatus.settled:
-                    GetJDOrderInfos(offset, 18);
+                    RequestNextPage(18, 2);
                     break;
                 case GoodsOrderCheckStatus.invalid:
-                    GetJDOrderInfos(offset, 15);
+                    RequestNextPage(15, -1);
                     break;
             }
             isOrderInfo = false;
+        }
+    }
+
+    private void RequestNextPage(int jdStatus, int otherStatus)
+    {
+        switch (SDKManager._instance.guidePlatform)
+        {
+            case Guideplatform.jingdong:
+                GetJDOrderInfos(offset, jdStatus);
+                break;
+            case Guideplatform.pinduoduo:
+                GetPDDOrderInfos(offset, otherStatus);
+                break;
+            case Guideplatform.taobao:
+                GetTBOrderInfos(offset, otherStatus);
+                break;
         }
     }
 
