@@ -379,9 +379,9 @@ public class TurntableManager : PanelBase
             StartButton.interactable = true;
         }
 
-        // After a type 8 result the start button stays usable even with zero spins left or a spin
-        // still running, overriding the check above.
-        if (lastfanbei)
+        // After a type 8 result the start button is usable only when spins are left and no spin
+        // is running, as in the check above.
+        if (lastfanbei && _isPause && PlayerData.Instance.TurntableNum >= 1)
         {
             StartButton.interactable = true;
         }
