@@ -38,6 +38,8 @@ public class TribeGoodsOrderManager : PanelBase
     /// empty.
     /// </summary>
     public int orderCount = 0;
+    private int pendingOrderReplies = 0;  // order requests sent whose replies have not arrived
+    private int staleOrderReplies = 0;    // replies still to come that belong to a previous tab
 
     private Transform orderItemParent;
     private ScrollRect scrollViewRect;
@@ -282,12 +284,15 @@ public class TribeGoodsOrderManager : PanelBase
 
     /// <summary>
     /// Page requests are sent over the shared websocket and fixed at 10 rows. The reply comes back
-    /// asynchronously in OnServerMessage and is matched by its "Whom" name, not by request. The
-    /// level chooses the message type: zulao uses the Son request, zuyuan uses the GrandSon
-    /// request. Any other level sends nothing.
+    /// asynchronously in OnServerMessage and is matched by its "Whom" name and by the order the
+    /// requests went out, so a late reply from a previous tab is dropped. The level chooses the
+    /// message type: zulao uses the Son request, zuyuan uses the GrandSon request. Any other level
+    /// sends nothing.
     /// </summary>
     private void GetPDDOrderInfos(int start, int status)
     {
+        if (start == 0) staleOrderReplies = pendingOrderReplies;
+        pendingOrderReplies++;
         JDOrderType jDOrderType = Global.jdordertype;
         if (jDOrderType != JDOrderType.zulao)
         {
@@ -312,6 +317,8 @@ public class TribeGoodsOrderManager : PanelBase
     /// </summary>
     private void GetTBOrderInfos(int start, int status)
     {
+        if (start == 0) staleOrderReplies = pendingOrderReplies;
+        pendingOrderReplies++;
         JDOrderType jDOrderType = Global.jdordertype;
         if (jDOrderType != JDOrderType.zulao)
         {
@@ -336,6 +343,8 @@ public class TribeGoodsOrderManager : PanelBase
     /// </summary>
     private void GetJDOrderInfos(int start, int status)
     {
+        if (start == 0) staleOrderReplies = pendingOrderReplies;
+        pendingOrderReplies++;
         JDOrderType jDOrderType = Global.jdordertype;
         if (jDOrderType != JDOrderType.zulao)
         {
@@ -600,6 +609,16 @@ public class TribeGoodsOrderManager : PanelBase
         JsonData jd = JsonMapper.ToObject(msg);
         if (jd != null)
         {
+            string whom = jd.Keys.Contains("Whom") ? jd["Whom"].ToString() : "";
+            if (whom.StartsWith("GetMySon") || whom.StartsWith("GetMyGrandSon"))
+            {
+                if (pendingOrderReplies > 0) pendingOrderReplies--;
+                if (staleOrderReplies > 0)
+                {
+                    staleOrderReplies--;
+                    return;
+                }
+            }
             if ((bool)jd["Result"])
             {
                 if (jd["Whom"].ToString() == "GetMySonOrders")
