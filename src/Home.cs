@@ -70,6 +70,7 @@ public class Home : PanelBase
     private Transform SEparentTran;
     private Transform BoardTran;
     public List<string> contentList;
+    private bool isWaitingToPlay; //延迟播放中
     private Tweener tween;
     //计算移动速度
     private float speed;
@@ -867,18 +868,19 @@ public class Home : PanelBase
     }
 
     /// <summary>
-    /// While the board is visible, new broadcasts only join contentList. OnTweenFinish plays them
-    /// in order until the list is empty.
+    /// While the board is visible or waits to show, new broadcasts only join contentList.
+    /// OnTweenFinish plays them in order until the list is empty.
     /// </summary>
     private void OpenBoardPanel()
     {
-        if (BoardTran.gameObject.activeSelf)
+        if (BoardTran.gameObject.activeSelf || isWaitingToPlay)
         {
             return;
         }
         if (contentList.Count > 0)
         {
             UpdateContentText();
+            isWaitingToPlay = true;
             StartCoroutine(StartPlayBoard());
         }
     }
@@ -1412,6 +1414,7 @@ public class Home : PanelBase
         // appear up to a second after it arrives.
         yield return new WaitForSeconds(1);
         BoardTran.gameObject.SetActive(true);
+        isWaitingToPlay = false;
         noticeText.gameObject.SetActive(false);
         StartScroll(BoardTran.Find("mask/Text").GetComponent<Text>());
     }

@@ -87,6 +87,7 @@ public class SHLiveMainManager : PanelBase
 
     //***跑马灯相关***
     public List<string> contentList = new List<string>();
+    private bool isWaitingToPlay; //延迟播放中
     private Tweener tween;
     private float speed = 150.0f;
     private static readonly string no_breaking_space = "\u00A0";
@@ -822,14 +823,16 @@ public class SHLiveMainManager : PanelBase
     #region 公告
     private void OpenBoardPanel()
     {
-        // While a message scrolls, new pushes only join the queue and play from OnTweenFinish.
-        if (BoardTran.gameObject.activeSelf)
+        // While a message scrolls or waits to show, new pushes only join the queue and play from
+        // OnTweenFinish.
+        if (BoardTran.gameObject.activeSelf || isWaitingToPlay)
         {
             return;
         }
         if (contentList.Count > 0)
         {
             UpdateContentText();
+            isWaitingToPlay = true;
             StartCoroutine(StartPlayBoard());
         }
     }
@@ -848,6 +851,7 @@ public class SHLiveMainManager : PanelBase
     {
         yield return new WaitForSeconds(1.0f);
         BoardTran.gameObject.SetActive(true);
+        isWaitingToPlay = false;
         NoticeTran.Find("BGImage/NoticeText").gameObject.SetActive(false);
         StartScroll(BoardTran.Find("mask/Text").GetComponent<Text>());
     }
