@@ -47,6 +47,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HomeHallLoadsItsTilesWithNoBanner()
+        {
+            using (GameSession g = new GameSession(beforeStart: s =>
+            {
+                JsonArray ui = s.Store.HomeData["UI"].AsArray();
+                foreach (JsonNode e in ui.Where(e => (string)e["List"] == "Shopping").ToList()) ui.Remove(e);
+            }))
+            {
+                g.LoginByPhone();
+                g.TreeUntil(Main, "shliveseItem18 texture=1x1");
+            }
+        }
+
+        [Fact]
         public void OldHomeLoadsOnIPhoneBelow62WithItsMePage()
         {
             using (GameSession g = new GameSession("IPhonePlayer", s => s.Store.Config["AppBunldCodeiOS"] = 61))

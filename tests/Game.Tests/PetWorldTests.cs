@@ -213,7 +213,7 @@ namespace Game.Tests
                 g.TreeUntil("SHMainPanel(Clone)", "ModeButton (button) image=mode_3d");
                 g.Do("click ModeButton");
                 g.WaitFor("[scene] QuanSheScene");
-                g.TreeUntil("SHMainPanel(Clone)", "ModeButton (button) image=mode_ar");
+                Assert.Contains("MusicButton", g.TreeUntil("SHMainPanel(Clone)", "ModeButton (button) image=mode_ar"));
             }
         }
 

@@ -236,6 +236,8 @@ namespace Game.Tests
                 g.WaitFor("[panel] open TurntableManager");
                 g.TreeUntil("Turntable/item8", "宝箱X5");
                 g.Do("click StartButton");
+                g.Do("wait 1");
+                Assert.Contains("StartButton (button, disabled)", g.Tree("TurntablePanel(Clone)"));
                 g.WaitFor("[ad] load reward");
                 Assert.Equal(4, g.State(s => s.ByUid(10001).Goods.Find(x => x.GoodsID == 2001001).Amount));
                 g.Do("click DoublePanel/AdsButton");

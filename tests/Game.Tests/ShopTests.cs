@@ -320,6 +320,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TribeOrdersOfPinduoduoLoadTheirNextPageOnScroll()
+        {
+            using (GameSession g = Start(s => s.Store.ShopOrders.AddRange(Enumerable.Range(0, 10).Select(i => new ShopOrder { UID = 20001, Shop = "pdd", Goods = 186543210003, OrderID = "pdd" + i, Time = DateTime.Now }))))
+            {
+                OpenOrderCenter(g);
+                g.Do("click OtherPanel/TribePDDOrder");
+                g.WaitFor("[panel] open TribeGoodsOrderManager");
+                g.TreeUntil("TribeGuideOrderPanel(Clone)", t => Regex.Matches(t, "贡献人:").Count == 10);
+                g.Do("scroll \"TribeGuideOrderPanel(Clone)/Scroll View\" -0.5");
+                g.TreeUntil("TribeGuideOrderPanel(Clone)", t => Regex.Matches(t, "贡献人:").Count == 12);
+            }
+        }
+
+        [Fact]
         public void GuideRulesOpen()
         {
             using (GameSession g = Start())
