@@ -1,4 +1,4 @@
-// The activities (issue 13; JOBS.md §14): weekly help-free goods, new-player 0-yuan goods, the subsidy zone, SHCrystal gift coupons and their logs.
+// The activities: weekly help-free goods, new-player 0-yuan goods, the subsidy zone, SHCrystal gift coupons and their logs.
 using System;
 using StandIn;
 using StandIn.Areas;

@@ -1,4 +1,4 @@
-// The forest and quiz jobs (JOBS.md §5, §6): my forest's bubbles, collecting, the energy log, 2500 g for a fragment, the energy
+// The forest and quiz jobs: my forest's bubbles, collecting, the energy log, 2500 g for a fragment, the energy
 // ranking, stealing after an ad; answering quiz questions, refilling quiz energy by ad, the quiz ranking — from the start.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The home screen, navigation and "me" page (JOBS.md §2), notices, mail and chat (§10), profile, settings and bindings (§12),
+// The home screen, navigation and "me" page, notices, mail and chat, profile, settings and bindings,
 // from the start with the stand-in server.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// The pet-world jobs (JOBS.md §2 entering it, §3 the AR world, §15 the market): from the home screen, through the loading scene,
+// The pet-world jobs (entering it, the AR world, the market): from the home screen, through the loading scene,
 // the new-player guide, catching, pickups, GPS targets, the modes, the market and the AR scene's own components.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The pet jobs (JOBS.md §4 first five, §7 turntable and toolkit): the cote, release and recall, growth, evolution, lore,
+// The pet jobs: the cote, release and recall, growth, evolution, lore,
 // feeding with the toolkit, the lucky wheel and its ad rewards — from the start, in the pet world.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The domestication run game's jobs (JOBS.md §4, from "Enter run game"): entering it from the pet world, the run status, a run with
+// The domestication run game's jobs: entering it from the pet world, the run status, a run with
 // its lanes, obstacles and hit, the rest skipped by an ad, the run prize, the leaderboard with last week's prize, the rules, going back.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Shopping (issue 12; JOBS.md §13, §2 shop links, §8 guide earnings): the shop lists, search, detail, buying and sharing links, orders and earnings,
+// Shopping: the shop lists, search, detail, buying and sharing links, orders and earnings,
 // from the start with the stand-in server and its replacements of the shops' web APIs.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The start and login jobs (JOBS.md §1), from the start with the stand-in server.
+// The start and login jobs, from the start with the stand-in server.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Daily sign-in and tasks, the activity center, the worker's-blessing challenges, invites and sharing (issue 10; JOBS.md §7, §11).
+// Daily sign-in and tasks, the activity center, the worker's-blessing challenges, invites and sharing.
 using System;
 using System.Linq;
 using SkiaSharp;

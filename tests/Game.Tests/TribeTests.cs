@@ -1,4 +1,4 @@
-// The tribe, wallet and ecosystem-dividend jobs (JOBS.md §8 but the shopping-guide earnings, and §9), from the "me" page after login.
+// The tribe, wallet and ecosystem-dividend jobs (but the shopping-guide earnings), from the "me" page after login.
 using System.Linq;
 using StandIn;
 using Xunit;
