@@ -94,7 +94,7 @@ public class GetGoods : PanelBase
         {
             // Build codes below 62 on Android hide the ad button for the Huawei channel only;
             // newer builds always load the ad.
-            if (PlayerData.Instance.SbunldCode < 62)
+            if (PlayerData.Instance.SbunldCode < Global.BunldID)
             {
                 if (Global.appchannel == AppChannel.HuaWei)
                 {
@@ -114,7 +114,7 @@ public class GetGoods : PanelBase
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             // Older iOS builds show neither the ad button nor the remaining count.
-            if (PlayerData.Instance.SbunldCode >= 62)
+            if (PlayerData.Instance.SbunldCode >= Global.BunldID)
             {
                 StartCoroutine(LoadRewardADS());
             }

@@ -115,7 +115,7 @@ public class Home : PanelBase
             // Build code 62 is the threshold used across this class. Builds at or above it get the
             // daily popup, the version notice and the full Android feature set. Lower Android
             // builds are sent to fallback panels instead.
-            if (62 <= PlayerData.Instance.SbunldCode)
+            if (Global.BunldID <= PlayerData.Instance.SbunldCode)
             {
                 // The popup is requested at most once per calendar day per UID. The stored value
                 // is unpadded year.month.day text built from the local clock. A new day only has
@@ -362,7 +362,7 @@ public class Home : PanelBase
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (62 <= PlayerData.Instance.SbunldCode)
+            if (Global.BunldID <= PlayerData.Instance.SbunldCode)
             {
                 PanelMgr.instance.OpenPanel<SHTribeManager>("");
             }
@@ -664,7 +664,7 @@ public class Home : PanelBase
                     // drawn nor timed.
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             SDKManager._instance.SetHeadImg(PlayerData.Instance.UIInfoList[0].PictureUrl, mainImg);
                             UpdateRotatyShowInfo(currentIndex);
@@ -709,7 +709,7 @@ public class Home : PanelBase
         {
             // Broadcasts are only queued while the Hall tab is active on build 62 or later. Ones
             // that arrive at other times are dropped, not saved.
-            if (bottommenu == BottomMenu.Hall && 62 <= PlayerData.Instance.SbunldCode)
+            if (bottommenu == BottomMenu.Hall && Global.BunldID <= PlayerData.Instance.SbunldCode)
             {
                 contentList.Add(_data["Description"].ToString());
                 OpenBoardPanel();
@@ -941,7 +941,7 @@ public class Home : PanelBase
                 case "部落":
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<SHTribeManager>("");
                         }
@@ -971,7 +971,7 @@ public class Home : PanelBase
                 case "活动中心":
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<WorkManager>("");
                             Umeng.Analytics.Event("hall_work");
@@ -1016,7 +1016,7 @@ public class Home : PanelBase
         {
             if (Application.platform == RuntimePlatform.Android)
             {
-                if (62 <= PlayerData.Instance.SbunldCode)
+                if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                 {
                     // Titles containing the JD name go through the SDK promotion request with the
                     // platform's activity id. All other titles open the URL in the system browser.
@@ -1096,7 +1096,7 @@ public class Home : PanelBase
         // fallback panels.
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (62 > PlayerData.Instance.SbunldCode)
+            if (Global.BunldID > PlayerData.Instance.SbunldCode)
             {
                 if (PlayerData.Instance.SEUIInfoList[i].OpenTarget.Contains("部落"))
                 {
@@ -1183,7 +1183,7 @@ public class Home : PanelBase
                 case "签到":
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<SignInManager>("");
                         }
@@ -1209,7 +1209,7 @@ public class Home : PanelBase
                 case "交易行":
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             currentPanel = CurentPanel.JYH;
                             PanelMgr.instance.OpenPanel<SHJyhManger>("");
@@ -1229,7 +1229,7 @@ public class Home : PanelBase
                 case "活动中心":
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<WorkManager>("");
                             Umeng.Analytics.Event("hall_work");
@@ -1251,7 +1251,7 @@ public class Home : PanelBase
                 case "山海好物":
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<GoodGruideManager>("");
                         }
@@ -1273,7 +1273,7 @@ public class Home : PanelBase
                 case "助力免单":
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<FreeGoodsActivity>("");
                         }
@@ -1292,7 +1292,7 @@ public class Home : PanelBase
                 case "拉新奖励":
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<NewPlayerActivitiesManager>("");
                         }
@@ -1310,7 +1310,7 @@ public class Home : PanelBase
                     PanelMgr.instance.OpenPanel<NewGuideManager>("");
                     break;
                 case "部落":
-                    if (Application.platform == RuntimePlatform.Android && 62 > PlayerData.Instance.SbunldCode)
+                    if (Application.platform == RuntimePlatform.Android && Global.BunldID > PlayerData.Instance.SbunldCode)
                     {
                         PanelMgr.instance.OpenPanel<TalveTroHelper>("");
                     }
@@ -1322,7 +1322,7 @@ public class Home : PanelBase
                 case "新人0元购":
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        if (62 <= PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<NewFreeActivitiesManager>("");
                         }
@@ -1348,7 +1348,7 @@ public class Home : PanelBase
             {
                 // On Android, shop links need build 62 or later. A JD title opens the goods guide
                 // here instead of making the promotion request.
-                if (62 > PlayerData.Instance.SbunldCode)
+                if (Global.BunldID > PlayerData.Instance.SbunldCode)
                 {
                     PanelMgr.instance.OpenPanel<TalveTroHelper>("");
                 }
@@ -1756,7 +1756,7 @@ public class Home : PanelBase
             if (Application.platform == RuntimePlatform.Android)
             {
                 // Android builds below 62 get no action for shop links from the banner.
-                if (62 <= PlayerData.Instance.SbunldCode)
+                if (Global.BunldID <= PlayerData.Instance.SbunldCode)
                 {
                     if (title.Contains("京东"))
                     {

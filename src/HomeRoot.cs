@@ -7,7 +7,7 @@ public class HomeRoot : MonoBehaviour {
 		instance = this;
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
         {          
-            if (62 > PlayerData.Instance.SbunldCode)
+            if (Global.BunldID > PlayerData.Instance.SbunldCode)
             {
                 //旧版主页                              
                 PanelMgr.instance.OpenPanel<Home>("");

@@ -150,7 +150,7 @@ public class KnowledgeManager : PanelBase
         if (cuttentStrength < 1)
         {
             if(Global.appchannel == AppChannel.HuaWei){
-                if (62 > PlayerData.Instance.SbunldCode)
+                if (Global.BunldID > PlayerData.Instance.SbunldCode)
                 {
                     SubmitBtn.interactable = false;
                 }else{
@@ -333,7 +333,7 @@ public class KnowledgeManager : PanelBase
             case "HomeScene":
                 if(Application.platform == RuntimePlatform.IPhonePlayer)
                 {
-                    if (62 > PlayerData.Instance.SbunldCode)
+                    if (Global.BunldID > PlayerData.Instance.SbunldCode)
                     {
                         Home.instance.currentPanel = Home.CurentPanel.Hall;
                     }else{

@@ -10,9 +10,9 @@ public class LoginRoot : MonoBehaviour
     {
         instance = this;
         Global.isReconnect = 0;
-        if (62 < PlayerData.Instance.SbunldCode)
+        if (Global.BunldID < PlayerData.Instance.SbunldCode)
         {
-            if (PlayerData.Instance.AppUpdateType == "强更新" || 62 < PlayerData.Instance.SminCode)
+            if (PlayerData.Instance.AppUpdateType == "强更新" || Global.BunldID < PlayerData.Instance.SminCode)
             {
                 PanelMgr.instance.OpenPanel<Login>("");
                 PanelMgr.instance.OpenPanel<UpdateVersion>("");
@@ -39,7 +39,7 @@ public class LoginRoot : MonoBehaviour
                 return;
             }
         }
-        else if (62 > PlayerData.Instance.SbunldCode)
+        else if (Global.BunldID > PlayerData.Instance.SbunldCode)
         {
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
@@ -67,7 +67,7 @@ public class LoginRoot : MonoBehaviour
                 PanelMgr.instance.OpenPanel<Login>("");
                 return;
             }
-        }else if (62 == PlayerData.Instance.SbunldCode)
+        }else if (Global.BunldID == PlayerData.Instance.SbunldCode)
         {
             if (!PlayerPrefs.HasKey("loginway"))
             {
@@ -94,10 +94,10 @@ public class LoginRoot : MonoBehaviour
 
     public void StartLoginRoot()
     {
-        Debug.Log("版本" + 62);
-        if (62 < PlayerData.Instance.SbunldCode)
+        Debug.Log("版本" + Global.BunldID);
+        if (Global.BunldID < PlayerData.Instance.SbunldCode)
         {
-            if (PlayerData.Instance.AppUpdateType == "强更新" || 62 < PlayerData.Instance.SminCode)
+            if (PlayerData.Instance.AppUpdateType == "强更新" || Global.BunldID < PlayerData.Instance.SminCode)
             {
                 PanelMgr.instance.OpenPanel<Login>("");
                 PanelMgr.instance.OpenPanel<UpdateVersion>("");
@@ -124,7 +124,7 @@ public class LoginRoot : MonoBehaviour
                 return;
             }
         }
-        else if (62 > PlayerData.Instance.SbunldCode)
+        else if (Global.BunldID > PlayerData.Instance.SbunldCode)
         {
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
@@ -152,7 +152,7 @@ public class LoginRoot : MonoBehaviour
                 PanelMgr.instance.OpenPanel<Login>("");
                 return;
             }
-        }else if (62 == PlayerData.Instance.SbunldCode)
+        }else if (Global.BunldID == PlayerData.Instance.SbunldCode)
         {
             if (!PlayerPrefs.HasKey("loginway"))
             {

@@ -94,7 +94,7 @@ public class PermissionManager : PanelBase {
     public void OnOkBtnClick() {
         // SbunldCode below 62 enters through Home, otherwise through SHLiveMainManager. Apart from
         // that, both branches do the same. If the target instance is null, no scene is entered.
-        if (62> PlayerData.Instance.SbunldCode) {
+        if (Global.BunldID> PlayerData.Instance.SbunldCode) {
             if (SDKManager._instance.GetCameraStatus() == 3 && SDKManager._instance.GetLocationStatus() == 3) {
                 Home.instance?.EnterTalveTroScene();
                 return;

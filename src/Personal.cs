@@ -110,7 +110,7 @@ public class Personal : PanelBase
         // Builds with SbunldCode 62 or higher show the grade line and the clickable avatar on
         // every platform. Older builds on iPhone hide the wallet and grade and show IOSImage.
         // Older builds elsewhere keep whatever the prefab had.
-        if (62 <= PlayerData.Instance.SbunldCode)
+        if (Global.BunldID <= PlayerData.Instance.SbunldCode)
         {
             IOSImage.gameObject.SetActive(false);
             GradeInfoText.gameObject.SetActive(true);
@@ -271,7 +271,7 @@ public class Personal : PanelBase
         // Older iPhone builds get the help page instead of the tribe page and return before it.
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (62 > PlayerData.Instance.SbunldCode)
+            if (Global.BunldID > PlayerData.Instance.SbunldCode)
             {
                 inviteBtn.transform.Find("Button/Text").GetComponent<Text>().text = "帮助";
                 PanelMgr.instance.OpenPanel<TalveTroHelper>("");

@@ -231,7 +231,7 @@ public class PersonalCenter : PanelBase
         // Builds with SbunldCode 62 or higher always show the grade UI. Below 62, only iPhone
         // hides the wallet and grade and shows IOSImage. Other platforms below 62 keep whatever
         // the prefab sets.
-        if(PlayerData.Instance.SbunldCode >= 62)
+        if(PlayerData.Instance.SbunldCode >= Global.BunldID)
         {
             IOSImage.gameObject.SetActive(false);
             GradeInfoText.gameObject.SetActive(true);
@@ -375,7 +375,7 @@ public class PersonalCenter : PanelBase
         else if(Application.platform== RuntimePlatform.IPhonePlayer)
         {
             //IOS 制度版本判断
-            if (PlayerData.Instance.SbunldCode < 62)
+            if (PlayerData.Instance.SbunldCode < Global.BunldID)
             {
                 SDKManager._instance.CheckLocationPermission();
             }
@@ -745,7 +745,7 @@ public class PersonalCenter : PanelBase
                 case "活动中心":
                     if (Application.platform == RuntimePlatform.IPhonePlayer)
                     {
-                        if (PlayerData.Instance.SbunldCode < 62)
+                        if (PlayerData.Instance.SbunldCode < Global.BunldID)
                         {
                             PanelMgr.instance.OpenPanel<TalveTroHelper>("");
                         } else

@@ -279,7 +279,7 @@ public class PlayerInfoPanel : PanelBase
 
         // A server build code above 62 means a newer build exists. Account deletion is only
         // offered on the HuaWei and OPPO channels in that case, and the about-tip is hidden.
-        if(62 < PlayerData.Instance.SbunldCode)
+        if(Global.BunldID < PlayerData.Instance.SbunldCode)
         {
             if(Global.appchannel == AppChannel.HuaWei || Global.appchannel == AppChannel.OPPO)
             {
@@ -292,7 +292,7 @@ public class PlayerInfoPanel : PanelBase
 
             AboutTips.gameObject.SetActive(false);
         }
-        else if(62 == PlayerData.Instance.SbunldCode)
+        else if(Global.BunldID == PlayerData.Instance.SbunldCode)
         {
             CleanAccount.transform.gameObject.SetActive(false);
         }
@@ -307,7 +307,7 @@ public class PlayerInfoPanel : PanelBase
     {
         // Uses the same threshold of 62 as UpdatePlayerInfo, so the update panel opens only when
         // the server reports a newer build.
-        if(62 < PlayerData.Instance.SbunldCode)
+        if(Global.BunldID < PlayerData.Instance.SbunldCode)
         {
             PanelMgr.instance.OpenPanel<UpdateVersion>("");
         }

@@ -688,7 +688,7 @@ public class SDKManager : MonoBehaviour
         {
             // Builds whose SbunldCode is above 62 start location only at status 3. Older builds
             // start it without checking.
-            if (62 < PlayerData.Instance.SbunldCode)
+            if (Global.BunldID < PlayerData.Instance.SbunldCode)
             {
                 if (GetLocationStatus() == 3)
                 {

@@ -139,7 +139,7 @@ public class SHForstManager : PanelBase {
         // other platforms and channels, the prefab's own state is kept.
         if (Application.platform == RuntimePlatform.Android && Global.appchannel == AppChannel.HuaWei)
         {
-            if (PlayerData.Instance.SbunldCode < 62)
+            if (PlayerData.Instance.SbunldCode < Global.BunldID)
             {
                 StealBtn.gameObject.SetActive(false);
             }

@@ -259,14 +259,14 @@ public class SHLiveMainManager : PanelBase
         if (PlayerData.Instance.isFirstCatch)
         {
             // The welcome guide for first-time users is shown only on build code 62 or later.
-            if (62 <= PlayerData.Instance.SbunldCode)
+            if (Global.BunldID <= PlayerData.Instance.SbunldCode)
             {
                 xinshouTran.gameObject.SetActive(true);
             }
         }
         else
         {
-            if (62 <= PlayerData.Instance.SbunldCode)
+            if (Global.BunldID <= PlayerData.Instance.SbunldCode)
             {
                 // The key stores year.month.day.hour, so the activity pop-up appears at most once
                 // per clock hour for each user. Within the same hour the clipboard search tip is
@@ -686,7 +686,7 @@ public class SHLiveMainManager : PanelBase
             else if (data["Whom"].ToString() == "BroadcastPush")
             {
                 // Pushed broadcasts are shown only on the hall tab and on build 62 or later.
-                if (bottommenu == BottomMenu.Hall && 62 <= PlayerData.Instance.SbunldCode)
+                if (bottommenu == BottomMenu.Hall && Global.BunldID <= PlayerData.Instance.SbunldCode)
                 {
                     contentList.Add(data["Description"].ToString());
                     OpenBoardPanel();
@@ -1459,7 +1459,7 @@ public class SHLiveMainManager : PanelBase
                 case "活动中心":
                     if (Application.platform == RuntimePlatform.IPhonePlayer)
                     {
-                        if (62 > PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID > PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<TalveTroHelper>();
                         }
@@ -1676,7 +1676,7 @@ public class SHLiveMainManager : PanelBase
         SDKManager._instance.DownloadManagerImg(PlayerData.Instance.SEUIInfoList[i].PictureUrl, fileRt, picName, item.GetComponent<RawImage>());
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (62 > PlayerData.Instance.SbunldCode)
+            if (Global.BunldID > PlayerData.Instance.SbunldCode)
             {
                 // On iOS below build 62, tile labels are renamed to match the help panels those
                 // tiles open.
@@ -1730,7 +1730,7 @@ public class SHLiveMainManager : PanelBase
                     // named feature.
                     if (Application.platform == RuntimePlatform.IPhonePlayer)
                     {
-                        if (62 > PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID > PlayerData.Instance.SbunldCode)
                         {
                             mainName = "帮助";
                             PanelMgr.instance.OpenPanel<TalveTroHelper>();
@@ -1772,7 +1772,7 @@ public class SHLiveMainManager : PanelBase
                 case "签到":
                     if (Application.platform == RuntimePlatform.IPhonePlayer)
                     {
-                        if (62 > PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID > PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<TalveTroHelper>();
                         }
@@ -1797,7 +1797,7 @@ public class SHLiveMainManager : PanelBase
                 case "交易行":
                     if (Application.platform == RuntimePlatform.IPhonePlayer)
                     {
-                        if (62 > PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID > PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<TalveTroHelper>();
                         }
@@ -1817,7 +1817,7 @@ public class SHLiveMainManager : PanelBase
                 case "活动中心":
                     if (Application.platform == RuntimePlatform.IPhonePlayer)
                     {
-                        if (62 > PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID > PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<TalveTroHelper>();
                         }
@@ -1839,7 +1839,7 @@ public class SHLiveMainManager : PanelBase
                 case "山海好物":
                     if (Application.platform == RuntimePlatform.IPhonePlayer)
                     {
-                        if (62 > PlayerData.Instance.SbunldCode)
+                        if (Global.BunldID > PlayerData.Instance.SbunldCode)
                         {
                             PanelMgr.instance.OpenPanel<TalveTroHelper>();
                         }
@@ -1894,7 +1894,7 @@ public class SHLiveMainManager : PanelBase
             // On iOS below build 62, every platform link opens the help panel instead.
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                if (62 > PlayerData.Instance.SbunldCode)
+                if (Global.BunldID > PlayerData.Instance.SbunldCode)
                 {
                     PanelMgr.instance.OpenPanel<TalveTroHelper>();
                     return;
@@ -2115,7 +2115,7 @@ public class SHLiveMainManager : PanelBase
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (62 > PlayerData.Instance.SbunldCode)
+            if (Global.BunldID > PlayerData.Instance.SbunldCode)
             {
                 SDKManager._instance.CheckLocationPermission();
             }

@@ -557,7 +557,7 @@ public class TalveTroManager : PanelBase
         {
             // On iOS, builds with SbunldCode below 62 never show the Play group. OpenSHJYH uses
             // the same gate.
-            if (PlayerData.Instance.SbunldCode < 62)
+            if (PlayerData.Instance.SbunldCode < Global.BunldID)
             {
                 TurntableBtn.transform.parent.gameObject.SetActive(false);
             }
@@ -598,7 +598,7 @@ public class TalveTroManager : PanelBase
         Umeng.Analytics.Event("shsj_jyh_click");
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (PlayerData.Instance.SbunldCode >= 62)
+            if (PlayerData.Instance.SbunldCode >= Global.BunldID)
             {
                 PanelMgr.instance.OpenPanel<SHJyhManger>("");
                 Umeng.Analytics.Event("shsj_jyh_open");

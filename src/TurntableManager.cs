@@ -83,7 +83,7 @@ public class TurntableManager : PanelBase
         {
             // On the HuaWei channel the add-spins button is only shown when SbunldCode is at least
             // 62.
-            if (62 > PlayerData.Instance.SbunldCode)
+            if (Global.BunldID > PlayerData.Instance.SbunldCode)
             {
                 AddNumBtn.gameObject.SetActive(false);
             }
@@ -227,7 +227,7 @@ public class TurntableManager : PanelBase
         {
             if (Global.appchannel == AppChannel.HuaWei)
             {
-                if (62 > PlayerData.Instance.SbunldCode)
+                if (Global.BunldID > PlayerData.Instance.SbunldCode)
                 {
                     AddNumBtn.gameObject.SetActive(false);
                 }
@@ -244,7 +244,7 @@ public class TurntableManager : PanelBase
         else
         {
 
-            if (62 > PlayerData.Instance.SbunldCode)
+            if (Global.BunldID > PlayerData.Instance.SbunldCode)
             {
                 AddNumBtn.gameObject.SetActive(false);
             }

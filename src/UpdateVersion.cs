@@ -38,7 +38,7 @@ public class UpdateVersion : PanelBase
         base.OnShowed();
         Description.text = PlayerData.Instance.VersionDes;
         // A forced update, or a minimum code above 62, leaves no way to dismiss the prompt.
-        if (PlayerData.Instance.AppUpdateType == "强更新" || PlayerData.Instance.SminCode > 62)
+        if (PlayerData.Instance.AppUpdateType == "强更新" || PlayerData.Instance.SminCode > Global.BunldID)
         {
             CancelBtn.gameObject.SetActive(false);
             CloseBtn.gameObject.SetActive(false);
@@ -46,7 +46,7 @@ public class UpdateVersion : PanelBase
 
         // At SbunldCode 62 or below only the close button stays, so the prompt cannot open a store
         // or log in again.
-        if (62 >= PlayerData.Instance.SbunldCode)
+        if (Global.BunldID >= PlayerData.Instance.SbunldCode)
         {
             OKBtn.gameObject.SetActive(false);
             CancelBtn.gameObject.SetActive(false);

@@ -351,7 +351,7 @@ public class WSManager : MonoBehaviour
                 case "HomeScene":
                     if (Application.platform == RuntimePlatform.IPhonePlayer)
                     {
-                        if (PlayerData.Instance.SbunldCode < 62)
+                        if (PlayerData.Instance.SbunldCode < Global.BunldID)
                         {
                             switch (Home.instance.currentPanel)
                             {
@@ -545,7 +545,7 @@ public class WSManager : MonoBehaviour
                 PlayerData.Instance.SminCode = int.Parse(agreeResponse["APPMinLoginVersionAndroid"].ToString());
 
                 //判断是正式服审核使用的版本，是马甲包还是正式的版本
-                if (PlayerData.Instance.SbunldCode < 62)
+                if (PlayerData.Instance.SbunldCode < Global.BunldID)
                 {
                   
                     if (Global.appchannel == AppChannel.HuaWei)
@@ -610,7 +610,7 @@ public class WSManager : MonoBehaviour
                     PlayerData.Instance.AppUpdateType = agreeResponse["AppUpdateTypeiOS"].ToString();
                     PlayerData.Instance.SbunldCode = int.Parse(agreeResponse["AppBunldCodeiOS"].ToString());
                     PlayerData.Instance.SminCode = int.Parse(agreeResponse["APPMinLoginVersioniOS"].ToString());
-                    if (PlayerData.Instance.SbunldCode >= 62)
+                    if (PlayerData.Instance.SbunldCode >= Global.BunldID)
                     {
                         if (!PlayerPrefs.HasKey("isfirstlogin")) 
                         {

@@ -250,7 +250,7 @@ public class WorkManager : PanelBase
         }
         // On iPhone, items whose description contains "广告" are hidden while SbunldCode is below
         // 62.
-        if (Application.platform == RuntimePlatform.IPhonePlayer && 62 > PlayerData.Instance.SbunldCode && (data[i].Description.Contains("广告")))
+        if (Application.platform == RuntimePlatform.IPhonePlayer && Global.BunldID > PlayerData.Instance.SbunldCode && (data[i].Description.Contains("广告")))
         {
             item.SetActive(false);
         }
