@@ -43,7 +43,7 @@ public class SHJBeast : PanelBase
         byte[] byteData;
         // This is a synchronous download that blocks the calling thread until it completes.
         byteData = new System.Net.WebClient().DownloadData(path);
-        string lineTxt = ((object)System.Text.Encoding.UTF8.GetString(byteData)).ToString();
+        string lineTxt = System.Text.Encoding.UTF8.GetString(byteData);
         Introduce.text = lineTxt;
     }
 
