@@ -30,7 +30,6 @@ public class TurntableManager : PanelBase
     Transform DoubleAdsTrans;
     Button DoubleAdsBtn;
     Button CloseDoubleAdsBtn;
-    bool lastfanbei;
 
     public override void Init(params object[] args)
     {
@@ -379,13 +378,6 @@ public class TurntableManager : PanelBase
             StartButton.interactable = true;
         }
 
-        // After a type 8 result the start button is usable only when spins are left and no spin
-        // is running, as in the check above.
-        if (lastfanbei && _isPause && PlayerData.Instance.TurntableNum >= 1)
-        {
-            StartButton.interactable = true;
-        }
-
     }
 
     /// <summary>
@@ -467,20 +459,9 @@ public class TurntableManager : PanelBase
             {
                 int luckyWheelID = (int)result["LuckyWheelID"];
                 Count = (int)result["Count"];
-                // lastfanbei is set before the spin starts so UpdatePlayerInfo below already sees
-                // it.
                 if (PlayerData.Instance.GetLuckyWheelInfoFromID(luckyWheelID).GoodsType == 4)
                 {
                     SuiJiMoney = result["Money"].ToString();
-                    lastfanbei = false;
-                }
-                else if (PlayerData.Instance.GetLuckyWheelInfoFromID(luckyWheelID).GoodsType == 8)
-                {
-                    lastfanbei = true;
-                }
-                else
-                {
-                    lastfanbei = false;
                 }
                 UpdateWheelResult(luckyWheelID);
                 // Player info is requested again so TurntableNum reflects the spin;
