@@ -31,7 +31,7 @@ namespace GameStart
                 PlaneDetection detection = origin.AddComponent<PlaneDetection>();
                 detection.m_TogglePlaneDetectionText = ToggleButton(ui, "PlaneDetectionButton", "禁用平面检测", detection.TogglePlaneDetection);
                 PlaneDisplay display = origin.AddComponent<PlaneDisplay>();
-                display.m_PlaneDectionText = ToggleButton(ui, "PlaneDisplayButton", "显示平面", display.TogglePlaneDisPlay);
+                display.m_PlaneDectionText = ToggleButton(ui, "PlaneDisplayButton", "隐藏平面", display.TogglePlaneDisPlay);
                 GetGPS gps = cam.gameObject.AddComponent<GetGPS>();
                 gps.latText = Child(ui, "Lat").AddComponent<Text>();
                 gps.lonText = Child(ui, "Lon").AddComponent<Text>();

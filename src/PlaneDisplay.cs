@@ -35,6 +35,8 @@ public class PlaneDisplay : MonoBehaviour
 
     public void TogglePlaneDisPlay()
     {
+        // Flipped first, so the planes take the new state and the label names what the next tap will do.
+        isShow = !isShow;
         string toggleText = "";
         if (isShow)
             toggleText = "隐藏平面";
@@ -57,8 +59,6 @@ public class PlaneDisplay : MonoBehaviour
         }
 
         if (m_PlaneDectionText != null) m_PlaneDectionText.text = toggleText;
-        // Flipped after the label is set, so the label names what the next tap will do.
-        isShow = !isShow;
     }
 
     /// <summary>

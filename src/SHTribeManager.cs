@@ -226,18 +226,23 @@ public class SHTribeManager : PanelBase
         MyTribeprofitTran.Find("FirstProfit/Money").GetComponent<Text>().text = TribeZLProfit.ToString();
         MyTribeprofitTran.Find("SecondProfit/Money").GetComponent<Text>().text = TribeZYProfit.ToString();
         MyTribeprofitTran.Find("SHFProfit/Money").GetComponent<Text>().text = SHFProfit.ToString();//山海分奖励
-        // Listeners are attached here with AddListener, once per call of this method.
+        // Remove before add so each button keeps a single click handler however many replies arrive.
+        MyTribeprofitTran.Find("ShuoMing").GetComponent<Button>().onClick.RemoveListener(LookTribeProfitRule);
         MyTribeprofitTran.Find("ShuoMing").GetComponent<Button>().onClick.AddListener(LookTribeProfitRule);  //打开部落收益说明
+        MyTribeprofitTran.GetComponent<Button>().onClick.RemoveListener(LookTribeProfit);
         MyTribeprofitTran.GetComponent<Button>().onClick.AddListener(LookTribeProfit); //跳转到部落收益打开
+        MyTribeprofitTran.Find("Rules").GetComponent<Button>().onClick.RemoveListener(LookTribeRules);
         MyTribeprofitTran.Find("Rules").GetComponent<Button>().onClick.AddListener(LookTribeRules); //部落规则
 
         MyTribeTodayprofitTran.Find("SumProfit/Money").GetComponent<Text>().text = TribalTodayEarnings.ToString();
         MyTribeTodayprofitTran.Find("FirstProfit/Money").GetComponent<Text>().text = TribeZLTodayProfit.ToString();
         MyTribeTodayprofitTran.Find("SecondProfit/Money").GetComponent<Text>().text = TribeZYTodayProfit.ToString();
         MyTribeTodayprofitTran.Find("SHFProfit/Money").GetComponent<Text>().text = SHFTodayProfit.ToString();//山海分奖励
+        MyTribeTodayprofitTran.GetComponent<Button>().onClick.RemoveListener(LookTribeProfit);
         MyTribeTodayprofitTran.GetComponent<Button>().onClick.AddListener(LookTribeProfit);
 
         TribeUseNum.text = TribalMembersCount.ToString();
+        MyTribeBtn.transform.Find("ShuoMing").GetComponent<Button>().onClick.RemoveListener(LookMyTribeRule);
         MyTribeBtn.transform.Find("ShuoMing").GetComponent<Button>().onClick.AddListener(LookMyTribeRule);
     }
 

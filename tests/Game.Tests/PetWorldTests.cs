@@ -326,12 +326,11 @@ namespace Game.Tests
                 Assert.Contains("经度：34.79", tree);
                 Assert.Contains("gui=\"matrix:", tree);
                 g.Do("click PlaneDisplayButton");
-                g.TreeUntil("ARCanvas", "隐藏平面");
-                g.Do("click PlaneDisplayButton");
                 g.TreeUntil("ARCanvas", "显示平面");
                 Assert.DoesNotContain("ARPlane", g.Tree());
                 g.Do("click PlaneDisplayButton");
-                g.TreeUntil(null, "ARPlane");
+                g.TreeUntil("ARCanvas", "隐藏平面");
+                Assert.Contains("ARPlane", g.Tree());
                 g.Do("click PlaneDetectionButton");
                 g.TreeUntil("ARCanvas", "启用平面检测");
                 Assert.DoesNotContain("ARPlane", g.Tree());

@@ -41,6 +41,12 @@ namespace Game.Tests
                 Assert.Contains("Num \"15\"", g.Tree("MyTribe/NumButton"));
                 g.Do("click SHTribePanel(Clone)/TOPImage/CashButton");
                 g.WaitFor("[panel] open SHTribeCashManager");
+                g.State(s => Player(g).TribeDividend[0] = 7.7);
+                g.Do("click TribeCashPanel(Clone)/TOPImage/Back");
+                g.TreeUntil("MyTribeTodayprofit/SHFProfit", "7.7");
+                g.Do("click Content/MyTribeprofit");
+                g.WaitFor("[umeng] shsj_tribel_profit");
+                Assert.False(g.Sees("[umeng] shsj_tribel_profit", 1000));
             }
         }
 
